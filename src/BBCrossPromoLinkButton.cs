@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class BBCrossPromoLinkButton : MonoBehaviour 
+{
+	public string linkURL = "";
+	
+	public void setLinkURL(string newURL)
+	{
+		linkURL = newURL;
+	}
+	// On Tap perform the following
+	private void doTouchUp()
+	{
+		// Opens whatever linkURL holds at tap time, so setLinkURL can change the target first.
+		Application.OpenURL(linkURL);
+	}
+
+
+}
