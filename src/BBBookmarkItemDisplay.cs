@@ -21,14 +21,14 @@ public class BBBookmarkItemDisplay : MonoBehaviour
     {
         string confirmStr = BBConfigManager.instance.stringForKey("use item");
         confirmStr = confirmStr.Replace("<insert>", bookmarkName);
-        BBUIPopupPanel.sharedPopupPanel.setPopupContents(confirmStr);
+        GWPopupPanel.sharedPopupPanel.setPopupContents(confirmStr);
 
-        BBUIPopupPanel.sharedPopupPanel.buttonCount = 2;
-        BBUIPopupPanel.sharedPopupPanel.setButtonLabel(0, BBConfigManager.instance.stringForKey("use item yes"));
-        BBUIPopupPanel.sharedPopupPanel.setButtonAction(0, "doUseBookmark", gameObject);
-        BBUIPopupPanel.sharedPopupPanel.setButtonLabel(1, BBConfigManager.instance.stringForKey("use item no"));
-        BBUIPopupPanel.sharedPopupPanel.setButtonAction(1, "nop", gameObject);
-        BBUIPopupPanel.sharedPopupPanel.showPopup();
+        GWPopupPanel.sharedPopupPanel.buttonCount = 2;
+        GWPopupPanel.sharedPopupPanel.setButtonLabel(0, BBConfigManager.instance.stringForKey("use item yes"));
+        GWPopupPanel.sharedPopupPanel.setButtonAction(0, "doUseBookmark", gameObject);
+        GWPopupPanel.sharedPopupPanel.setButtonLabel(1, BBConfigManager.instance.stringForKey("use item no"));
+        GWPopupPanel.sharedPopupPanel.setButtonAction(1, "nop", gameObject);
+        GWPopupPanel.sharedPopupPanel.showPopup();
     }
 
     public void doUseBookmark()

@@ -55,10 +55,12 @@ public class BBGalleryCoverButton : MonoBehaviour {
 				flagScript.showTexture(forceBigTexture,forceWidth,forceHeight);
 				return;
 			}
+			{
 			GameObject flag=GameObject.Find("bigImage");
 			BBBigImage flagScript=(BBBigImage) flag.GetComponent("BBBigImage");
 			flagScript.setFlagColor(backdropColor);
 			flagScript.showTexture(forceBigTexture,forceWidth,forceHeight);
+			}
 		}
 	}
 }

@@ -30,12 +30,12 @@ public class BBInputLink : BBPopupLink {
 		// the popup delegate.
 		BBNotificationServer.instance.postNotification("BBHidePageButtons");
 		
-		BBUIPopupPanel.sharedPopupPanel.setPopupContents(BBConfigManager.instance.stringForKey("input link content"));
-		BBUIPopupPanel.sharedPopupPanel.buttonCount = 1;
-		BBUIPopupPanel.sharedPopupPanel.setButtonLabel(0,BBConfigManager.instance.stringForKey("input link ok"));
-		BBUIPopupPanel.sharedPopupPanel.setButtonAction(0,"acceptTrade", this);
-		BBUIPopupPanel.sharedPopupPanel.setInputLabel(BBConfigManager.instance.stringForKey("input link placeholder"));
-		BBUIPopupPanel.sharedPopupPanel.showPopup();
+		GWPopupPanel.sharedPopupPanel.setPopupContents(BBConfigManager.instance.stringForKey("input link content"));
+		GWPopupPanel.sharedPopupPanel.buttonCount = 1;
+		GWPopupPanel.sharedPopupPanel.setButtonLabel(0,BBConfigManager.instance.stringForKey("input link ok"));
+		GWPopupPanel.sharedPopupPanel.setButtonAction(0,"acceptTrade", this);
+		GWPopupPanel.sharedPopupPanel.setInputLabel(BBConfigManager.instance.stringForKey("input link placeholder"));
+		GWPopupPanel.sharedPopupPanel.showPopup();
 	}
 	
 	/*
@@ -43,7 +43,7 @@ public class BBInputLink : BBPopupLink {
 	 * then the action is treated as an item pickup
 	 */
 	override public void performPopupButtonAction(int actionIndex) {
-		string guess = BBUIPopupPanel.sharedPopupPanel.inputString();
+		string guess = GWPopupPanel.sharedPopupPanel.inputString();
 		Debug.Log("Guess: " + guess);
 		
 		// When the field still shows the placeholder text, it counts as no input and the

@@ -88,13 +88,13 @@ public class BBItemLink : BBPopupLink {
 		// the text as nothing.
 		desc = desc.Replace("<insert>", tradeDescription);
 		
-		BBUIPopupPanel.sharedPopupPanel.setPopupContents(desc);
-		BBUIPopupPanel.sharedPopupPanel.buttonCount = 2;
-		BBUIPopupPanel.sharedPopupPanel.setButtonLabel(0,BBConfigManager.instance.stringForKey("item accept"));
-		BBUIPopupPanel.sharedPopupPanel.setButtonAction(0,"acceptTrade", this);
-		BBUIPopupPanel.sharedPopupPanel.setButtonLabel(1,BBConfigManager.instance.stringForKey("item cancel"));
-		BBUIPopupPanel.sharedPopupPanel.setButtonAction(1,"cancelTrade", this);
-		BBUIPopupPanel.sharedPopupPanel.showPopup();
+		GWPopupPanel.sharedPopupPanel.setPopupContents(desc);
+		GWPopupPanel.sharedPopupPanel.buttonCount = 2;
+		GWPopupPanel.sharedPopupPanel.setButtonLabel(0,BBConfigManager.instance.stringForKey("item accept"));
+		GWPopupPanel.sharedPopupPanel.setButtonAction(0,"acceptTrade", this);
+		GWPopupPanel.sharedPopupPanel.setButtonLabel(1,BBConfigManager.instance.stringForKey("item cancel"));
+		GWPopupPanel.sharedPopupPanel.setButtonAction(1,"cancelTrade", this);
+		GWPopupPanel.sharedPopupPanel.showPopup();
 	}
 	
 	override public void performPopupButtonAction(int actionIndex) {

@@ -58,6 +58,7 @@ public class BBRiddleLink : BBPopupLink {
 	
 	override public void performPopupButtonAction(int actionIndex) {
 		Debug.Log("guessRiddle");
+		guessRiddle(GWPopupPanel.sharedPopupPanel.inputString());
 	}
 	
 	private void showGuess() {
@@ -81,14 +82,32 @@ public class BBRiddleLink : BBPopupLink {
 				message = riddleQuestion + "\n" + hintMsg;
 			}
 		}
-		BBUIPopupPanel.sharedPopupPanel.setPopupContents(message);
-		BBUIPopupPanel.sharedPopupPanel.buttonCount = 1;
-		BBUIPopupPanel.sharedPopupPanel.setButtonLabel(0,BBConfigManager.instance.stringForKey("riddle guess"));
-		BBUIPopupPanel.sharedPopupPanel.setInputLabel("type your guess here");
-		BBUIPopupPanel.sharedPopupPanel.setButtonAction(0,"guessRiddle", this);
-		BBUIPopupPanel.sharedPopupPanel.showPopup();
+		GWPopupPanel.sharedPopupPanel.setPopupContents(message);
+		GWPopupPanel.sharedPopupPanel.buttonCount = 1;
+		GWPopupPanel.sharedPopupPanel.setButtonLabel(0,BBConfigManager.instance.stringForKey("riddle guess"));
+		GWPopupPanel.sharedPopupPanel.setInputLabel("type your guess here");
+		GWPopupPanel.sharedPopupPanel.setButtonAction(0,"guessRiddle", this);
+		GWPopupPanel.sharedPopupPanel.showPopup();
 	}
 	
+	/*
+	 * riddleAnswers may list several answers separated by commas. A right answer, or a wrong one
+	 * once maxGuesses is used up, picks up gameID with gameID+"PASS" or gameID+"FAIL".
+	 */
 	private void guessRiddle(string inputString) {
+		guessCount++;
+		bool didPass = false;
+		foreach(string answer in riddleAnswers.Split(','))
+			if(answer.Trim() == inputString.Trim().ToLower())
+				didPass = true;
+		if(!didPass && guessCount < maxGuesses) {
+			// Asked again once the popup has closed from this press, with any hint now due.
+			BBAnimationHelper.playAfterDelay(BBAnimationHelper.instance, 0.55f, showGuess);
+			return;
+		}
+		string itemID = gameID + (didPass ? "PASS" : "FAIL");
+		BBGameController.instance.character.pickupItem(new BBInventoryItem(gameID, "roll", gameID, 1, 0));
+		BBGameController.instance.character.pickupItem(new BBInventoryItem(itemID, "roll", itemID, 1, 0));
+		finishPopup();
 	}
 }

@@ -122,13 +122,13 @@ public class BBTradeLink : BBPopupLink {
 		warning = warning.Replace("<insert>", purchased.inventoryDescription());
 		cost    = cost.Replace("<insert>",    required.inventoryDescription());
 
-		BBUIPopupPanel.sharedPopupPanel.setPopupContents(warning + "\n" + cost + "\n" + tradeDescription);
-		BBUIPopupPanel.sharedPopupPanel.buttonCount = 2;
-		BBUIPopupPanel.sharedPopupPanel.setButtonLabel(0,BBConfigManager.instance.stringForKey("trade accept"));
-		BBUIPopupPanel.sharedPopupPanel.setButtonAction(0,"acceptTrade", this);
-		BBUIPopupPanel.sharedPopupPanel.setButtonLabel(1,BBConfigManager.instance.stringForKey("trade cancel"));
-		BBUIPopupPanel.sharedPopupPanel.setButtonAction(1,"cancelTrade", this);
-		BBUIPopupPanel.sharedPopupPanel.showPopup();
+		GWPopupPanel.sharedPopupPanel.setPopupContents(warning + "\n" + cost + "\n" + tradeDescription);
+		GWPopupPanel.sharedPopupPanel.buttonCount = 2;
+		GWPopupPanel.sharedPopupPanel.setButtonLabel(0,BBConfigManager.instance.stringForKey("trade accept"));
+		GWPopupPanel.sharedPopupPanel.setButtonAction(0,"acceptTrade", this);
+		GWPopupPanel.sharedPopupPanel.setButtonLabel(1,BBConfigManager.instance.stringForKey("trade cancel"));
+		GWPopupPanel.sharedPopupPanel.setButtonAction(1,"cancelTrade", this);
+		GWPopupPanel.sharedPopupPanel.showPopup();
 	}
 	
 	override public void performPopupButtonAction(int actionIndex) {
@@ -145,10 +145,7 @@ public class BBTradeLink : BBPopupLink {
 		finishPopup();
 	}
 	
-	/// <summary>
-	/// Cancelling does not call finishPopup, unlike BBItemLink, so the delegate is not told the
-	/// popup is done.
-	/// </summary>
 	private void cancelTrade() {
+		finishPopup();
 	}
 }

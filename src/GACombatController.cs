@@ -179,11 +179,11 @@ public class GACombatController : MonoBehaviour {
     }
     
     public void showStartingPopup () {
-        BBUIPopupPanel.sharedPopupPanel.setPopupContents(BBConfigManager.instance.stringForKey("combat roll intro"));
+        GWPopupPanel.sharedPopupPanel.setPopupContents(BBConfigManager.instance.stringForKey("combat roll intro"));
         addAttackButton ();
         addFitnessButton ();
         addOptionsButton ();
-        BBUIPopupPanel.sharedPopupPanel.showPopup ();
+        GWPopupPanel.sharedPopupPanel.showPopup ();
     }
 
     public void doQuickRoll() {
@@ -285,9 +285,9 @@ public class GACombatController : MonoBehaviour {
             defendDidFinishWithValues( new BBArrayList() );
             return;
         }
-        BBUIPopupPanel.sharedPopupPanel.setPopupContents(rollStatusForDefend());
+        GWPopupPanel.sharedPopupPanel.setPopupContents(rollStatusForDefend());
         addDefendButton();
-        BBUIPopupPanel.sharedPopupPanel.showPopup();
+        GWPopupPanel.sharedPopupPanel.showPopup();
         moveViewerTo (currentDefender);
     }
 
@@ -301,12 +301,12 @@ public class GACombatController : MonoBehaviour {
         if (checkLose()) { return; }
         if (checkDraw()) { return; }
         setupNextRoundCombatants();
-        BBUIPopupPanel.sharedPopupPanel.appendPopupContents("\n" + rollStatusForAttack());
+        GWPopupPanel.sharedPopupPanel.appendPopupContents("\n" + rollStatusForAttack());
         addAttackButton();
         addFitnessButton();
         addOptionsButton();
         moveViewerTo (currentAttacker);
-        BBUIPopupPanel.sharedPopupPanel.showPopup();
+        GWPopupPanel.sharedPopupPanel.showPopup();
         // The fitness bonus lasts for exactly one attack/defend exchange.
         playerDiceResults.fitnessBonus = 0;
     }
@@ -509,7 +509,7 @@ public class GACombatController : MonoBehaviour {
         currentDefender.updateDisplay();
         if (currentDefender == player) {
             theStatus += BBConfigManager.instance.stringForKey("combat player hit");
-            BBUIPopupPanel.sharedPopupPanel.setPopupContents(theStatus.Replace ("<insert>", string.Empty + totalDamage).Replace ("<name>", currentDefender.combatantName));
+            GWPopupPanel.sharedPopupPanel.setPopupContents(theStatus.Replace ("<insert>", string.Empty + totalDamage).Replace ("<name>", currentDefender.combatantName));
         } else {
             if (currentDefender == proxy) {
                 // The proxy counts as defeated at the floor, not at zero, matching the rotation
@@ -526,7 +526,7 @@ public class GACombatController : MonoBehaviour {
                     theStatus += BBConfigManager.instance.stringForKey("combat enemy hit");
                 }
             }
-            BBUIPopupPanel.sharedPopupPanel.setPopupContents(theStatus.Replace ("<insert>", string.Empty + totalDamage).Replace ("<name>", currentDefender.combatantName));
+            GWPopupPanel.sharedPopupPanel.setPopupContents(theStatus.Replace ("<insert>", string.Empty + totalDamage).Replace ("<name>", currentDefender.combatantName));
         }
     }
 
@@ -534,14 +534,14 @@ public class GACombatController : MonoBehaviour {
         string missStatus = string.Empty;
         if (currentDefender == player) {
             missStatus = BBConfigManager.instance.stringForKey("combat player miss");
-            BBUIPopupPanel.sharedPopupPanel.setPopupContents(missStatus.Replace ("<insert>", currentDefender.combatantName));
+            GWPopupPanel.sharedPopupPanel.setPopupContents(missStatus.Replace ("<insert>", currentDefender.combatantName));
         } else {
             if (currentDefender == proxy) {
                 missStatus = BBConfigManager.instance.stringForKey("combat proxy miss");
             } else {
                 missStatus = BBConfigManager.instance.stringForKey("combat enemy miss");
             }
-            BBUIPopupPanel.sharedPopupPanel.setPopupContents(missStatus.Replace ("<insert>", currentDefender.combatantName));
+            GWPopupPanel.sharedPopupPanel.setPopupContents(missStatus.Replace ("<insert>", currentDefender.combatantName));
         }
     }
 
@@ -580,10 +580,10 @@ public class GACombatController : MonoBehaviour {
         }
         player.fitness --;
         player.updateDisplay();
-        BBUIPopupPanel.sharedPopupPanel.setPopupContents(fitnessStatus.Replace("<insert>", currentDefender.combatantName));
+        GWPopupPanel.sharedPopupPanel.setPopupContents(fitnessStatus.Replace("<insert>", currentDefender.combatantName));
         // One button closes the popup; attack and defend buttons are not re-added here.
-        BBUIPopupPanel.sharedPopupPanel.buttonCount = 1;
-        BBUIPopupPanel.sharedPopupPanel.showPopup();
+        GWPopupPanel.sharedPopupPanel.buttonCount = 1;
+        GWPopupPanel.sharedPopupPanel.showPopup();
     }
 
     public void showCombatOptions() {
@@ -596,19 +596,19 @@ public class GACombatController : MonoBehaviour {
         addAttackButton();
         addFitnessButton();
         addOptionsButton();
-        BBUIPopupPanel.sharedPopupPanel.showPopup();
+        GWPopupPanel.sharedPopupPanel.showPopup();
     }
 
     public void addAttackButton () {
-        BBUIPopupPanel.sharedPopupPanel.buttonCount = 1;
-        BBUIPopupPanel.sharedPopupPanel.setButtonLabel(0, BBConfigManager.instance.stringForKey("combat roll attack"));
-        BBUIPopupPanel.sharedPopupPanel.setButtonAction(0, "attackRoll", this.gameObject);
+        GWPopupPanel.sharedPopupPanel.buttonCount = 1;
+        GWPopupPanel.sharedPopupPanel.setButtonLabel(0, BBConfigManager.instance.stringForKey("combat roll attack"));
+        GWPopupPanel.sharedPopupPanel.setButtonAction(0, "attackRoll", this.gameObject);
     }
 
     public void addDefendButton () {
-        BBUIPopupPanel.sharedPopupPanel.buttonCount = 1;
-        BBUIPopupPanel.sharedPopupPanel.setButtonLabel(0, BBConfigManager.instance.stringForKey("combat roll defend"));
-        BBUIPopupPanel.sharedPopupPanel.setButtonAction(0, "defendRoll", this.gameObject);
+        GWPopupPanel.sharedPopupPanel.buttonCount = 1;
+        GWPopupPanel.sharedPopupPanel.setButtonLabel(0, BBConfigManager.instance.stringForKey("combat roll defend"));
+        GWPopupPanel.sharedPopupPanel.setButtonAction(0, "defendRoll", this.gameObject);
     }
 
     public void addFitnessButton () {
@@ -618,17 +618,17 @@ public class GACombatController : MonoBehaviour {
             if (player.fitness > 2) {
                 // Appends after the buttons already set, so addAttackButton must run first to
                 // reset the count to 1.
-                int index = BBUIPopupPanel.sharedPopupPanel.buttonCount ++;
-                BBUIPopupPanel.sharedPopupPanel.setButtonLabel(index, BBConfigManager.instance.stringForKey("combat roll fitness"));
-                BBUIPopupPanel.sharedPopupPanel.setButtonAction(index, "playerFitness", this.gameObject);
+                int index = GWPopupPanel.sharedPopupPanel.buttonCount ++;
+                GWPopupPanel.sharedPopupPanel.setButtonLabel(index, BBConfigManager.instance.stringForKey("combat roll fitness"));
+                GWPopupPanel.sharedPopupPanel.setButtonAction(index, "playerFitness", this.gameObject);
             }
         }
     }
 
     public void addOptionsButton() {
-        int index = BBUIPopupPanel.sharedPopupPanel.buttonCount ++;
-        BBUIPopupPanel.sharedPopupPanel.setButtonLabel(index, BBConfigManager.instance.stringForKey("combat roll options"));
-        BBUIPopupPanel.sharedPopupPanel.setButtonAction(index, "showCombatOptions", this.gameObject);
+        int index = GWPopupPanel.sharedPopupPanel.buttonCount ++;
+        GWPopupPanel.sharedPopupPanel.setButtonLabel(index, BBConfigManager.instance.stringForKey("combat roll options"));
+        GWPopupPanel.sharedPopupPanel.setButtonAction(index, "showCombatOptions", this.gameObject);
     }
 
     public void moveViewerTo( GACombatant combatant ) {
@@ -643,11 +643,11 @@ public class GACombatController : MonoBehaviour {
         int killValue = BBConfigManager.instance.intForKey ("GA Combat enemy death vitality");
         if (enemy1.vitality > killValue) { return false; }
         if (enemy2 != null && enemy2.vitality > killValue) { return false; }
-        BBUIPopupPanel.sharedPopupPanel.setPopupContents(BBConfigManager.instance.stringForKey("combat win").Replace ("<insert>", currentEnemy().combatantName));
-        BBUIPopupPanel.sharedPopupPanel.buttonCount = 1;
-        BBUIPopupPanel.sharedPopupPanel.setButtonLabel(0, BBConfigManager.instance.stringForKey("combat win ok"));
-        BBUIPopupPanel.sharedPopupPanel.setButtonAction(0, "finalTap", this.gameObject);
-        BBUIPopupPanel.sharedPopupPanel.showPopup();
+        GWPopupPanel.sharedPopupPanel.setPopupContents(BBConfigManager.instance.stringForKey("combat win").Replace ("<insert>", currentEnemy().combatantName));
+        GWPopupPanel.sharedPopupPanel.buttonCount = 1;
+        GWPopupPanel.sharedPopupPanel.setButtonLabel(0, BBConfigManager.instance.stringForKey("combat win ok"));
+        GWPopupPanel.sharedPopupPanel.setButtonAction(0, "finalTap", this.gameObject);
+        GWPopupPanel.sharedPopupPanel.showPopup();
         storyLink.pickupLinkItem("WIN");
         didWin = true;
         return true;
@@ -657,11 +657,11 @@ public class GACombatController : MonoBehaviour {
         // In a noPlayer battle the fight continues while the proxy is at or above the floor.
         if (noPlayer && proxy.vitality >= proxyMinVitality) { return false; }
         if (player.vitality > 0) { return false; }
-        BBUIPopupPanel.sharedPopupPanel.setPopupContents(BBConfigManager.instance.stringForKey("combat lose").Replace ("<insert>", currentEnemy().combatantName));
-        BBUIPopupPanel.sharedPopupPanel.buttonCount = 1;
-        BBUIPopupPanel.sharedPopupPanel.setButtonLabel(0, BBConfigManager.instance.stringForKey("combat lose ok"));
-        BBUIPopupPanel.sharedPopupPanel.setButtonAction(0, "finalTap", this.gameObject);
-        BBUIPopupPanel.sharedPopupPanel.showPopup();
+        GWPopupPanel.sharedPopupPanel.setPopupContents(BBConfigManager.instance.stringForKey("combat lose").Replace ("<insert>", currentEnemy().combatantName));
+        GWPopupPanel.sharedPopupPanel.buttonCount = 1;
+        GWPopupPanel.sharedPopupPanel.setButtonLabel(0, BBConfigManager.instance.stringForKey("combat lose ok"));
+        GWPopupPanel.sharedPopupPanel.setButtonAction(0, "finalTap", this.gameObject);
+        GWPopupPanel.sharedPopupPanel.showPopup();
         storyLink.pickupLinkItem("LOSE");
         return true;
     }
@@ -670,11 +670,11 @@ public class GACombatController : MonoBehaviour {
         // A link round count of zero or less means no draw limit.
         if (storyLink.roundCount <= 0) { return false; }
         if (storyLink.roundCount > roundCount) { return false; }
-        BBUIPopupPanel.sharedPopupPanel.setPopupContents(BBConfigManager.instance.stringForKey("combat draw").Replace ("<insert>", currentEnemy().combatantName));
-        BBUIPopupPanel.sharedPopupPanel.buttonCount = 1;
-        BBUIPopupPanel.sharedPopupPanel.setButtonLabel(0, BBConfigManager.instance.stringForKey("combat draw ok"));
-        BBUIPopupPanel.sharedPopupPanel.setButtonAction(0, "finalTap", this.gameObject);
-        BBUIPopupPanel.sharedPopupPanel.showPopup();
+        GWPopupPanel.sharedPopupPanel.setPopupContents(BBConfigManager.instance.stringForKey("combat draw").Replace ("<insert>", currentEnemy().combatantName));
+        GWPopupPanel.sharedPopupPanel.buttonCount = 1;
+        GWPopupPanel.sharedPopupPanel.setButtonLabel(0, BBConfigManager.instance.stringForKey("combat draw ok"));
+        GWPopupPanel.sharedPopupPanel.setButtonAction(0, "finalTap", this.gameObject);
+        GWPopupPanel.sharedPopupPanel.showPopup();
         storyLink.pickupLinkItem("DRAW");
         return true;
     }

@@ -874,7 +874,7 @@ public class GWCombatController : MonoBehaviour {
 			
 			weaponRangedSprite.MakePixelPerfect();
 			weaponRangedSprite.transform.localScale = weaponRangedSprite.transform.localScale * 0.35f;
-			if (_currInitRound == _thePlayer.initiative && _thePlayer.GetCurrAP() > 0 && currWeap.CurrAmmo() > 0)
+			if (_currInitRound == _thePlayer.initiative && _thePlayer.GetCurrAP() > 0 && (currWeap.CurrAmmo() > 0 || currWeap.CurrClip() > 0))
 			{
 				attackButton.UpdateColor(true,true);
 				attackButton.isEnabled = true;
@@ -1147,7 +1147,7 @@ public class GWCombatController : MonoBehaviour {
 		if (target.wounds == 0 && target.GetEnemyID() == _assassinTarget)
 		{
 			_storyLink.pickupLinkItem("WIN");
-			combatPopup.setPopupContents(BBConfigManager.instance.stringForKey("gwcombat draw result"));
+			combatPopup.setPopupContents(BBConfigManager.instance.stringForKey("gwcombat win result"));
 			combatPopup.buttonCount = 1;
 			combatPopup.setButtonLabel(0, BBConfigManager.instance.stringForKey("gwcombat win ok"));
 			combatPopup.setButtonAction(0, "finalTap", base.gameObject);
@@ -1211,8 +1211,7 @@ public class GWCombatController : MonoBehaviour {
 		
 		for (int i =0; i < enemyList.Count; i++)
 		{
-			// This proximity check counts dead enemies too, unlike the advance check.
-			if (enemyList[i].GetCurrProximity() == 0)
+			if (enemyList[i].GetCurrProximity() == 0 && enemyList[i].wounds > 0)
 			{
 				setWaitForClick(WAIT_FOR_ACTION_DELAY);
 				return;
@@ -1568,7 +1567,7 @@ public class GWCombatController : MonoBehaviour {
 	/// </summary>
 	public bool checkExtraWin()
 	{
-		bool win = true;
+		bool win = false;
 		bool draw = false;
 		bool lose = false;
 			for (int i =0; i < enemyList.Count; i++)
@@ -1609,7 +1608,7 @@ public class GWCombatController : MonoBehaviour {
 			{
 				
 				_storyLink.pickupLinkItem("WIN");
-				combatPopup.setPopupContents(BBConfigManager.instance.stringForKey("gwcombat draw result"));
+				combatPopup.setPopupContents(BBConfigManager.instance.stringForKey("gwcombat win result"));
 				combatPopup.buttonCount = 1;
 				combatPopup.setButtonLabel(0, BBConfigManager.instance.stringForKey("gwcombat win ok"));
 				combatPopup.setButtonAction(0, "finalTap", base.gameObject);
@@ -1622,7 +1621,7 @@ public class GWCombatController : MonoBehaviour {
 				combatPopup.setButtonAction(0, "finalTap", base.gameObject);
 			}else{
 				_storyLink.pickupLinkItem("LOSE");
-				combatPopup.setPopupContents(BBConfigManager.instance.stringForKey("gwcombat draw result"));
+				combatPopup.setPopupContents(BBConfigManager.instance.stringForKey("gwcombat lose result"));
 				combatPopup.buttonCount = 1;
 				combatPopup.setButtonLabel(0, BBConfigManager.instance.stringForKey("gwcombat lose ok"));
 				combatPopup.setButtonAction(0, "finalTap", base.gameObject);
@@ -1706,9 +1705,9 @@ public class GWCombatController : MonoBehaviour {
 		base.SendMessage("hideCombatSheet",SendMessageOptions.DontRequireReceiver);
 		BBMasterLayout masterLayout = GameObject.FindGameObjectWithTag("masterLayout").GetComponent<BBMasterLayout>();
         
-        masterLayout.rollDidComplete();
-		
 		applyResultsToCharacter();
+		
+        masterLayout.rollDidComplete();
 		
 		BBNotificationServer.instance.postNotification("BBCrossfadeToBackground");
 		modelCamera.gameObject.SetActive(false);
@@ -1762,6 +1761,7 @@ public class GWCombatController : MonoBehaviour {
 		for (int i = 0; i < _thePlayer.rangeWeapList.Count; i++)
 		{
 			BBInventoryItem ammoItem = _character.inventoryItem(_thePlayer.rangeWeapList[i].AmmoID());
+			if (ammoItem == null) continue;
 			ammoItem.resetQuantity(_thePlayer.rangeWeapList[i].CurrAmmo() + _thePlayer.rangeWeapList[i].CurrClip());
 			if (ammoItem.quantity < 0)
 			{

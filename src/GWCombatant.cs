@@ -692,7 +692,8 @@ public class GWCombatant : MonoBehaviour
 	{
 		if(fx == null)
 		{
-			return;
+			if(damage != 0)
+				DealDamage(damage);
 		}
 		else
 		{
@@ -815,8 +816,12 @@ public class GWCombatant : MonoBehaviour
 				bestArmour = currArmourRecord;
 			}
 		}
-		combatantArmour.armourName = bestArmour.name;
-		combatantArmour.saveValue = bestArmour.statValue;
+		combatantArmour = new GWArmour();
+		if(bestArmour != null)
+		{
+			combatantArmour.armourName = bestArmour.name;
+			combatantArmour.saveValue = bestArmour.statValue;
+		}
 		
 		combatantName = aCharacter.name();
 		profile = GWCombatAI.PLAYER;

@@ -89,7 +89,7 @@ public class GWEmperorsTarot : MonoBehaviour {
 
 		// A positive total means a win; the loop is repeated in checkLose, so any change to the
 		// scoring rule must be made in both places.
-		if (winTotal > 0) {
+		if (winTotal <= 0) {
 			return;
 		}
 
@@ -116,7 +116,7 @@ public class GWEmperorsTarot : MonoBehaviour {
 		}
 
 		// A negative total means a loss. For example, picks 1, 3, 2 give -1 -1 +1 = -1.
-		if (winTotal < 0) {
+		if (winTotal >= 0) {
 			return;
 		}
 

@@ -269,7 +269,7 @@ public class GWWeapon {
 			// Logs a statID check, but the strength read below only uses strengthValue.
 			Debug.Log("RANGED STRENGTH:" + record.ContainsKey("statID").ToString());
 			
-			strength = BBSystemHelper.intFromHashObject((record["strengthValue"] as string));
+			strength = BBSystemHelper.intFromHashObject(record["strengthValue"]);
 
 			
 			weaponName = rangedItem.name;
@@ -325,20 +325,20 @@ public class GWWeapon {
 		switch(record["wepBonusID"] as string)
 		{
 			case "strength" : 
-				_strengthBonus = BBSystemHelper.intFromHashObject(record["wepBonusValue"] as string);
+				_strengthBonus = BBSystemHelper.intFromHashObject(record["wepBonusValue"]);
 			break;
 			
 			
 			case "toughness" : 
-				_toughBonus = BBSystemHelper.intFromHashObject(record["wepBonusValue"] as string);
+				_toughBonus = BBSystemHelper.intFromHashObject(record["wepBonusValue"]);
 			break;
 				
 			case "armourID" : 
-				_armourBonus = BBSystemHelper.intFromHashObject(record["wepBonusValue"] as string);
+				_armourBonus = BBSystemHelper.intFromHashObject(record["wepBonusValue"]);
 			break;
 			
 			case "weaponsskill" : 
-				_weaponBonus = BBSystemHelper.intFromHashObject(record["wepBonusValue"] as string);
+				_weaponBonus = BBSystemHelper.intFromHashObject(record["wepBonusValue"]);
 			break;
 				
 			default:

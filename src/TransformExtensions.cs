@@ -33,4 +33,17 @@ public static class TransformExtensions
             child.moveToLayerRecursively(layer);
         }
     }
+
+    /// <summary>
+    /// Moves the local position to "to" over duration seconds; a new call replaces a running move.
+    /// </summary>
+    public static void localPositionTo(this Transform self, float duration, Vector3 to)
+    {
+        BBLocalPositionTween tween = self.gameObject.GetComponent<BBLocalPositionTween>();
+        if (tween == null)
+        {
+            tween = self.gameObject.AddComponent<BBLocalPositionTween>();
+        }
+        tween.moveTo(duration, to);
+    }
 }

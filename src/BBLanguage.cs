@@ -1,0 +1,7 @@
+public enum BBLanguage {
+	ENGLISH,
+	FRENCH,
+	SPANISH,
+	ITALIAN,
+	GERMAN
+}

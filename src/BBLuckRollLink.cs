@@ -1,0 +1,24 @@
+using UnityEngine;
+
+/// <summary>
+/// Luck test: lucky when the roll is at most the luck stat (item gameID+"PASS"), otherwise
+/// gameID+"FAIL"; each test spends one point of luck. Texts and sounds come from the skill keys
+/// with statID "luck" ("luck roll pass" ...).
+/// </summary>
+public class BBLuckRollLink : BBSkillLink {
+
+	public BBLuckRollLink(BBHashTable aRecord) : base(aRecord) {
+		if(record["statID"] == null)
+			statID = "luck";
+	}
+
+	override public void rollDidCompleteWithTotal(int resultsTotal) {
+		diceResultsTotal = resultsTotal;
+		pickupLinkItem(1);
+		BBInventoryItem luck = BBGameController.instance.character.inventoryItem(statID);
+		didPass = diceResultsTotal <= luck.quantity;
+		string itemID = gameID + (didPass ? "PASS" : "FAIL");
+		BBGameController.instance.character.pickupItem(new BBInventoryItem(itemID, "roll", itemID, 1, 0));
+		luck.resetQuantity(luck.quantity - 1);
+	}
+}

@@ -1,0 +1,4 @@
+public enum BBResolutionMode {
+	LOW,
+	HIGH
+}

@@ -1,0 +1,6 @@
+public enum BBTextStyle
+{
+	NORMAL,
+	BOLD,
+	ITALIC
+}

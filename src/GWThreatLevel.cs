@@ -1,0 +1,7 @@
+public enum GWThreatLevel
+{
+	LOW,
+	MEDIUM,
+	HIGH,
+	EXTREME
+}

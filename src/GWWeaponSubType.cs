@@ -1,0 +1,6 @@
+public enum GWWeaponSubType
+{
+	MELEE,
+	RANGED,
+	SHIELD
+}

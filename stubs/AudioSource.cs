@@ -1,0 +1,33 @@
+// Stand-in for UnityEngine.AudioSource and AudioClip: keeps the playing state over the clip's length, no sound.
+namespace UnityEngine
+{
+	public class AudioClip : Object
+	{
+		public float length;
+	}
+
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip;
+		public float volume = 1f;
+		public float pitch = 1f;
+		public bool loop;
+		public bool mute;
+		public bool playOnAwake = true;
+		bool playing;
+		float startedAt;
+
+		public bool isPlaying { get { return playing && clip != null && (loop || Time.time < startedAt + clip.length / Mathf.Max(Mathf.Abs(pitch), 0.01f)); } }
+
+		public void Play()
+		{
+			playing = clip != null;
+			startedAt = Time.time;
+			Debug.Log("audio: play " + (clip != null ? clip.name : "null"));
+		}
+
+		public void Stop() { playing = false; }
+		public void Pause() { playing = false; }
+		public void PlayOneShot(AudioClip oneShot) { Debug.Log("audio: play " + (oneShot != null ? oneShot.name : "null")); }
+	}
+}

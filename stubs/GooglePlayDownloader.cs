@@ -1,0 +1,8 @@
+// Stand-in for the Google Play expansion-file downloader: this is not Android.
+public static class GooglePlayDownloader
+{
+	public static bool RunningOnAndroid() { return false; }
+	public static string GetExpansionFilePath() { return null; }
+	public static string GetMainOBBPath(string expansionFilePath) { return null; }
+	public static void FetchOBB() { }
+}

@@ -1,0 +1,60 @@
+// Stand-in for UnityEngine.Social (Game Center) with IAchievement and ILocalUser: achievements kept in memory.
+using System;
+using System.Collections.Generic;
+using UnityEngine.SocialPlatforms;
+
+namespace UnityEngine.SocialPlatforms
+{
+	public interface IAchievement
+	{
+		string id { get; set; }
+		double percentCompleted { get; set; }
+		bool completed { get; }
+		void ReportProgress(Action<bool> callback);
+	}
+
+	public interface ILocalUser
+	{
+		bool authenticated { get; }
+	}
+}
+
+namespace UnityEngine
+{
+	public static class Social
+	{
+		class Achievement : IAchievement
+		{
+			public string id { get; set; }
+			public double percentCompleted { get; set; }
+			public bool completed { get { return percentCompleted >= 100.0; } }
+			public void ReportProgress(Action<bool> callback) { Social.ReportProgress(id, percentCompleted, callback); }
+		}
+
+		class LocalUser : ILocalUser
+		{
+			public bool authenticated { get { return false; } }
+		}
+
+		static Dictionary<string, double> reported = new Dictionary<string, double>();
+
+		static ILocalUser user = new LocalUser();
+
+		public static ILocalUser localUser { get { return user; } }
+
+		public static IAchievement CreateAchievement() { return new Achievement(); }
+
+		public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
+		{
+			reported[achievementID] = progress;
+			if (callback != null) callback(true);
+		}
+
+		public static void LoadAchievements(Action<IAchievement[]> callback)
+		{
+			List<IAchievement> list = new List<IAchievement>();
+			foreach (KeyValuePair<string, double> pair in reported) list.Add(new Achievement { id = pair.Key, percentCompleted = pair.Value });
+			callback(list.ToArray());
+		}
+	}
+}

@@ -1,0 +1,49 @@
+// Stand-in for UnityEngine.WWW: fetches http:, https: and file: addresses on a background task; a coroutine may yield it.
+using System;
+using System.IO;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+	public sealed class WWW
+	{
+		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+		volatile bool finished;
+		byte[] data = new byte[0];
+		string failure;
+
+		public WWW(string url)
+		{
+			Task.Run(() => {
+				try {
+					Uri uri = new Uri(url);
+					if (uri.IsFile) data = File.ReadAllBytes(uri.LocalPath);
+					else {
+						HttpResponseMessage response = client.GetAsync(uri).Result;
+						data = response.Content.ReadAsByteArrayAsync().Result;
+						if (!response.IsSuccessStatusCode) failure = (int)response.StatusCode + " " + response.ReasonPhrase;
+					}
+				}
+				catch (Exception e) { failure = (e is AggregateException ? e.InnerException : e).Message; }
+				finished = true;
+			});
+		}
+
+		public bool isDone { get { return finished; } }
+		public string error { get { return finished ? failure : null; } }
+		public byte[] bytes { get { return finished ? data : new byte[0]; } }
+		public string text { get { return finished ? Encoding.UTF8.GetString(data) : ""; } }
+		public Texture2D texture {
+			get {
+				int w, h;
+				Resources.imageSize(bytes, out w, out h);
+				return new Texture2D(w, h);
+			}
+		}
+
+		public static string EscapeURL(string s) { return Uri.EscapeDataString(s).Replace("%20", "+"); }
+		public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s.Replace('+', ' ')); }
+	}
+}
