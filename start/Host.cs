@@ -89,6 +89,7 @@ public static class Host
 			else if (c is UITexture && ((UITexture)c).mainTexture != null) shown = "<" + ((UITexture)c).mainTexture.name + ">";
 			if (string.IsNullOrEmpty(shown) || !c.gameObject.activeInHierarchy) continue;
 			if (c is UIWidget && (!((UIWidget)c).enabled || ((UIWidget)c).alpha <= 0f)) continue;
+			if (Mathf.Abs(c.transform.lossyScale.x) < 0.01f || Mathf.Abs(c.transform.lossyScale.y) < 0.01f) continue;
 			if (c.renderer != null && !c.renderer.enabled) continue;
 			Vector3 view;
 			if (!inView(c.transform.position, out view)) continue;

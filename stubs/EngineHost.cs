@@ -135,6 +135,10 @@ namespace UnityEngine
 		{
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.go = go;
+			// As Unity's serialization does, a public field of a [Serializable] class of the game's is never null.
+			foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public))
+				if (f.GetValue(c) == null && f.FieldType.IsClass && f.FieldType.Assembly != typeof(object).Assembly && f.FieldType.IsDefined(typeof(SerializableAttribute), false))
+					f.SetValue(c, Activator.CreateInstance(f.FieldType, true));
 			go.components.Add(c);
 			return c;
 		}
