@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Full-screen picture viewer on the GameObject "bigImage": the picture over a coloured backdrop
-/// (the flag); a click hides both.
+/// (the flag).
 /// </summary>
 public class BBBigImage : MonoBehaviour
 {
@@ -31,11 +31,5 @@ public class BBBigImage : MonoBehaviour
 		image.transform.localScale = new Vector3(width, height, 1);
 		flag.gameObject.SetActive(true);
 		image.gameObject.SetActive(true);
-	}
-	
-	public void OnClick()
-	{
-		image.gameObject.SetActive(false);
-		flag.gameObject.SetActive(false);
 	}
 }

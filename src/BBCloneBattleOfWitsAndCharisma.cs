@@ -213,6 +213,10 @@ public class BBCloneBattleOfWitsAndCharisma : MonoBehaviour {
 	
 	public void checkWin(){
 		
+		if(pickCount == 0 || charismaPickCount == 0){
+			return;
+		}
+		
 		if(largestPick + playerSkill <= enemySkill){
 			return;
 		}

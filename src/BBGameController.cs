@@ -61,13 +61,13 @@ public class BBGameController : MonoBehaviour
     }
     
     
-    void onApplicationQuit()
+    void OnApplicationQuit()
 	{
         BBNotificationServer.instance.postNotification("BBGameSaveNotification");
     }
     
     
-    void onApplicationPause()
+    void OnApplicationPause(bool paused)
 	{
         BBNotificationServer.instance.postNotification("BBGameSaveNotification");
     }
@@ -178,8 +178,8 @@ public class BBGameController : MonoBehaviour
 
     public void BBGameSaveNotification()
     {
-        // Books without game state skip autosaves.
-        if (nonGameBook)
+        // Books without game state, and a session with no character yet, skip autosaves.
+        if (nonGameBook || character == null)
         {
             return;
         }

@@ -86,6 +86,7 @@ public class BBInlineImage : MonoBehaviour
 		BBFullScreenImage fullScreenImage = bigImage.GetComponent<BBFullScreenImage>();
 		fullScreenImage.resourceDirectory = resourceDirectory;
 		fullScreenImage.imageName = imageName;
+		fullScreenImage.image.listedImageSize = listedImageSize;
 		fullScreenImage.showImage();
 	}
 

@@ -42,7 +42,7 @@ public class BBLayoutLine
 		squeezyImageXOffset = 0;
 		linebreak = false;
 		hasImage = false;
-		// maxX is the right edge; addIndent later narrows it and width together.
+		// maxX is the right edge; addIndent narrows width from the left.
 		maxX = drawPoint.x + width;
 	}
 
@@ -59,8 +59,7 @@ public class BBLayoutLine
 		word.gameObject.transform.localPosition = insertionPoint;
 		words.Add(word);
 		totalWordWidth += wl;
-		// insertionPoint always sits one space past the last item, which centre layout subtracts
-		// again.
+		// insertionPoint always sits one space past the last item, which centre layout takes back.
 		insertionPoint.x += wl + spaceWidth;
 		return true;
 	}
@@ -91,7 +90,7 @@ public class BBLayoutLine
 	public void layoutCenterAlign() {
 		
 		float diffFromEnd = maxX - insertionPoint.x;
-		diffFromEnd -= spaceWidth;
+		diffFromEnd += spaceWidth;
 		diffFromEnd /= 2.0f;
 		foreach(MonoBehaviour w in words)  {
 
@@ -195,7 +194,6 @@ public class BBLayoutLine
 	{
 		drawPoint.x += indentWidth;
 		insertionPoint.x += indentWidth;
-		maxX -= indentWidth;
 		width -= indentWidth;
 	}
 	

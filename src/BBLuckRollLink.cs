@@ -2,8 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Luck test: lucky when the roll is at most the luck stat (item gameID+"PASS"), otherwise
-/// gameID+"FAIL"; each test spends one point of luck. Texts and sounds come from the skill keys
-/// with statID "luck" ("luck roll pass" ...).
+/// gameID+"FAIL". Texts and sounds come from the skill keys with statID "luck" ("luck roll pass" ...).
 /// </summary>
 public class BBLuckRollLink : BBSkillLink {
 
@@ -15,10 +14,8 @@ public class BBLuckRollLink : BBSkillLink {
 	override public void rollDidCompleteWithTotal(int resultsTotal) {
 		diceResultsTotal = resultsTotal;
 		pickupLinkItem(1);
-		BBInventoryItem luck = BBGameController.instance.character.inventoryItem(statID);
-		didPass = diceResultsTotal <= luck.quantity;
+		didPass = diceResultsTotal <= BBGameController.instance.character.inventoryItem(statID).quantity;
 		string itemID = gameID + (didPass ? "PASS" : "FAIL");
 		BBGameController.instance.character.pickupItem(new BBInventoryItem(itemID, "roll", itemID, 1, 0));
-		luck.resetQuantity(luck.quantity - 1);
 	}
 }

@@ -227,6 +227,7 @@ public class BBMultiPassLayoutSection
 		image.transform.parent = currentLine.transform;
 		image.transform.localPosition = new Vector3(lineWidth / 2, -spaceAbove - image.finalHeight / 2, 0);
 		currentLine.line.height = spaceAbove + image.finalHeight + BBConfigManager.instance.floatForKey("imageSpaceBelow");
+		image.gameObject.SendMessage("placeRemoteCollider", SendMessageOptions.DontRequireReceiver);
 		newLine();
 	}
 	
@@ -275,7 +276,10 @@ public class BBMultiPassLayoutSection
 			if(value == "center") {
 				textAlignment = BBTextAlignment.CENTER;
 			}
-			currentLine.line.textAlignment = textAlignment;
+			// Lines already holding words keep the alignment they began with.
+			if(currentLine.line.totalWordWidth == 0) {
+				currentLine.line.textAlignment = textAlignment;
+			}
 		}
 		
 		// A soft break belongs to the next line begun, so the paragraph in progress is not cut.
@@ -289,6 +293,7 @@ public class BBMultiPassLayoutSection
 		
 		if(type == "forcePagebreak") {
 			if(currentLine.line.totalWordWidth > 0) {
+				currentLine.line.linebreak = true;
 				newLine();
 			}
 			currentLine.forcePagebreak = true;

@@ -148,6 +148,8 @@ public class GWPopupPanel : MonoBehaviour
 			buttonIndex = int.Parse(split[1]);
 		}
 		
+		// The press takes the selection from the input, as NGUI's camera would.
+		inputField.selected = false;
 		performAction(buttonIndex);
 		
 		unNameButtons();
@@ -241,6 +243,7 @@ public class GWPopupPanel : MonoBehaviour
 			}
 			
 		}
+		inputField.defaultText = label;
 	}
 	
 	public string inputString()
@@ -321,6 +324,8 @@ public class GWPopupPanel : MonoBehaviour
 			popup();
 		}
 		
+		// A popup with an input opens with the field selected for typing.
+		inputField.selected = inputField.gameObject.activeSelf;
 		BBNotificationServer.instance.postNotification("BBOpenPopupNotification");
 	}
 	

@@ -1,12 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using UnityEngine;
 
 /// <summary>
 /// The host's part of the program: boots the engine stand-in with the scenes the start builds,
-/// and carries out the typed commands (click, key, type, tap, drag, wait, screen, quit).
+/// and carries out the typed commands (click, key, type, tap, drag, pinch, wait, screen, quit).
 /// </summary>
 public static class Host
 {
@@ -52,6 +53,15 @@ public static class Host
 				for (int step = 1; step <= 10; step++) EngineHost.MouseMove(Vector3.Lerp(from, to, step / 10f));
 				EngineHost.MouseUp(to);
 				break;
+			case "pinch":
+				Vector3 centre = new Vector3(float.Parse(words[1]), float.Parse(words[2]), 0);
+				for (int step = 0; step <= 11; step++)
+				{
+					float spread = Mathf.Lerp(float.Parse(words[3]), float.Parse(words[4]), step / 10f) / 2f;
+					TouchPhase phase = step == 0 ? TouchPhase.Began : step == 11 ? TouchPhase.Ended : TouchPhase.Moved;
+					EngineHost.TouchFrame(finger(0, centre.x - spread, centre.y, phase), finger(1, centre.x + spread, centre.y, phase));
+				}
+				break;
 			case "wait":
 				EngineHost.RunSeconds(words.Length > 1 ? float.Parse(words[1]) : settleSeconds);
 				return "";
@@ -67,13 +77,45 @@ public static class Host
 		return "";
 	}
 
+	static Touch finger(int id, float x, float y, TouchPhase phase)
+	{
+		Touch touch = new Touch();
+		touch.fingerId = id;
+		touch.position = new Vector2(x, y);
+		touch.phase = phase;
+		return touch;
+	}
+
+	/// <summary>The Nth active object of that name: those on screen first, in screen order.</summary>
 	public static GameObject findActive(string name, int n)
 	{
+		List<KeyValuePair<Vector3, GameObject>> found = new List<KeyValuePair<Vector3, GameObject>>();
 		foreach (GameObject go in UnityEngine.Object.FindObjectsOfType(typeof(GameObject)))
 		{
-			if (go.name == name && go.activeInHierarchy && --n == 0) return go;
+			Vector3 view;
+			if (go.name == name && go.activeInHierarchy && (go.collider == null || go.collider.enabled)) found.Add(new KeyValuePair<Vector3, GameObject>(inView(go.transform.position, out view) ? view : new Vector3(0, 0, float.MaxValue), go));
 		}
-		return null;
+		Comparison<Vector3> order = readingOrder();
+		found = found.OrderBy(f => f, Comparer<KeyValuePair<Vector3, GameObject>>.Create((a, b) => order(a.Key, b.Key))).ToList();
+		return n >= 1 && n <= found.Count ? found[n - 1].Value : null;
+	}
+
+	/// <summary>
+	/// Screen order: by camera, rows top down, left to right. A camera showing laid-out words (text meshes
+	/// named as their text) of which none crosses the middle of the screen shows two pages: left one first.
+	/// </summary>
+	static Comparison<Vector3> readingOrder()
+	{
+		HashSet<float> wordCameras = new HashSet<float>(), oneColumn = new HashSet<float>();
+		foreach (TextMesh mesh in UnityEngine.Object.FindObjectsOfType(typeof(TextMesh)))
+		{
+			Vector3 start, end;
+			if (mesh.gameObject.name != mesh.text || !mesh.gameObject.activeInHierarchy || !inView(mesh.transform.position, out start)) continue;
+			wordCameras.Add(start.z);
+			if (start.x < 0.5f && inView(mesh.transform.position + Vector3.right * mesh.renderer.bounds.size.x, out end) && end.x > 0.5f) oneColumn.Add(start.z);
+		}
+		Func<Vector3, int> column = v => wordCameras.Contains(v.z) && !oneColumn.Contains(v.z) && v.x >= 0.5f ? 1 : 0;
+		return (a, b) => a.z != b.z ? a.z.CompareTo(b.z) : column(a) != column(b) ? column(a).CompareTo(column(b)) : Mathf.Abs(a.y - b.y) > 0.01f ? b.y.CompareTo(a.y) : a.x.CompareTo(b.x);
 	}
 
 	/// <summary>The renderer stand-in: every visible label, text mesh and sprite, in screen order.</summary>
@@ -87,17 +129,35 @@ public static class Host
 			else if (c is TextMesh) shown = ((TextMesh)c).text;
 			else if (c is UISprite) shown = "<" + ((UISprite)c).spriteName + ">";
 			else if (c is UITexture && ((UITexture)c).mainTexture != null) shown = "<" + ((UITexture)c).mainTexture.name + ">";
+			else if (c is MeshRenderer && c.GetComponent<TextMesh>() == null && ((MeshRenderer)c).material.mainTexture != null) shown = "<" + ((MeshRenderer)c).material.mainTexture.name + ">";
 			if (string.IsNullOrEmpty(shown) || !c.gameObject.activeInHierarchy) continue;
 			if (c is UIWidget && (!((UIWidget)c).enabled || ((UIWidget)c).alpha <= 0f)) continue;
 			if (Mathf.Abs(c.transform.lossyScale.x) < 0.01f || Mathf.Abs(c.transform.lossyScale.y) < 0.01f) continue;
 			if (c.renderer != null && !c.renderer.enabled) continue;
 			Vector3 view;
 			if (!inView(c.transform.position, out view)) continue;
-			items.Add(new KeyValuePair<Vector3, string>(view, c.gameObject.name + ": " + shown.Replace("\n", " / ")));
+			// A laid-out word and the sprites beside it print as one line.
+			bool word = c is TextMesh && c.gameObject.name == shown;
+			items.Add(new KeyValuePair<Vector3, string>(view, word ? "\u0001" + shown : (c is UISprite ? "\u0002" : "") + c.gameObject.name + ": " + shown.Replace("\n", " / ")));
 		}
-		items.Sort((a, b) => a.Key.z != b.Key.z ? a.Key.z.CompareTo(b.Key.z) : Mathf.Abs(a.Key.y - b.Key.y) > 0.01f ? b.Key.y.CompareTo(a.Key.y) : a.Key.x.CompareTo(b.Key.x));
+		Comparison<Vector3> order = readingOrder();
+		items.Sort((a, b) => order(a.Key, b.Key));
 		StringBuilder text = new StringBuilder();
-		foreach (KeyValuePair<Vector3, string> item in items) text.AppendLine(item.Value);
+		bool wordRow = false;
+		for (int i = 0; i < items.Count; i++)
+		{
+			string item = items[i].Value;
+			bool word = item[0] == '\u0001', sprite = item[0] == '\u0002';
+			if (wordRow && (word || sprite) && items[i].Key.z == items[i - 1].Key.z && Mathf.Abs(items[i].Key.y - items[i - 1].Key.y) <= 0.01f)
+			{
+				text.Append(" ").Append(word ? item.Substring(1) : item.Substring(item.IndexOf(": ") + 2));
+				continue;
+			}
+			if (i > 0) text.AppendLine();
+			wordRow = word;
+			text.Append(word || sprite ? item.Substring(1) : item);
+		}
+		if (items.Count > 0) text.AppendLine();
 		return text.ToString();
 	}
 

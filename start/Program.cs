@@ -17,6 +17,7 @@ public static class Program
 			string output = Host.run(line);
 			if (output.Length > 0) Console.Write(output.EndsWith("\n") ? output : output + "\n");
 		}
+		if (!EngineHost.quitRequested) Application.Quit();
 		return 0;
 	}
 }

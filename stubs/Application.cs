@@ -18,6 +18,6 @@ namespace UnityEngine
 		public static void LoadLevel(int index) { EngineHost.pendingLevel = index; }
 
 		public static void OpenURL(string url) { EngineHost.log("OpenURL: " + url); }
-		public static void Quit() { EngineHost.quitRequested = true; }
+		public static void Quit() { EngineHost.quitRequested = true; EngineHost.everyBehaviour("OnApplicationQuit"); }
 	}
 }

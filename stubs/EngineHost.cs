@@ -44,7 +44,7 @@ namespace UnityEngine
 			clock = levelLoadTime = 0; frameCount = 0;
 			loadedLevel = -1; loadedLevelName = ""; pendingLevel = null; quitRequested = false;
 			keysDown.Clear(); keysHeld.Clear(); keysUp.Clear(); pendingKeys.Clear(); typed = pendingTyped = "";
-			mouseEvents.Clear(); mouseDown = mouseHeld = mouseUp = false; touches.Clear();
+			mouseEvents.Clear(); mouseDown = mouseHeld = mouseUp = false; touches.Clear(); touchFrames.Clear();
 			PlayerPrefs.loaded = null;
 			Resources.cache.Clear();
 		}
@@ -99,7 +99,7 @@ namespace UnityEngine
 			foreach (Component c in go.components.ToArray()) if (!go.destroyed && go.activeInHierarchy) yield return c;
 		}
 
-		static void everyBehaviour(string method)
+		internal static void everyBehaviour(string method)
 		{
 			foreach (GameObject go in objects.ToArray())
 				foreach (Component c in each(go)) {
@@ -135,10 +135,13 @@ namespace UnityEngine
 		{
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.go = go;
-			// As Unity's serialization does, a public field of a [Serializable] class of the game's is never null.
-			foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public))
-				if (f.GetValue(c) == null && f.FieldType.IsClass && f.FieldType.Assembly != typeof(object).Assembly && f.FieldType.IsDefined(typeof(SerializableAttribute), false))
-					f.SetValue(c, Activator.CreateInstance(f.FieldType, true));
+			// As Unity's serialization does, a public list or field of a [Serializable] class of the game's is never null.
+			foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public)) {
+				Type t = f.FieldType;
+				bool list = t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
+				if (f.GetValue(c) == null && (list || t.IsClass && t.Assembly != typeof(object).Assembly && t.IsDefined(typeof(SerializableAttribute), false)))
+					f.SetValue(c, Activator.CreateInstance(t, true));
+			}
 			go.components.Add(c);
 			return c;
 		}
@@ -290,7 +293,7 @@ namespace UnityEngine
 		static bool ready(Coroutine co)
 		{
 			if (co.wait is Coroutine) return ((Coroutine)co.wait).done;
-			if (co.wait is WWW) return ((WWW)co.wait).isDone;
+			if (co.wait is WWW) { while (!((WWW)co.wait).isDone) System.Threading.Thread.Sleep(1); return true; } // a download ends within the frame, so runs repeat exactly
 			if (co.wait is WaitForSeconds) return clock >= co.resumeAt - 1e-6;
 			return true;
 		}
@@ -402,6 +405,7 @@ namespace UnityEngine
 		static List<KeyCode> pendingKeys = new List<KeyCode>();
 		static string pendingTyped = "";
 		static Queue<KeyValuePair<int, Vector3>> mouseEvents = new Queue<KeyValuePair<int, Vector3>>();
+		static Queue<Touch[]> touchFrames = new Queue<Touch[]>();
 
 		public static void KeyDown(KeyCode key) { pendingKeys.Add(key); }
 		public static void TypeText(string s) { pendingTyped += s; }
@@ -409,6 +413,7 @@ namespace UnityEngine
 		public static void MouseDown(Vector3 p) { mouseEvents.Enqueue(new KeyValuePair<int, Vector3>(1, p)); }
 		public static void MouseUp(Vector3 p) { mouseEvents.Enqueue(new KeyValuePair<int, Vector3>(2, p)); }
 		public static void Tap(Vector3 screenPoint) { MouseDown(screenPoint); MouseUp(screenPoint); }
+		public static void TouchFrame(params Touch[] frame) { touchFrames.Enqueue(frame); } // the touches of one frame; none once the queue is empty
 
 		// A key fed by KeyDown is down and held on the next frame and up on the frame after; one mouse event a frame.
 		internal static void beginFrameInput()
@@ -419,6 +424,8 @@ namespace UnityEngine
 			pendingKeys.Clear();
 			typed = pendingTyped;
 			pendingTyped = "";
+			touches.Clear();
+			if (touchFrames.Count > 0) touches.AddRange(touchFrames.Dequeue());
 			if (mouseEvents.Count > 0) {
 				KeyValuePair<int, Vector3> e = mouseEvents.Dequeue();
 				mousePosition = e.Value;

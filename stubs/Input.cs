@@ -25,6 +25,12 @@ namespace UnityEngine
 		public static int touchCount { get { return EngineHost.touches.Count; } }
 		public static Touch[] touches { get { return EngineHost.touches.ToArray(); } }
 		public static Touch GetTouch(int index) { return EngineHost.touches[index]; }
-		public static float GetAxis(string axisName) { return 0f; }
+		// Unity's default axes, unsmoothed: Horizontal from the arrow keys and A/D, Jump from space.
+		public static float GetAxis(string axisName)
+		{
+			if (axisName == "Horizontal") return (GetKey(KeyCode.RightArrow) || GetKey(KeyCode.D) ? 1f : 0f) - (GetKey(KeyCode.LeftArrow) || GetKey(KeyCode.A) ? 1f : 0f);
+			if (axisName == "Jump") return GetKey(KeyCode.Space) ? 1f : 0f;
+			return 0f;
+		}
 	}
 }

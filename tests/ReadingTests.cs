@@ -1,0 +1,211 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class ReadingTests
+{
+	static bool theEndPlayed;
+
+	class EndWatcher : MonoBehaviour
+	{
+		void BBPlayTheEnd() { theEndPlayed = true; }
+	}
+
+	static string screen() { return TestGame.screen(); }
+
+	[Fact]
+	public void J7_NewAdventureShowsSectionOneAsAPage()
+	{
+		TestGame.boot();
+		string page = TestGame.run("click NewAdventure", "screen");
+		Assert.Contains("ARCHIVE #1", page);
+		Assert.Contains("\nThe Sample Crusade\n", page);
+		Assert.Contains("\nThe drop pod lands in the ash wastes. Your squad is gone, and only\n", page);
+		Assert.Contains("imageRenderer: <sampleImage>", page);
+		Assert.Contains("Test your dice at <arrow_off> Meet the traders at <arrow_off>", page);
+		Assert.DoesNotContain("servitor", page);
+		BBInlineImage image = Object.FindObjectOfType(typeof(BBInlineImage)) as BBInlineImage;
+		Assert.Equal(new Vector2(200, 150), new Vector2(image.finalWidth, image.finalHeight));
+	}
+
+	[Fact]
+	public void J8_ArrowKeysTurnPagesAndStopAtTheEnds()
+	{
+		TestGame.boot();
+		string first = TestGame.run("click NewAdventure", "click Autoplay_activeLink 6", "screen");
+		Assert.Contains("ARCHIVE #7", first);
+		Assert.Contains("PageMarkerLeft: 1 / 3", first);
+		Assert.Contains("Dust lies thick", first);
+		Assert.Contains("The first shelf tells", first);
+		Assert.DoesNotContain("The second shelf", first);
+		string second = TestGame.run("key RightArrow", "screen");
+		Assert.Contains("PageMarkerLeft: 2 / 3", second);
+		Assert.Contains("The second shelf", second);
+		Assert.DoesNotContain("Dust lies thick", second);
+		Assert.Contains("PageMarkerRight: 3 / 3", TestGame.run("key RightArrow", "key RightArrow", "screen"));
+		Assert.Contains("At the last shelf", screen());
+		string back = TestGame.run("key LeftArrow", "key LeftArrow", "key LeftArrow", "screen");
+		Assert.Contains("PageMarkerLeft: 1 / 3", back);
+		Assert.Contains("ARCHIVE #7", back);
+	}
+
+	[Fact]
+	public void J9_LinksGoToTheirSectionBlockedLinksDoNothingBackLinkReturns()
+	{
+		string data = TestGame.boot();
+		string ruins = TestGame.run("click NewAdventure", "click Autoplay_activeLink 4", "screen");
+		Assert.Contains("ARCHIVE #5", ruins);
+		Assert.Contains("If you carry a relic, go to <block_off>", ruins);
+		BBCharacter character = BBGameController.instance.character;
+		Assert.Equal(1, character.inventoryItemQuantity("ration"));
+		Assert.False(character.carryingItem("relic"));
+		Assert.Equal(ruins, TestGame.run("click Autoplay_blockedLink", "screen"));
+		Assert.Contains("ARCHIVE #1", TestGame.run("click Autoplay_activeLink 1", "screen"));
+
+		TestGame.run("click Autoplay_activeLink 6", "key RightArrow", "key RightArrow");
+		Assert.Contains("Return to the drop site at", screen());
+		string start = TestGame.run("click Autoplay_activeLink 8", "screen");
+		Assert.Contains("ARCHIVE #1", start);
+		Assert.Contains("PageMarkerLeft: 1 / 1", start);
+		Assert.Equal(0, (Object.FindObjectOfType(typeof(BBPageFlipper)) as BBPageFlipper).pageIndex);
+
+		TestGame.run("click Autoplay_activeLink 4");
+		TestGame.boot(data);
+		Assert.Contains("ARCHIVE #5", TestGame.run("click Continue", "screen"));
+	}
+
+	[Fact]
+	public void J10_SpecialSectionsEndTheStoryOpenAddressesAndSetDifficulty()
+	{
+		TestGame.boot();
+		TestGame.run("click NewAdventure", "click Autoplay_activeLink 6", "key RightArrow", "key RightArrow");
+		string[] difficulty = { "DifficultyLevelClassic", "DifficultyLevelBookworm", "DifficultyLevelNovice" };
+		for (int i = 0; i < 3; i++)
+		{
+			TestGame.run("click Autoplay_activeLink " + (5 + i));
+			Assert.Equal(difficulty[i], PlayerPrefs.GetString("BBCharacterCreateDifficulty"));
+		}
+		TestGame.run("click Autoplay_activeLink 3");
+		Assert.Contains("OpenURL: http://127.0.0.1:8000/moreGamebooks", TestGame.log);
+		Assert.Equal("GamePage", Application.loadedLevelName);
+		string[] toMenu = { "1 review", "2 moreGamebooks", "4 problemReport" };
+		foreach (string link in toMenu)
+		{
+			TestGame.log.Clear();
+			TestGame.run("click Autoplay_activeLink " + link.Split(' ')[0]);
+			Assert.Contains("OpenURL: http://127.0.0.1:8000/" + link.Split(' ')[1], TestGame.log);
+			Assert.Equal("mainMenu", Application.loadedLevelName);
+			TestGame.run("click Continue", "key RightArrow", "key RightArrow");
+		}
+
+		TestGame.run("click Autoplay_activeLink 8", "click Autoplay_activeLink 5");
+		Assert.Contains("ARCHIVE #6", screen());
+		theEndPlayed = false;
+		GameObject watcher = new GameObject("EndWatcher");
+		watcher.AddComponent<EndWatcher>();
+		BBNotificationServer.instance.addObserver(watcher, "BBPlayTheEnd");
+		TestGame.run("click Autoplay_activeLink 2");
+		Assert.True(theEndPlayed);
+		Assert.True(BBGameController.instance.character.isDead());
+		Assert.Equal("mainMenu", Application.loadedLevelName);
+	}
+
+	// ---- layout rules, on sections laid out in the reading scene ----
+
+	static BBMasterLayout layout(string records)
+	{
+		TestGame.boot();
+		TestGame.run("click NewAdventure");
+		BBGameController.instance.section = new BBSection(99, (BBArrayList)BBJSONParser.JsonDecode(records), null);
+		BBMasterLayout master = Object.FindObjectOfType(typeof(BBMasterLayout)) as BBMasterLayout;
+		master.setSectionNeedsReflow();
+		TestGame.run("wait 0.2");
+		return master;
+	}
+
+	/// <summary>The laid-out lines holding words, page by page, each as its words in order.</summary>
+	static List<List<TextMesh>> lines()
+	{
+		return Object.FindObjectsOfType(typeof(BBMultiPassLayoutLine)).Cast<BBMultiPassLayoutLine>()
+			.Where(l => l.gameObject.activeInHierarchy)
+			.Select(l => l.GetComponentsInChildren<TextMesh>().Where(t => t.gameObject.activeInHierarchy).OrderBy(t => t.transform.localPosition.x).ToList())
+			.Where(words => words.Count > 0)
+			.OrderBy(words => words[0].transform.parent.position.x).ThenByDescending(words => words[0].transform.parent.position.y).ToList();
+	}
+
+	static float left(TextMesh word) { return word.transform.localPosition.x; }
+	static float right(TextMesh word) { return left(word) + word.renderer.bounds.size.x; }
+	static string text(List<TextMesh> line) { return string.Join(" ", line.Select(w => w.text)); }
+
+	const string paragraph = "Servitors shuffle between the stacks, their lamps throwing long shadows over scrolls older than the Imperium. ";
+
+	[Fact]
+	public void FullLinesAreFilledAndJustifiedTheParagraphEndIsLeftAligned()
+	{
+		string fives = string.Concat(Enumerable.Repeat("seven dusty tomes stood above eight stone vault doors where monks watch ", 5));
+		layout("[{\"type\":\"parabreak\"},{\"type\":\"text\",\"value\":\"" + fives + "at last\"},{\"type\":\"parabreak\"},{\"type\":\"text\",\"value\":\"Read on.\"}]");
+		List<List<TextMesh>> all = lines();
+		Assert.Equal(7, all.Count);
+		Assert.Equal(30f, left(all[0][0]), 2);
+		for (int i = 0; i < 5; i++)
+		{
+			Assert.Equal(400f, right(all[i].Last()), 0);
+			float natural = all[i].Sum(w => w.text.Length * 6f) + 6f * all[i].Count;
+			Assert.True(natural + all[i + 1][0].text.Length * 6f > 400f - left(all[i][0]) + 3.6f * all[i].Count, "line " + i + " could take the next word");
+		}
+		List<TextMesh> last = all[5];
+		Assert.Equal("watch at last", text(last));
+		for (int i = 1; i < last.Count; i++) Assert.Equal(6f, left(last[i]) - right(last[i - 1]), 2);
+		Assert.Equal("Read on.", text(all[6]));
+		Assert.Equal(30f, left(all[6][0]), 2);
+	}
+
+	[Fact]
+	public void CentredLineHasEqualMarginsAndFontTagsChangeTheFont()
+	{
+		layout("[{\"type\":\"font\",\"value\":\"bold\"},{\"type\":\"align\",\"value\":\"center\"},{\"type\":\"text\",\"value\":\"The Title\"},{\"type\":\"font\",\"value\":\"italic\"},{\"type\":\"align\",\"value\":\"justify\"},{\"type\":\"parabreak\"},{\"type\":\"text\",\"value\":\"Words.\"}]");
+		List<List<TextMesh>> all = lines();
+		Assert.Equal("The Title", text(all[0]));
+		Assert.Equal(left(all[0][0]), 400f - right(all[0][1]), 2);
+		Assert.Equal("SerifBold", all[0][0].font.name);
+		Assert.Equal("SerifItalic", all[1][0].font.name);
+		Assert.Equal(30f, left(all[1][0]), 2);
+	}
+
+	[Fact]
+	public void PagesBreakOnOverflowOnForcedBreaksAndAtASoftBreakWhenThePageOverflows()
+	{
+		string many = string.Concat(Enumerable.Repeat(paragraph, 30));
+		BBMasterLayout master = layout("[{\"type\":\"text\",\"value\":\"" + many + "\"},{\"type\":\"forcePagebreak\"},{\"type\":\"text\",\"value\":\"Alone.\"}]");
+		List<List<TextMesh>> all = lines();
+		Assert.Equal(3, master.layoutSection.pageCount);
+		Assert.Equal(2, master.pageCount);
+		float pageTop = all[0][0].transform.parent.position.y;
+		List<List<TextMesh>> second = all.Where(l => l[0].transform.parent.position.x > all[0][0].transform.parent.position.x + 100).ToList();
+		Assert.Equal(pageTop, second[0][0].transform.parent.position.y, 2);
+		Assert.Equal(40, all.Count - second.Count);
+		Assert.Equal("Alone.", text(all.Last()));
+		Assert.True(all.Last()[0].transform.parent.position.x > 500, "the forced break starts the next spread");
+
+		string half = string.Concat(Enumerable.Repeat(paragraph, 15));
+		master = layout("[{\"type\":\"text\",\"value\":\"" + half + "\"},{\"type\":\"pagebreak\"},{\"type\":\"parabreak\"},{\"type\":\"text\",\"value\":\"After the break. " + half + "\"}]");
+		List<TextMesh> after = lines().First(l => l[0].text == "After");
+		Assert.Equal(pageTop, after[0].transform.parent.position.y, 2);
+		Assert.Equal(2, master.layoutSection.pageCount);
+	}
+
+	[Fact]
+	public void BlockedLinkCannotBeFollowedUntilItsConditionHolds()
+	{
+		BBMasterLayout master = layout("[{\"type\":\"turnto\",\"value\":{\"link\":\"With the seal, go to\",\"sectionID\":8,\"conditions\":[{\"required\":[\"veteranSeal\"]}]}}]");
+		GameObject button = GameObject.Find("Autoplay_blockedLink");
+		Assert.False(button.collider.enabled);
+		Assert.Contains("With the seal, go to <block_off>", TestGame.run("click Autoplay_blockedLink", "wait 1", "screen"));
+		Assert.Equal(99, BBGameController.instance.section.sectionID);
+		BBGameController.instance.character.pickupItemWithID("veteranSeal", 1);
+		master.rollDidComplete();
+		Assert.Contains("With the seal, go to <arrow_off>", TestGame.run("wait 0.2", "screen"));
+		Assert.Contains("ARCHIVE #8", TestGame.run("click Autoplay_activeLink", "screen"));
+	}
+}
