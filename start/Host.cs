@@ -138,7 +138,10 @@ public static class Host
 			if (!inView(c.transform.position, out view)) continue;
 			// A laid-out word and the sprites beside it print as one line.
 			bool word = c is TextMesh && c.gameObject.name == shown;
-			items.Add(new KeyValuePair<Vector3, string>(view, word ? "\u0001" + shown : (c is UISprite ? "\u0002" : "") + c.gameObject.name + ": " + shown.Replace("\n", " / ")));
+			// A button's caption is printed under the button's name, the one `click` takes.
+			Transform parent = c.transform.parent;
+			string name = c.collider == null && parent != null && parent.collider != null && parent.collider.enabled ? parent.name : c.gameObject.name;
+			items.Add(new KeyValuePair<Vector3, string>(view, word ? "\u0001" + shown : (c is UISprite ? "\u0002" : "") + name + ": " + shown.Replace("\n", " / ")));
 		}
 		Comparison<Vector3> order = readingOrder();
 		items.Sort((a, b) => order(a.Key, b.Key));

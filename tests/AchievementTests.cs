@@ -40,11 +40,11 @@ public class AchievementTests
 
 		TestGame.boot(data);
 		string screen = TestGame.run("click Achievements", "screen");
-		Assert.Contains("Thumbnail: <achScavenger>", screen);
-		Assert.Contains("Thumbnail: <achSamplePicture>", screen);
-		Assert.Contains("Name: Lucky Roller", screen);
-		Assert.DoesNotContain("Name: Scavenger", screen);
-		Assert.DoesNotContain("Thumbnail: <achLucky>", screen);
+		Assert.Contains("AchievementTile: <achScavenger>", screen);
+		Assert.Contains("AchievementTile: <achSamplePicture>", screen);
+		Assert.Contains("AchievementTile: Lucky Roller", screen);
+		Assert.DoesNotContain("AchievementTile: Scavenger", screen);
+		Assert.DoesNotContain("AchievementTile: <achLucky>", screen);
 		Assert.Contains(scavengerToast, TestGame.run("click AchievementTile 5", "screen"));
 	}
 
@@ -53,12 +53,12 @@ public class AchievementTests
 	{
 		string data = boot();
 		string locked = TestGame.run("click Gallery", "click GalleryPicture", "screen");
-		Assert.Contains("Name: Sample Picture", locked);
+		Assert.Contains("GalleryPicture: Sample Picture", locked);
 		Assert.DoesNotContain("<sampleImage>", locked);
 
 		TestGame.run("click NewAdventure", "wait 1");
 		TestGame.boot(data);
-		Assert.Contains("Thumbnail: <sampleImage>", TestGame.run("click Gallery", "screen"));
+		Assert.Contains("GalleryPicture: <sampleImage>", TestGame.run("click Gallery", "screen"));
 		Assert.Contains("BigImage: <sampleImage>", TestGame.run("click GalleryPicture", "screen"));
 		Assert.DoesNotContain("BigImage:", TestGame.run("click Backdrop", "screen"));
 	}

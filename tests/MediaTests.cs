@@ -109,7 +109,7 @@ public class MediaTests
 		TestGame.boot();
 		TestGame.run("click NewAdventure", "wait 1");
 		TestGame.run(tapOn("InlineImage0", "PageCamera"));
-		Assert.Contains("BigImage: <sampleImage>", TestGame.screen());
+		Assert.Contains("Zoomer: <sampleImage>", TestGame.screen());
 		Transform zoomer = GameObject.Find("Zoomer").transform;
 		Assert.Equal(400f, zoomer.Find("BigImage").renderer.bounds.size.x, 1);
 		TestGame.run("pinch 512 384 100 200");
@@ -134,7 +134,7 @@ public class MediaTests
 		Transform zoomer = GameObject.Find("Zoomer").transform;
 		TestGame.run("drag 512 384 562 334");
 		Assert.Equal(new Vector3(50, Scenes.zoomPosition.y - 50, 0), zoomer.position);
-		Assert.Contains("Backdrop: <black>", TestGame.screen());
+		Assert.Contains("FullScreenImage(Clone): <black>", TestGame.screen());
 		TestGame.run("tap 512 384", "wait 1");
 		Assert.Null(GameObject.Find("FullScreenImage(Clone)"));
 		Assert.DoesNotContain("Backdrop", TestGame.screen());

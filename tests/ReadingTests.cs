@@ -22,7 +22,7 @@ public class ReadingTests
 		Assert.Contains("ARCHIVE #1", page);
 		Assert.Contains("\nThe Sample Crusade\n", page);
 		Assert.Contains("\nThe drop pod lands in the ash wastes. Your squad is gone, and only\n", page);
-		Assert.Contains("imageRenderer: <sampleImage>", page);
+		Assert.Contains("InlineImage0: <sampleImage>", page);
 		Assert.Contains("Test your dice at <arrow_off> Meet the traders at <arrow_off>", page);
 		Assert.DoesNotContain("servitor", page);
 		BBInlineImage image = Object.FindObjectOfType(typeof(BBInlineImage)) as BBInlineImage;
