@@ -28,6 +28,12 @@ public static partial class Scenes
 		GameObject placeBookmark = button("PlaceBookmark", screens, "Place Bookmark", null, null);
 		placeBookmark.AddComponent<SceneBookmark>();
 		placeBookmark.transform.localPosition = new Vector3(0, 360, 0);
+		GameObject goBack = button("GoBack", screens, "Go Back", GameObject.Find("_SCENE_CONTROL"), "goBackOneStep");
+		UIButtonMessage reflow = goBack.AddComponent<UIButtonMessage>();
+		reflow.target = GameObject.FindGameObjectWithTag("masterLayout");
+		reflow.functionName = "setSectionNeedsReflow";
+		reflow.target.GetComponent<BBMasterLayout>().goBackButton = goBack.AddComponent<BBGoBackButton>();
+		goBack.transform.localPosition = new Vector3(0, 320, 0);
 
 		GameObject settings = make("SettingsPanel", screens);
 		settings.AddComponent<BBPanelSlider>();

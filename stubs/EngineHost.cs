@@ -209,30 +209,32 @@ namespace UnityEngine
 
 		// ---- messages ----
 
-		static Dictionary<(Type, string, bool), MethodInfo> methods = new Dictionary<(Type, string, bool), MethodInfo>();
+		static Dictionary<(Type, string, Type), MethodInfo> methods = new Dictionary<(Type, string, Type), MethodInfo>();
 
 		// A method by name on any access level, the type's own or inherited, with 0 or 1 parameter.
-		static MethodInfo findMethod(Type type, string name, bool hasArg)
+		// With an argument: the overload that takes it, else one with no parameter, else any with one.
+		static MethodInfo findMethod(Type type, string name, Type argType)
 		{
 			MethodInfo found;
-			if (methods.TryGetValue((type, name, hasArg), out found)) return found;
-			MethodInfo zero = null, one = null;
+			if (methods.TryGetValue((type, name, argType), out found)) return found;
+			MethodInfo zero = null, one = null, fits = null;
 			for (Type t = type; t != null && t != typeof(Component); t = t.BaseType)
 				foreach (MethodInfo m in t.GetMethods(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) {
 					if (m.Name != name || m.IsGenericMethodDefinition) continue;
-					int n = m.GetParameters().Length;
-					if (n == 0 && zero == null) zero = m;
-					if (n == 1 && one == null) one = m;
+					ParameterInfo[] ps = m.GetParameters();
+					if (ps.Length == 0 && zero == null) zero = m;
+					if (ps.Length == 1 && one == null) one = m;
+					if (ps.Length == 1 && fits == null && argType != null && ps[0].ParameterType.IsAssignableFrom(argType)) fits = m;
 				}
-			found = hasArg ? one ?? zero : zero ?? one;
-			methods[(type, name, hasArg)] = found;
+			found = argType != null ? fits ?? zero ?? one : zero ?? one;
+			methods[(type, name, argType)] = found;
 			return found;
 		}
 
 		// Calls the method and returns what it returned (null when missing or when it threw, which is logged).
 		internal static object call(Component c, string name, object arg)
 		{
-			MethodInfo m = findMethod(c.GetType(), name, arg != null);
+			MethodInfo m = findMethod(c.GetType(), name, arg == null ? null : arg.GetType());
 			return m == null ? null : invoke(c, m, arg);
 		}
 
@@ -250,7 +252,7 @@ namespace UnityEngine
 		// A message as Unity sends it to scripts: false when there is no such method; a coroutine method is started.
 		internal static bool message(Component c, string name, object arg)
 		{
-			MethodInfo m = c is MonoBehaviour ? findMethod(c.GetType(), name, arg != null) : null;
+			MethodInfo m = c is MonoBehaviour ? findMethod(c.GetType(), name, arg == null ? null : arg.GetType()) : null;
 			if (m == null) return false;
 			IEnumerator routine = invoke(c, m, arg) as IEnumerator;
 			if (routine != null && c is MonoBehaviour) startCoroutine((MonoBehaviour)c, routine, name);

@@ -64,7 +64,7 @@ public class FoundationTests
 		TestGame.boot();
 		TestGame.run("click NewAdventure", "click Autoplay_activeLink 4", "click Autoplay_activeLink 2");
 		Assert.Equal(8, game.section.sectionID);
-		send("goBackOneStep", null);
+		Assert.Contains("ARCHIVE #5", TestGame.run("click GoBack", "screen"));
 		Assert.Equal(5, game.section.sectionID);
 		Assert.True(game.character.visitedSection(5));
 		Assert.False(game.character.visitedSection(8));
