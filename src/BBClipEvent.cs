@@ -1,14 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// A timeline event target: posts notificationName when its trigger fires.
+/// A timeline event target, fired by BBTimelineTrigger.
 /// </summary>
 public class BBClipEvent : MonoBehaviour
 {
-	public string notificationName;
-	
-	public void OnClipTrigger()
+	public virtual void OnClipTrigger()
 	{
-		BBNotificationServer.instance.postNotification(notificationName);
 	}
 }

@@ -213,10 +213,6 @@ public class BBCloneBattleOfWitsAndCharisma : MonoBehaviour {
 	
 	public void checkWin(){
 		
-		if(pickCount == 0 || charismaPickCount == 0){
-			return;
-		}
-		
 		if(largestPick + playerSkill <= enemySkill){
 			return;
 		}

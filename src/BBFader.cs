@@ -3,12 +3,11 @@ using UnityEngine;
 
 /// <summary>
 /// Fades the UIWidget on this object, or its renderer's material when there is none, up to
-/// maxAlpha (startFade) or back down to 0 (startFadeIn(false)) over fadeTime.
+/// 1 (startFade) or back down to 0 (startFadeIn(false)) over fadeTime.
 /// </summary>
 public class BBFader : MonoBehaviour
 {
 	public float fadeTime = 0.5f;
-	public float maxAlpha = 1.0f;
 	
 	public void startFade()
 	{
@@ -28,9 +27,9 @@ public class BBFader : MonoBehaviour
 		while (lerp < 1) {
 			lerp = Mathf.Clamp((Time.time - startTime) / fadeTime, 0.0f, 1.0f);
 			if (fadeIn) {
-				setAlpha(lerp * maxAlpha);
+				setAlpha(lerp);
 			} else {
-				setAlpha((1 - lerp) * maxAlpha);
+				setAlpha(1 - lerp);
 			}
 			yield return null;
 		}

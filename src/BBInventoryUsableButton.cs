@@ -17,7 +17,6 @@ public class BBInventoryUsableButton : MonoBehaviour
 
 	void buttonDidPress()
 	{
-		BBNotificationServer.instance.postNotification("BBItemWillBeUsedNotification");
 		BBGameController.instance.character.useItem(item);
 		BBNotificationServer.instance.postNotification("BBItemWasUsedNotification");
 	}

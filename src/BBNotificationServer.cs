@@ -19,9 +19,7 @@ public class BBNotificationServer : MonoBehaviour
 				sharedInstance = FindObjectOfType(typeof(BBNotificationServer)) as BBNotificationServer;
 				if (sharedInstance == null)
 				{
-					GameObject serverObject = new GameObject("BBNotificationServer");
-					sharedInstance = serverObject.AddComponent<BBNotificationServer>();
-					DontDestroyOnLoad(serverObject);
+					Debug.Log("Could not locate a BBNotificationServer object. You have to have exactly one BBNotificationServer in the scene.");
 				}
 			}
 			return sharedInstance;

@@ -17,9 +17,7 @@ public class BBOrientationController : MonoBehaviour
 				sharedInstance = FindObjectOfType(typeof(BBOrientationController)) as BBOrientationController;
 				if (sharedInstance == null)
 				{
-					GameObject controllerObject = new GameObject("BBOrientationController");
-					sharedInstance = controllerObject.AddComponent<BBOrientationController>();
-					DontDestroyOnLoad(controllerObject);
+					Debug.Log("Could not locate a BBOrientationController object. You have to have exactly one BBOrientationController in the scene.");
 				}
 			}
 			return sharedInstance;

@@ -11,9 +11,7 @@ public static class BBSystemHelper {
 	/// Ends in "/", since callers append file names straight to it.
 	/// </summary>
 	public static string documentsDirectory() {
-		string path = Application.persistentDataPath + "/";
-		Directory.CreateDirectory(path);
-		return path;
+		return Application.persistentDataPath + "/";
 	}
 
 	public static string stringWithContentsOfFile(string path) {

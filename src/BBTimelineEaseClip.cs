@@ -9,17 +9,6 @@ public class BBTimelineEaseClip : BBTimelineEvent
 	public float easeIn;
 	public float easeOut;
 	
-	void OnDrawGizmos()
-	{
-		Vector3 center = transform.position;
-		float middle = duration - easeIn - easeOut;
-		Gizmos.color = easeColor();
-		Gizmos.DrawWireCube(new Vector3(center.x + easeIn / 2.0f, center.y, center.z), new Vector3(easeIn, 1.0f, 1.0f));
-		Gizmos.DrawWireCube(new Vector3(center.x + duration - easeOut / 2.0f, center.y, center.z), new Vector3(easeOut, 1.0f, 1.0f));
-		Gizmos.color = clipColor();
-		Gizmos.DrawWireCube(new Vector3(center.x + easeIn + middle / 2.0f, center.y, center.z), new Vector3(middle, 1.0f, 1.0f));
-	}
-	
 	public override void setClipTime(float time)
 	{
 		float timeSinceClipTrigger = time - triggerTime;

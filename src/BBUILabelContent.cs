@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Writes text into the UILabel on this object, or its TextMesh when there is no UILabel.
+/// Writes text into the UILabel on this object.
 /// </summary>
 public class BBUILabelContent : MonoBehaviour
 {
@@ -18,20 +18,12 @@ public class BBUILabelContent : MonoBehaviour
 	public void setLabelContent(string content)
 	{
 		UILabel label = GetComponent<UILabel>();
-		if (label != null) {
-			label.text = content;
-			label.MarkAsChanged();
-			return;
-		}
-		GetComponent<TextMesh>().text = content;
+		label.text = content;
+		label.MarkAsChanged();
 	}
 	
 	string labelContent()
 	{
-		UILabel label = GetComponent<UILabel>();
-		if (label != null) {
-			return label.text;
-		}
-		return GetComponent<TextMesh>().text;
+		return GetComponent<UILabel>().text;
 	}
 }

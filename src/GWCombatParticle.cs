@@ -10,18 +10,6 @@ public class GWCombatParticle : MonoBehaviour
 
 	public ParticleSystem GetParticles()
 	{
-		ParticleSystem particles = GetComponent<ParticleSystem>();
-		if (particles == null)
-		{
-			foreach (Transform child in transform)
-			{
-				particles = child.GetComponent<ParticleSystem>();
-				if (particles != null)
-				{
-					break;
-				}
-			}
-		}
-		return particles;
+		return GetComponent<ParticleSystem>();
 	}
 }

@@ -4,6 +4,5 @@
 public enum GWWeaponType
 {
 	MELEE,
-	RANGED,
-	SHIELD
+	RANGED
 }

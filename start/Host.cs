@@ -11,7 +11,7 @@ using UnityEngine;
 /// </summary>
 public static class Host
 {
-	public static float settleSeconds = 1f;
+	const float settleSeconds = 1f;
 
 	public static void boot(string dataPath)
 	{
@@ -164,16 +164,14 @@ public static class Host
 		return text.ToString();
 	}
 
-	/// <summary>Viewport position under the deepest enabled camera that sees the point (z = camera order).</summary>
+	/// <summary>Viewport position under the deepest (highest depth, drawn on top) enabled camera that sees the point (z = -depth).</summary>
 	static bool inView(Vector3 position, out Vector3 view)
 	{
 		view = Vector3.zero;
 		bool seen = false;
-		int order = 0;
 		foreach (Camera cam in UnityEngine.Object.FindObjectsOfType(typeof(Camera)))
 		{
-			order++;
-			if (!cam.enabled || !cam.gameObject.activeInHierarchy) continue;
+			if (!cam.enabled || (seen && cam.depth < -view.z)) continue;
 			Vector3 v = cam.WorldToViewportPoint(position);
 			if (v.x < -0.001f || v.x > 1.001f || v.y < -0.001f || v.y > 1.001f) continue;
 			view = new Vector3(v.x, v.y, -cam.depth);

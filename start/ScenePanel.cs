@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Opens or closes one of the GamePage's screens, as the scene's navigation would: a screen with a
-/// BBPanelSlider slides in (and the notification is posted, so the screen refreshes) or out; a
+/// BBPanelSlider slides in (and the notification is posted, so the screen refreshes or opens) or out; a
 /// closing control also closes its screen on BBCloseSettingsNotification. A screen that
 /// BBInventoryCreator made is destroyed on close and a new creator put back, since the creator
 /// removes itself after one use.
@@ -26,7 +26,10 @@ public class ScenePanel : MonoBehaviour
 	{
 		if (opens)
 		{
-			BBNotificationServer.instance.postNotification("BBSlidePanelIn", panel);
+			if (panel != null)
+			{
+				BBNotificationServer.instance.postNotification("BBSlidePanelIn", panel);
+			}
 			BBNotificationServer.instance.postNotification(notification);
 		}
 		else if (creatorPrefab != null)

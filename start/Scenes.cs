@@ -35,6 +35,7 @@ public static partial class Scenes
 		GameObject control = prefab("SceneControl");
 		control.AddComponent<BBConfigManager>();
 		control.AddComponent<BBNotificationServer>();
+		control.AddComponent<BBOrientationController>();
 		control.AddComponent<BBGameController>();
 		control.AddComponent<BBAchievementController>();
 		control.AddComponent<BBSceneLoadController>();

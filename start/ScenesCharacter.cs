@@ -3,7 +3,7 @@ using UnityEngine;
 public static partial class Scenes
 {
 	/// <summary>Where the character's screens lie, under their own camera.</summary>
-	public static readonly Vector3 characterPosition = new Vector3(4000, 0, 0);
+	static readonly Vector3 characterPosition = new Vector3(4000, 0, 0);
 
 	/// <summary>
 	/// The GamePage's character screens: the inventory (opened through BBInventoryCreator), placing a
@@ -22,8 +22,10 @@ public static partial class Scenes
 		creator.portraitPrefab = inventoryScreen("InventoryPortrait", creatorPrefab, false);
 		Object.Instantiate(creatorPrefab);
 
-		GameObject inventory = button("Inventory", screens, "Inventory", null, "OnClipTrigger");
-		inventory.AddComponent<BBClipEvent>().notificationName = "BBShowInventory";
+		GameObject inventory = button("Inventory", screens, "Inventory", null, null);
+		ScenePanel inventoryOpener = inventory.AddComponent<ScenePanel>();
+		inventoryOpener.opens = true;
+		inventoryOpener.notification = "BBShowInventory";
 		inventory.transform.localPosition = new Vector3(-300, 360, 0);
 		GameObject placeBookmark = button("PlaceBookmark", screens, "Place Bookmark", null, null);
 		placeBookmark.AddComponent<SceneBookmark>();
@@ -44,16 +46,6 @@ public static partial class Scenes
 		opener.notification = "BBUpdateBookmarks";
 		openSettings.transform.localPosition = new Vector3(300, 360, 0);
 		addSettings(settings);
-
-		// A second font set for the settings screen to switch to.
-		BBFontController fonts = Object.FindObjectOfType(typeof(BBFontController)) as BBFontController;
-		BBFontSet sans = new BBFontSet();
-		sans.fontKey = "sans";
-		sans.regular = font("SansRegular");
-		sans.bold = font("SansBold");
-		sans.italic = font("SansItalic");
-		fonts.fontSets = new BBFontSet[] { fonts.fontSets[0], sans };
-		fonts.fontSetsLOW = fonts.fontSets;
 
 		GameObject fader = make("Fader", page);
 		fader.transform.localPosition = new Vector3(-4000, -6000, 0);

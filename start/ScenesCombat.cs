@@ -4,9 +4,9 @@ using UnityEngine;
 public static partial class Scenes
 {
 	/// <summary>Where the combat interface lies, under its own camera below the popup's.</summary>
-	public static readonly Vector3 combatPosition = new Vector3(0, 6000, 0);
+	static readonly Vector3 combatPosition = new Vector3(0, 6000, 0);
 	/// <summary>Where the 3D model stages (combat, xenos archive) lie; the combat keeps its grid at x 0.</summary>
-	public static readonly Vector3 modelStagePosition = new Vector3(0, -10000, 0);
+	static readonly Vector3 modelStagePosition = new Vector3(0, -10000, 0);
 
 	// The effects the combat plays by name, and the sample book's weapons (each gets its own effect).
 	static readonly string[] combatEffectIDs = { "Miss", "Glance", "Hit", "Crit", "HonourHit", "HonourPeak", "AttackedRanged", "AttackedClose" };

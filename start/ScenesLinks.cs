@@ -3,7 +3,7 @@ using UnityEngine;
 public static partial class Scenes
 {
 	/// <summary>Where the dice and the scene's popup lie, under their own camera above the other interfaces.</summary>
-	public static readonly Vector3 popupPosition = new Vector3(0, 3000, 0);
+	static readonly Vector3 popupPosition = new Vector3(0, 3000, 0);
 
 	/// <summary>
 	/// The link parts of GamePage: the link action controller beside the master layout, the dice thrower
@@ -12,10 +12,8 @@ public static partial class Scenes
 	static partial void addLinks(GameObject page)
 	{
 		GameObject.FindGameObjectWithTag("masterLayout").AddComponent<BBLinkActionController>();
-		if (Object.FindObjectOfType(typeof(BBAnimationHelper)) == null)
-			make("AnimationHelper", page).AddComponent<BBAnimationHelper>();
-		if (Object.FindObjectOfType(typeof(BBScreenShotController)) == null)
-			make("ScreenShotController", page).AddComponent<BBScreenShotController>();
+		make("AnimationHelper", page).AddComponent<BBAnimationHelper>();
+		make("ScreenShotController", page).AddComponent<BBScreenShotController>();
 
 		GameObject ui = make("PopupUI", page);
 		ui.transform.localPosition = popupPosition;

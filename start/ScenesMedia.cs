@@ -3,7 +3,7 @@ using UnityEngine;
 public static partial class Scenes
 {
 	/// <summary>Where the full-screen image opens, seen by its own camera away from the pages and the interface.</summary>
-	public static readonly Vector3 zoomPosition = new Vector3(0, 6000, 0);
+	public static readonly Vector3 zoomPosition = new Vector3(0, 9000, 0);
 
 	/// <summary>The cross-promo web config; served from Resources/Media/crossPromo by a server on this machine.</summary>
 	public static string crossPromoConfigURL = "http://127.0.0.1:8000/webConfig.json";

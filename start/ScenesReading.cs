@@ -3,7 +3,7 @@ using UnityEngine;
 public static partial class Scenes
 {
 	/// <summary>Where the pages lie, away from the interface cameras at the origin.</summary>
-	public static readonly Vector3 bookPosition = new Vector3(0, -3000, 0);
+	static readonly Vector3 bookPosition = new Vector3(0, -3000, 0);
 
 	/// <summary>
 	/// The reading parts of GamePage: the master layout with its pools, link and image managers, the page
@@ -17,16 +17,11 @@ public static partial class Scenes
 		GameObject layoutObject = make("MasterLayout", page);
 		layoutObject.tag = "masterLayout";
 		BBMasterLayout masterLayout = layoutObject.AddComponent<BBMasterLayout>();
-		masterLayout.startXOffset = 0;
 
+		// Two font sets, for the settings screen to switch between.
 		BBFontController fonts = make("FontController", page).AddComponent<BBFontController>();
-		BBFontSet fontSet = new BBFontSet();
-		fontSet.fontKey = "serif";
-		fontSet.regular = font("SerifRegular");
-		fontSet.bold = font("SerifBold");
-		fontSet.italic = font("SerifItalic");
-		fonts.fontSets = new BBFontSet[] { fontSet };
-		fonts.fontSetsLOW = new BBFontSet[] { fontSet };
+		fonts.fontSets = new BBFontSet[] { fontSet("serif", "Serif"), fontSet("sans", "Sans") };
+		fonts.fontSetsLOW = fonts.fontSets;
 		fonts.labelFont = font("Label");
 		fonts.handwrittenFont = font("Handwritten");
 
@@ -102,6 +97,16 @@ public static partial class Scenes
 		BBTouchController touch = make("TouchController", page).AddComponent<BBTouchController>();
 		touch.cameras = new Camera[] { flipper.pageCamera };
 		touch.cullingMask = -1;
+	}
+
+	static BBFontSet fontSet(string key, string fontName)
+	{
+		BBFontSet set = new BBFontSet();
+		set.fontKey = key;
+		set.regular = font(fontName + "Regular");
+		set.bold = font(fontName + "Bold");
+		set.italic = font(fontName + "Italic");
+		return set;
 	}
 
 	static Font font(string name)

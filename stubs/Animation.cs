@@ -27,8 +27,6 @@ namespace UnityEngine
 			return true;
 		}
 
-		public bool IsPlaying(string name) { AnimationState state = this[name]; return state != null && state.enabled; }
-
 		public IEnumerator GetEnumerator() { return states.GetEnumerator(); }
 	}
 }

@@ -8,7 +8,7 @@ namespace UnityEngine
 		public static int targetFrameRate = -1;
 		public static bool isPlaying { get { return true; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-		public static SystemLanguage systemLanguage { get { return EngineHost.Language; } }
+		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
 		public static string persistentDataPath { get { Directory.CreateDirectory(EngineHost.DataPath); return EngineHost.DataPath; } }
 		public static int loadedLevel { get { return EngineHost.loadedLevel; } }
 		public static string loadedLevelName { get { return EngineHost.loadedLevelName; } }

@@ -12,12 +12,10 @@ namespace UnityEngine
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
-		public bool playOnAwake = true;
 		bool playing;
 		float startedAt;
 
-		public bool isPlaying { get { return playing && clip != null && (loop || Time.time < startedAt + clip.length / Mathf.Max(Mathf.Abs(pitch), 0.01f)); } }
+		public bool isPlaying { get { return playing && clip != null && (loop || Time.time < startedAt + clip.length / System.Math.Max(Mathf.Abs(pitch), 0.01f)); } }
 
 		public void Play()
 		{
@@ -27,7 +25,5 @@ namespace UnityEngine
 		}
 
 		public void Stop() { playing = false; }
-		public void Pause() { playing = false; }
-		public void PlayOneShot(AudioClip oneShot) { Debug.Log("audio: play " + (oneShot != null ? oneShot.name : "null")); }
 	}
 }

@@ -6,24 +6,19 @@ namespace UnityEngine
 		public float orthographicSize = 5f;
 		public int cullingMask = -1;
 		public float depth;
-		float _aspect;
 
 		public int pixelWidth { get { return Screen.width; } }
 		public int pixelHeight { get { return Screen.height; } }
-		public float aspect { get { return _aspect > 0f ? _aspect : (float)pixelWidth / pixelHeight; } set { _aspect = value; } }
+		float aspect { get { return (float)pixelWidth / pixelHeight; } }
 
-		// The enabled camera tagged "MainCamera", else the first enabled camera.
+		// The first enabled camera tagged "MainCamera", else null.
 		public static Camera main
 		{
 			get
 			{
-				Camera first = null;
-				foreach (Camera c in Object.FindObjectsOfType(typeof(Camera))) {
-					if (!c.enabled || !c.gameObject.activeInHierarchy) continue;
-					if (c.gameObject.tag == "MainCamera") return c;
-					if (first == null) first = c;
-				}
-				return first;
+				foreach (Camera c in Object.FindObjectsOfType(typeof(Camera)))
+					if (c.enabled && c.gameObject.tag == "MainCamera") return c;
+				return null;
 			}
 		}
 

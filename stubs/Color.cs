@@ -21,7 +21,7 @@ namespace UnityEngine
 
 		public static Color Lerp(Color x, Color y, float t)
 		{
-			t = Mathf.Clamp01(t);
+			t = Mathf.Clamp(t, 0f, 1f);
 			return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
 		}
 

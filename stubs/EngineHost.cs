@@ -11,8 +11,7 @@ namespace UnityEngine
 	{
 		public static string DataPath = Path.Combine(Directory.GetCurrentDirectory(), "data");
 		public static string ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
-		public static float FrameStep = 1f / 30f;
-		public static SystemLanguage Language = SystemLanguage.English;
+		const float FrameStep = 1f / 30f;
 		public static bool quitRequested;
 		public static Action<string> log = s => Console.Out.WriteLine(s);
 
@@ -29,7 +28,7 @@ namespace UnityEngine
 		static int deferDepth;
 		static List<Component> deferred = new List<Component>();
 
-		internal class Invocation { public MonoBehaviour owner; public string method; public double due; public float rate; }
+		internal class Invocation { public MonoBehaviour owner; public string method; public double due; }
 
 		public static void RegisterScene(string name, Action build) { scenes.Add(new KeyValuePair<string, Action>(name, build)); }
 
@@ -72,16 +71,14 @@ namespace UnityEngine
 			}
 			everyBehaviour("Update");
 			foreach (Coroutine co in coroutines.ToArray())
-				if (!co.done && co.stepFrame < frameCount && !(co.wait is WaitForEndOfFrame) && ready(co)) step(co);
+				if (!co.done && co.stepFrame < frameCount && ready(co)) step(co);
 			foreach (Invocation inv in invokes.ToArray()) {
 				if (!invokes.Contains(inv) || clock < inv.due - 1e-6) continue;
-				if (inv.rate > 0f) inv.due += inv.rate; else invokes.Remove(inv);
-				if (inv.owner == null) { invokes.Remove(inv); continue; }
+				invokes.Remove(inv);
+				if (inv.owner == null) continue;
 				message(inv.owner, inv.method, null);
 			}
 			everyBehaviour("LateUpdate");
-			foreach (Coroutine co in coroutines.ToArray())
-				if (!co.done && co.wait is WaitForEndOfFrame) step(co);
 			coroutines.RemoveAll(co => co.done);
 			while (destroyQueue.Count > 0) {
 				Object o = destroyQueue[0];
@@ -361,14 +358,14 @@ namespace UnityEngine
 			return copy;
 		}
 
-		// Unity's serialization: every field of the engine's own types, the public or [SerializeField] ones of the game's.
+		// Unity's serialization: every field of the engine's own types, the public ones of the game's.
 		static void copyFields(object from, object to, Dictionary<Object, Object> map)
 		{
 			Assembly engine = typeof(Object).Assembly;
 			for (Type t = from.GetType(); t != null && t != typeof(object) && t != typeof(Object) && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) {
 					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
-					if (t.Assembly != engine && !f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
+					if (t.Assembly != engine && !f.IsPublic) continue;
 					f.SetValue(to, copyValue(f.GetValue(from), map));
 				}
 		}

@@ -1,11 +1,8 @@
-// Stand-in for UnityEngine.Font and FontStyle.
+// Stand-in for UnityEngine.Font.
 namespace UnityEngine
 {
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-
 	public class Font : Object
 	{
 		public Material material = new Material();
-		public int fontSize;
 	}
 }

@@ -105,28 +105,15 @@ namespace UnityEngine
 			EngineHost.noReceiver(methodName, EngineHost.send(this, methodName, value), options);
 		}
 
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
+		public void BroadcastMessage(string methodName, SendMessageOptions options)
 		{
-			EngineHost.noReceiver(methodName, broadcast(trans, methodName, parameter), options);
+			EngineHost.noReceiver(methodName, broadcast(trans, methodName), options);
 		}
-		static bool broadcast(Transform t, string methodName, object parameter)
+		static bool broadcast(Transform t, string methodName)
 		{
-			bool received = EngineHost.send(t.gameObject, methodName, parameter);
-			for (int i = 0; i < t.childCount; i++) received |= broadcast(t.GetChild(i), methodName, parameter);
+			bool received = EngineHost.send(t.gameObject, methodName, null);
+			for (int i = 0; i < t.childCount; i++) received |= broadcast(t.GetChild(i), methodName);
 			return received;
-		}
-
-		public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, object value) { SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) { SendMessageUpwards(methodName, null, options); }
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-		{
-			bool received = false;
-			for (Transform t = trans; t != null; t = t.parent) received |= EngineHost.send(t.gameObject, methodName, value);
-			EngineHost.noReceiver(methodName, received, options);
 		}
 	}
 }

@@ -5,7 +5,5 @@ namespace UnityEngine
 	{
 		public static Color color;
 		public static void DrawWireCube(Vector3 center, Vector3 size) { }
-		public static void DrawCube(Vector3 center, Vector3 size) { }
-		public static void DrawLine(Vector3 from, Vector3 to) { }
 	}
 }

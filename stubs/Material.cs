@@ -11,6 +11,5 @@ namespace UnityEngine
 
 		public void SetFloat(string propertyName, float value) { floats[propertyName] = value; }
 		public float GetFloat(string propertyName) { float v; floats.TryGetValue(propertyName, out v); return v; }
-		public void SetColor(string propertyName, Color value) { if (propertyName == "_Color") color = value; }
 	}
 }

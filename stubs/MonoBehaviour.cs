@@ -5,15 +5,10 @@ namespace UnityEngine
 {
 	public class MonoBehaviour : Behaviour
 	{
-		public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, 0f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
+		public void Invoke(string methodName, float time)
 		{
-			EngineHost.invokes.Add(new EngineHost.Invocation { owner = this, method = methodName, due = EngineHost.clock + time, rate = repeatRate });
+			EngineHost.invokes.Add(new EngineHost.Invocation { owner = this, method = methodName, due = EngineHost.clock + time });
 		}
-		public void CancelInvoke() { EngineHost.invokes.RemoveAll(i => i.owner == (object)this); }
-		public void CancelInvoke(string methodName) { EngineHost.invokes.RemoveAll(i => i.owner == (object)this && i.method == methodName); }
-		public bool IsInvoking() { return EngineHost.invokes.Exists(i => i.owner == (object)this); }
-		public bool IsInvoking(string methodName) { return EngineHost.invokes.Exists(i => i.owner == (object)this && i.method == methodName); }
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.startCoroutine(this, routine, null); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
@@ -26,10 +21,6 @@ namespace UnityEngine
 		public void StopCoroutine(string methodName)
 		{
 			foreach (Coroutine c in EngineHost.coroutines) if (c.owner == (object)this && c.methodName == methodName) c.done = true;
-		}
-		public void StopAllCoroutines()
-		{
-			foreach (Coroutine c in EngineHost.coroutines) if (c.owner == (object)this) c.done = true;
 		}
 
 		public static void print(object message) { Debug.Log(message); }
@@ -53,6 +44,4 @@ namespace UnityEngine
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
 }

@@ -15,7 +15,6 @@ public static class NGUITools
 			t.localScale = Vector3.one;
 			go.layer = parent.layer;
 		}
-		go.SetActive(true);
 		return go;
 	}
 }

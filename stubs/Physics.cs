@@ -5,13 +5,11 @@ namespace UnityEngine
 	{
 		public Vector3 origin, direction;
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-		public Vector3 GetPoint(float d) { return origin + direction * d; }
 	}
 
 	public struct RaycastHit
 	{
-		public Vector3 point;
-		public float distance;
+		internal float distance;
 		public Collider collider;
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
@@ -38,7 +36,6 @@ namespace UnityEngine
 					found = true;
 					hitInfo.collider = c;
 					hitInfo.distance = d;
-					hitInfo.point = ray.GetPoint(d);
 				}
 			}
 			return found;
@@ -58,10 +55,10 @@ namespace UnityEngine
 					continue;
 				}
 				float t1 = (l - o) / d, t2 = (h - o) / d;
-				tmin = Mathf.Max(tmin, Mathf.Min(t1, t2));
-				tmax = Mathf.Min(tmax, Mathf.Max(t1, t2));
+				tmin = System.Math.Max(tmin, System.Math.Min(t1, t2));
+				tmax = System.Math.Min(tmax, System.Math.Max(t1, t2));
 			}
-			dist = Mathf.Max(tmin, 0f);
+			dist = System.Math.Max(tmin, 0f);
 			return tmax >= dist;
 		}
 	}

@@ -68,7 +68,5 @@ namespace UnityEngine
 		public static string GetString(string key) { return get(key, ""); }
 		public static string GetString(string key, string defaultValue) { return get(key, defaultValue); }
 		public static bool HasKey(string key) { return prefs.ContainsKey(key); }
-		public static void DeleteKey(string key) { prefs.Remove(key); Save(); }
-		public static void DeleteAll() { prefs.Clear(); Save(); }
 	}
 }

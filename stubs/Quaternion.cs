@@ -7,14 +7,14 @@ namespace UnityEngine
 
 		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
-		public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
+		internal static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
 		public static Quaternion Euler(float x, float y, float z)
 		{
-			float hx = x * Mathf.Deg2Rad * 0.5f, hy = y * Mathf.Deg2Rad * 0.5f, hz = z * Mathf.Deg2Rad * 0.5f;
-			Quaternion qx = new Quaternion(Mathf.Sin(hx), 0f, 0f, Mathf.Cos(hx));
-			Quaternion qy = new Quaternion(0f, Mathf.Sin(hy), 0f, Mathf.Cos(hy));
-			Quaternion qz = new Quaternion(0f, 0f, Mathf.Sin(hz), Mathf.Cos(hz));
+			float hx = x * deg2Rad * 0.5f, hy = y * deg2Rad * 0.5f, hz = z * deg2Rad * 0.5f;
+			Quaternion qx = new Quaternion(Mathf.Sin(hx), 0f, 0f, (float)System.Math.Cos(hx));
+			Quaternion qy = new Quaternion(0f, Mathf.Sin(hy), 0f, (float)System.Math.Cos(hy));
+			Quaternion qz = new Quaternion(0f, 0f, Mathf.Sin(hz), (float)System.Math.Cos(hz));
 			return qy * qx * qz;
 		}
 		public static Quaternion Euler(Vector3 e) { return Euler(e.x, e.y, e.z); }
@@ -32,13 +32,16 @@ namespace UnityEngine
 					ey = (float)System.Math.Atan2(-2f * (x * z - w * y), 1f - 2f * (y * y + z * z));
 					ez = 0f;
 				}
-				return new Vector3(wrap(ex * Mathf.Rad2Deg), wrap(ey * Mathf.Rad2Deg), wrap(ez * Mathf.Rad2Deg));
+				return new Vector3(wrap(ex * rad2Deg), wrap(ey * rad2Deg), wrap(ez * rad2Deg));
 			}
 			set { this = Euler(value); }
 		}
+		const float deg2Rad = 3.14159274f / 180f, rad2Deg = 180f / 3.14159274f;
 		static float wrap(float a) { a %= 360f; return a < 0f ? a + 360f : a; }
 
-		public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
+		internal static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
+
+		static float sqrt(float f) { return (float)System.Math.Sqrt(f); }
 
 		public static Quaternion LookRotation(Vector3 forward)
 		{
@@ -50,24 +53,24 @@ namespace UnityEngine
 			float m00 = r.x, m01 = u.x, m02 = f.x, m10 = r.y, m11 = u.y, m12 = f.y, m20 = r.z, m21 = u.z, m22 = f.z;
 			float tr = m00 + m11 + m22;
 			if (tr > 0f) {
-				float s = Mathf.Sqrt(tr + 1f) * 2f;
+				float s = sqrt(tr + 1f) * 2f;
 				return new Quaternion((m21 - m12) / s, (m02 - m20) / s, (m10 - m01) / s, 0.25f * s);
 			}
 			if (m00 > m11 && m00 > m22) {
-				float s = Mathf.Sqrt(1f + m00 - m11 - m22) * 2f;
+				float s = sqrt(1f + m00 - m11 - m22) * 2f;
 				return new Quaternion(0.25f * s, (m01 + m10) / s, (m02 + m20) / s, (m21 - m12) / s);
 			}
 			if (m11 > m22) {
-				float s = Mathf.Sqrt(1f + m11 - m00 - m22) * 2f;
+				float s = sqrt(1f + m11 - m00 - m22) * 2f;
 				return new Quaternion((m01 + m10) / s, 0.25f * s, (m12 + m21) / s, (m02 - m20) / s);
 			}
-			float t = Mathf.Sqrt(1f + m22 - m00 - m11) * 2f;
+			float t = sqrt(1f + m22 - m00 - m11) * 2f;
 			return new Quaternion((m02 + m20) / t, (m12 + m21) / t, 0.25f * t, (m10 - m01) / t);
 		}
 
 		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
 		{
-			t = Mathf.Clamp01(t);
+			t = Mathf.Clamp(t, 0f, 1f);
 			float cos = a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
 			if (cos < 0f) { cos = -cos; b = new Quaternion(-b.x, -b.y, -b.z, -b.w); }
 			float ka = 1f - t, kb = t;
@@ -77,7 +80,7 @@ namespace UnityEngine
 				kb = Mathf.Sin(t * ang) / sin;
 			}
 			Quaternion q = new Quaternion(a.x * ka + b.x * kb, a.y * ka + b.y * kb, a.z * ka + b.z * kb, a.w * ka + b.w * kb);
-			float n = Mathf.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
+			float n = sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
 			return new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
 		}
 

@@ -8,7 +8,6 @@ namespace UnityEngine
 
 		public Material material { get { if (_material == null) _material = new Material(); return _material; } set { _material = value; } }
 		public Material sharedMaterial { get { return material; } set { material = value; } }
-		public Material[] materials { get { return new Material[] { material }; } set { material = value.Length > 0 ? value[0] : null; } }
 
 		public Bounds bounds
 		{

@@ -67,6 +67,5 @@ namespace UnityEngine
 		byte[] data;
 		internal TextAsset(byte[] data) { this.data = data; }
 		public string text { get { return new StreamReader(new MemoryStream(data), true).ReadToEnd(); } }
-		public byte[] bytes { get { return data; } }
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Social (Game Center) with IAchievement and ILocalUser: achievements kept in memory.
+// Stand-in for UnityEngine.Social (Game Center) with IAchievement: achievements kept in memory.
 using System;
 using System.Collections.Generic;
 using UnityEngine.SocialPlatforms;
@@ -9,13 +9,7 @@ namespace UnityEngine.SocialPlatforms
 	{
 		string id { get; set; }
 		double percentCompleted { get; set; }
-		bool completed { get; }
 		void ReportProgress(Action<bool> callback);
-	}
-
-	public interface ILocalUser
-	{
-		bool authenticated { get; }
 	}
 }
 
@@ -27,20 +21,10 @@ namespace UnityEngine
 		{
 			public string id { get; set; }
 			public double percentCompleted { get; set; }
-			public bool completed { get { return percentCompleted >= 100.0; } }
 			public void ReportProgress(Action<bool> callback) { Social.ReportProgress(id, percentCompleted, callback); }
 		}
 
-		class LocalUser : ILocalUser
-		{
-			public bool authenticated { get { return false; } }
-		}
-
 		static Dictionary<string, double> reported = new Dictionary<string, double>();
-
-		static ILocalUser user = new LocalUser();
-
-		public static ILocalUser localUser { get { return user; } }
 
 		public static IAchievement CreateAchievement() { return new Achievement(); }
 

@@ -1,4 +1,4 @@
-// Stand-in for Steamworks' SteamUserStats and SteamApps: stats and achievements kept in memory, language from GAMEBOOK_STEAM_LANGUAGE.
+// Stand-in for Steamworks' SteamUserStats and SteamApps: achievements kept in memory, language from GAMEBOOK_STEAM_LANGUAGE.
 using System;
 using System.Collections.Generic;
 
@@ -6,12 +6,10 @@ namespace Steamworks
 {
 	public static class SteamUserStats
 	{
-		static Dictionary<string, int> stats = new Dictionary<string, int>();
 		static HashSet<string> achievements = new HashSet<string>();
 
 		public static bool RequestCurrentStats() { return true; }
-		public static bool GetStat(string name, out int data) { return stats.TryGetValue(name, out data); }
-		public static bool SetStat(string name, int data) { stats[name] = data; return true; }
+		public static bool SetStat(string name, int data) { return true; }
 		public static bool GetAchievement(string name, out bool achieved) { achieved = achievements.Contains(name); return true; }
 		public static bool SetAchievement(string name) { achievements.Add(name); return true; }
 		public static bool ClearAchievement(string name) { achievements.Remove(name); return true; }

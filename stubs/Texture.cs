@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Texture, Texture2D and TextureWrapMode: size only; PNG in and out.
+// Stand-in for UnityEngine.Texture, Texture2D and TextureWrapMode: size only; a blank PNG out.
 using System.IO;
 using System.IO.Compression;
 
@@ -15,17 +15,6 @@ namespace UnityEngine
 	public class Texture2D : Texture
 	{
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-
-		public void Apply() { }
-
-		// Reads the size from a PNG header; other data is refused.
-		public bool LoadImage(byte[] data)
-		{
-			if (data == null || data.Length < 24 || data[0] != 0x89 || data[1] != (byte)'P' || data[2] != (byte)'N' || data[3] != (byte)'G') return false;
-			width = (data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19];
-			height = (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23];
-			return true;
-		}
 
 		// A blank (transparent) RGBA image of this size.
 		public byte[] EncodeToPNG()

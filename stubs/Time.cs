@@ -4,9 +4,7 @@ namespace UnityEngine
 	public sealed class Time
 	{
 		public static float time { get { return (float)EngineHost.clock; } }
-		public static float deltaTime { get { return EngineHost.FrameStep; } }
 		public static float realtimeSinceStartup { get { return (float)EngineHost.clock; } }
 		public static float timeSinceLevelLoad { get { return (float)(EngineHost.clock - EngineHost.levelLoadTime); } }
-		public static int frameCount { get { return EngineHost.frameCount; } }
 	}
 }

@@ -20,8 +20,7 @@ namespace UnityEngine
 			set { SetParent(value, true); }
 		}
 
-		public void SetParent(Transform parent) { SetParent(parent, true); }
-		public void SetParent(Transform parent, bool worldPositionStays)
+		internal void SetParent(Transform parent, bool worldPositionStays)
 		{
 			if (parent == parentTransform) return;
 			Vector3 pos = position, scale = lossyScale;
@@ -38,21 +37,14 @@ namespace UnityEngine
 			EngineHost.updateActive(gameObject);
 		}
 
-		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
+		internal Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { for (int i = 0; i < children.Count; i++) yield return children[i]; }
 
 		public Transform Find(string name)
 		{
-			int slash = name.IndexOf('/');
-			string first = slash < 0 ? name : name.Substring(0, slash);
-			foreach (Transform child in children)
-				if (child.name == first) {
-					if (slash < 0) return child;
-					Transform found = child.Find(name.Substring(slash + 1));
-					if (found != null) return found;
-				}
+			foreach (Transform child in children) if (child.name == name) return child;
 			return null;
 		}
 
@@ -76,13 +68,13 @@ namespace UnityEngine
 		public void Translate(Vector3 translation) { position += rotation * translation; }
 		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 
-		public Vector3 TransformPoint(Vector3 p)
+		internal Vector3 TransformPoint(Vector3 p)
 		{
 			Vector3 v = localPosition + localRotation * Vector3.Scale(p, localScale);
 			return parentTransform == null ? v : parentTransform.TransformPoint(v);
 		}
 
-		public Vector3 InverseTransformPoint(Vector3 p)
+		internal Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 v = parentTransform == null ? p : parentTransform.InverseTransformPoint(p);
 			v = Quaternion.Inverse(localRotation) * (v - localPosition);

@@ -1,14 +1,9 @@
-// Stand-in for NGUI's UIButtonColor and UIButton: enabled through its collider, greyed when disabled.
+// Stand-in for NGUI's UIButton: enabled through its collider, greyed when disabled.
 using UnityEngine;
 
-public class UIButtonColor : MonoBehaviour
+public class UIButton : MonoBehaviour
 {
-	public GameObject tweenTarget;
-}
-
-public class UIButton : UIButtonColor
-{
-	public Color disabledColor = Color.grey;
+	Color disabledColor = Color.grey;
 	Color defaultColor;
 	bool haveDefault;
 
@@ -26,7 +21,7 @@ public class UIButton : UIButtonColor
 
 	public void UpdateColor(bool shouldBeEnabled, bool immediate)
 	{
-		UIWidget widget = (tweenTarget != null ? tweenTarget : gameObject).GetComponent<UIWidget>();
+		UIWidget widget = GetComponent<UIWidget>();
 		if (widget == null) return;
 		if (!haveDefault) { defaultColor = widget.color; haveDefault = true; }
 		widget.color = shouldBeEnabled ? defaultColor : disabledColor;

@@ -5,8 +5,6 @@ public class UIFont : MonoBehaviour
 {
 	public enum SymbolStyle { None, Uncolored, Colored }
 
-	public int size = 16;
-
 	// As NGUI 2 does, the size is in font units (one line high): longest line * 0.6 wide, one per line high.
 	public Vector2 CalculatePrintedSize(string text, bool encoding, SymbolStyle symbolStyle)
 	{

@@ -12,10 +12,11 @@ namespace UnityEngine
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 		volatile bool finished;
 		byte[] data = new byte[0];
-		string failure;
+		string failure, address;
 
 		public WWW(string url)
 		{
+			address = url;
 			Task.Run(() => {
 				try {
 					Uri uri = new Uri(url);
@@ -31,19 +32,20 @@ namespace UnityEngine
 			});
 		}
 
-		public bool isDone { get { return finished; } }
+		internal bool isDone { get { return finished; } }
 		public string error { get { return finished ? failure : null; } }
-		public byte[] bytes { get { return finished ? data : new byte[0]; } }
+		internal byte[] bytes { get { return finished ? data : new byte[0]; } }
 		public string text { get { return finished ? Encoding.UTF8.GetString(data) : ""; } }
 		public Texture2D texture {
 			get {
 				int w, h;
 				Resources.imageSize(bytes, out w, out h);
-				return new Texture2D(w, h);
+				Texture2D loaded = new Texture2D(w, h);
+				loaded.name = Path.GetFileNameWithoutExtension(new Uri(address).LocalPath);
+				return loaded;
 			}
 		}
 
-		public static string EscapeURL(string s) { return Uri.EscapeDataString(s).Replace("%20", "+"); }
 		public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s.Replace('+', ' ')); }
 	}
 }

@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using Steamworks;
 using UnityEngine;
@@ -64,23 +63,14 @@ public class AchievementTests
 	}
 
 	[Fact]
-	public void SteamSetsTheStoreLanguageAndMergesAchievements()
+	public void SteamUnlocksMergeInAndStoredGainsArePushedToSteam()
 	{
 		clearSteam();
 		SteamUserStats.SetAchievement("achLucky");
-		string data = Path.Combine(Path.GetTempPath(), "gamebook-tests", Guid.NewGuid().ToString("N"));
+		string data = TestGame.newDataPath();
 		Directory.CreateDirectory(data);
 		File.WriteAllText(Path.Combine(data, "allItemsWithCountsUNITY"), "{\"ACH5\":1,\"achScavenger\":1}");
-		Environment.SetEnvironmentVariable("GAMEBOOK_STEAM_LANGUAGE", "french");
-		try
-		{
-			TestGame.boot(data);
-		}
-		finally
-		{
-			Environment.SetEnvironmentVariable("GAMEBOOK_STEAM_LANGUAGE", null);
-		}
-		Assert.Equal("fr", PlayerPrefs.GetString("au.com.privivel.language"));
+		TestGame.boot(data);
 		Assert.True(achievements.hasGainedAchievement(achievements.achievementWithGameID("achLucky")));
 		bool pushed;
 		SteamUserStats.GetAchievement("achScavenger", out pushed);

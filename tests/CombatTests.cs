@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 /// <summary>
 /// The GW combat through the start's GamePage (section 4: two cultists), the combat tutorial and the
@@ -9,7 +10,6 @@ public class CombatTests
 {
 	static GWCombatController combat;
 	static GWCombatant player;
-	static BBCharacter character;
 
 	/// <summary>New adventure, section 4 (with extra section configs if given), then its combat link on a set seed.</summary>
 	static void openFight(int seed, params string[] configs)
@@ -20,20 +20,17 @@ public class CombatTests
 
 	static void openSection4()
 	{
-		TestGame.boot();
-		TestGame.run("click NewAdventure", "click Autoplay_activeLink 3");
+		newAdventure();
+		run("click Autoplay_activeLink 3");
 	}
 
 	static void fight(int seed, params string[] configs)
 	{
-		BBHashTable extra = new BBHashTable();
-		for (int i = 0; i < configs.Length; i += 2) extra[configs[i]] = configs[i + 1];
-		BBConfigManager.instance.addTempConfigEntries(extra);
+		BBConfigManager.instance.addTempConfigEntries(record(configs));
 		Random.seed = seed;
-		TestGame.run("click Autoplay_activeLink 2");
+		run("click Autoplay_activeLink 2");
 		combat = Object.FindObjectOfType(typeof(GWCombatController)) as GWCombatController;
 		player = combat.playerCombatant.GetComponent<GWCombatant>();
-		character = BBGameController.instance.character;
 	}
 
 	static GWCombatant enemy(int i)
@@ -49,18 +46,22 @@ public class CombatTests
 		Assert.Contains("EnemyTitle: CULTIST - 2 WOUNDS", screen);
 		Assert.Contains("StatValue: WOUNDS: 6 / ACTIONS: 2", screen);
 		Assert.Contains("WeaponLabel: Bolter", screen);
+		Assert.Contains("SlotWeaponName: Chainsword", screen);
+		Assert.Contains("SlotWeaponDetails: DAMAGE: 8", screen);
+		Assert.Contains("SlotWeaponName: Bolter", screen);
+		Assert.Contains("SlotWeaponDetails: DAMAGE: 2 / STRENGTH: 4", screen);
 		for (int i = 0; i < 20 && !TestGame.screen().Contains("PopupText"); i++)
-			TestGame.run(!TestGame.screen().Contains("CULTIST - 0 WOUNDS") ? "click Attack" : enemy(0).wounds > 0 ? "click SelectLeft" : "click SelectRight", "wait 2");
+			run(!TestGame.screen().Contains("CULTIST - 0 WOUNDS") ? "click Attack" : enemy(0).wounds > 0 ? "click SelectLeft" : "click SelectRight", "wait 2");
 		Assert.True(TestGame.screen().Contains("PopupText: You defeat Cultist."), TestGame.screen());
 		int shots = 12 - player.GetCurrWeapon().CurrAmmo() - player.GetCurrWeapon().CurrClip();
-		TestGame.run("click AutoplayPopupButton_0");
+		run("click AutoplayPopupButton_0");
 		Assert.True(character.carryingItem("combat4WIN"));
 		Assert.Equal(player.wounds, character.inventoryItemQuantity("wounds"));
 		Assert.Equal((int)player.GetCurrHonour(), character.inventoryItemQuantity("Honour"));
 		Assert.True(character.inventoryItemQuantity("Honour") > 1);
 		Assert.Equal(12 - shots, character.inventoryItemQuantity("bolterAmmo"));
 		Assert.DoesNotContain("EnemyTitle", TestGame.screen());
-		TestGame.run("click Autoplay_activeLink 2");
+		run("click Autoplay_activeLink 2");
 		Assert.Equal(9, BBGameController.instance.section.sectionID);
 	}
 
@@ -69,12 +70,12 @@ public class CombatTests
 	{
 		// One wound and no toughness: two focuses a turn no longer make every knife shrug off.
 		openSection4();
-		BBGameController.instance.character.dropItemWithID("wounds", 5);
-		BBGameController.instance.character.dropItemWithID("toughness", 4);
+		character.dropItemWithID("wounds", 5);
+		character.dropItemWithID("toughness", 4);
 		fight(1);
-		for (int i = 0; i < 30 && !TestGame.screen().Contains("PopupText"); i++) TestGame.run("click Advance", "click Focus", "wait 2");
+		for (int i = 0; i < 30 && !TestGame.screen().Contains("PopupText"); i++) run("click Advance", "click Focus", "wait 2");
 		Assert.Contains("PopupText: Cultist defeats you.", TestGame.screen());
-		TestGame.run("click AutoplayPopupButton_0");
+		run("click AutoplayPopupButton_0");
 		Assert.True(character.carryingItem("combat4LOSE"));
 		Assert.Equal(0, character.inventoryItemQuantity("wounds"));
 		Assert.Contains("If you lost, go to <arrow_off>", TestGame.screen());
@@ -83,11 +84,11 @@ public class CombatTests
 	[Fact]
 	public void TutorialButtonOpensSection741AndItsCombatTeaches()
 	{
-		TestGame.boot();
-		TestGame.run("click CombatTutorial", "wait 2");
+		boot();
+		run("click CombatTutorial", "wait 2");
 		Assert.Equal("GamePage", Application.loadedLevelName);
 		Assert.Equal(741, BBGameController.instance.section.sectionID);
-		TestGame.run("click Autoplay_activeLink 1");
+		run("click Autoplay_activeLink 1");
 		string screen = TestGame.screen();
 		Assert.Contains("PopupText: Combat training. The servitor before you is your target.", screen);
 		Assert.Contains("EnemyTitle: TRAINING SERVITOR - 9 WOUNDS", screen);
@@ -97,34 +98,23 @@ public class CombatTests
 	[Fact]
 	public void XenosArchiveShowsMetEntriesAndBlanksTheOthers()
 	{
-		string data = TestGame.boot();
-		TestGame.run("click XenosArchiveButton");
+		string data = boot();
+		run("click XenosArchiveButton");
 		Assert.Contains("Label: CULTIST - ???", TestGame.screen());
 		Assert.Contains("XenosUnknown: UNKNOWN", TestGame.screen());
-		TestGame.run("click NewAdventure", "click Autoplay_activeLink 3", "quit");
-		TestGame.boot(data);
-		TestGame.run("click XenosArchiveButton");
+		run("click NewAdventure", "click Autoplay_activeLink 3", "quit");
+		boot(data);
+		run("click XenosArchiveButton");
 		string screen = TestGame.screen();
 		Assert.Contains("CultistModel: Cultist", screen);
 		Assert.Contains("BlankXenosModel: ???", screen);
 		Assert.Contains("XenosInfoText: ACTIONS: 2 / ARMOUR: 6 - Cultist Rags (POOR)", screen);
-		TestGame.run("click XenosInfoNext");
+		run("click XenosInfoNext");
 		Assert.Contains("XenosInfoText: WEAPON SKILL: 3 (AVERAGE)", TestGame.screen());
-		TestGame.run("click XenosBrief");
+		run("click XenosBrief");
 		Assert.Contains("XenosDetailText: WEAPON SKILL: 3 /  STRENGTH: 3", TestGame.screen());
-		TestGame.run("click XenosRight");
+		run("click XenosRight");
 		Assert.Contains("Label: TRAINING SERVITOR - ???", TestGame.screen());
-	}
-
-	[Fact]
-	public void InventoryWeaponSlotsShowTheCarriedWeapons()
-	{
-		openFight(1);
-		string screen = TestGame.screen();
-		Assert.Contains("SlotWeaponName: Chainsword", screen);
-		Assert.Contains("SlotWeaponDetails: DAMAGE: 8", screen);
-		Assert.Contains("SlotWeaponName: Bolter", screen);
-		Assert.Contains("SlotWeaponDetails: DAMAGE: 2 / STRENGTH: 4", screen);
 	}
 
 	[Fact]
@@ -219,7 +209,7 @@ public class CombatTests
 	public void RoundLimitEndsTheFightInADraw()
 	{
 		openFight(1, "gwcombat round limit", "1", "gwcombat round limit draw", "YES");
-		for (int i = 0; i < 10 && !TestGame.screen().Contains("PopupText"); i++) TestGame.run("click Focus", "wait 2");
+		for (int i = 0; i < 10 && !TestGame.screen().Contains("PopupText"); i++) run("click Focus", "wait 2");
 		Assert.Contains("PopupText: The fight ends in a draw.", TestGame.screen());
 		Assert.True(character.carryingItem("combat4DRAW"));
 	}

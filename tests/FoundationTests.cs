@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class FoundationTests
 {
@@ -17,89 +18,91 @@ public class FoundationTests
 	[Fact]
 	public void StartShowsMainMenuWithSceneControl()
 	{
-		TestGame.boot();
+		boot();
 		Assert.NotNull(GameObject.Find("_SCENE_CONTROL"));
 		Assert.Equal("mainMenu", Application.loadedLevelName);
 		Assert.Equal("en", PlayerPrefs.GetString("au.com.privivel.language"));
-		Assert.Contains("New Adventure", TestGame.screen());
-		TestGame.run("quit");
-		Assert.DoesNotContain(TestGame.log, line => line.Contains("Exception"));
+		Assert.Contains("New Adventure", screen());
+		run("quit");
+		Assert.DoesNotContain(log, line => line.Contains("Exception"));
 	}
 
 	[Fact]
 	public void NewAdventureStartsSectionOneWithTheStartingGear()
 	{
-		TestGame.boot();
-		TestGame.run("click NewAdventure");
+		newAdventure();
 		Assert.Equal("GamePage", Application.loadedLevelName);
 		Assert.Equal(1, game.section.sectionID);
-		Assert.Equal(4, game.character.inventoryItemQuantity("weaponsskill"));
-		Assert.True(game.character.carryingItem("CharacterFullyCreated"));
-		Assert.Contains("The Sample Crusade", TestGame.screen());
+		Assert.Equal(4, character.inventoryItemQuantity("weaponsskill"));
+		Assert.True(character.carryingItem("CharacterFullyCreated"));
+		Assert.Contains("The Sample Crusade", screen());
 	}
 
 	[Fact]
 	public void ContinueRestoresWhatQuitSectionChangeAndPauseSaved()
 	{
-		string data = TestGame.boot();
-		TestGame.run("click NewAdventure", "quit");
-		TestGame.boot(data);
-		TestGame.run("click Continue");
-		Assert.True(game.character.carryingItem("CharacterFullyCreated"));
-		TestGame.run("click Autoplay_activeLink 2");
-		TestGame.boot(data);
-		TestGame.run("click Continue");
+		string data = boot();
+		run("click NewAdventure", "quit");
+		boot(data);
+		run("click Continue");
+		Assert.True(character.carryingItem("CharacterFullyCreated"));
+		run("click Autoplay_activeLink 2");
+		boot(data);
+		run("click Continue");
 		Assert.Equal(3, game.section.sectionID);
-		Assert.Contains("Traders and seers", TestGame.screen());
-		game.character.pickupItemWithID("relic", 1);
+		Assert.Contains("Traders and seers", screen());
+		character.pickupItemWithID("relic", 1);
 		send("OnApplicationPause", true);
-		TestGame.boot(data);
-		TestGame.run("click Continue");
-		Assert.True(game.character.carryingItem("relic"));
+		boot(data);
+		run("click Continue");
+		Assert.True(character.carryingItem("relic"));
 	}
 
 	[Fact]
 	public void GoBackOneStepRestoresThePreviousSection()
 	{
-		TestGame.boot();
-		TestGame.run("click NewAdventure", "click Autoplay_activeLink 4", "click Autoplay_activeLink 2");
+		newAdventure();
+		run("click Autoplay_activeLink 4", "click Autoplay_activeLink 2");
 		Assert.Equal(8, game.section.sectionID);
-		Assert.Contains("ARCHIVE #5", TestGame.run("click GoBack", "screen"));
+		Assert.Contains("ARCHIVE #5", run("click GoBack", "screen"));
 		Assert.Equal(5, game.section.sectionID);
-		Assert.True(game.character.visitedSection(5));
-		Assert.False(game.character.visitedSection(8));
-		Assert.False(game.character.carryingItem("ration"));
-		Assert.Equal(2, game.character.stepNumber());
+		Assert.True(character.visitedSection(5));
+		Assert.False(character.visitedSection(8));
+		Assert.False(character.carryingItem("ration"));
+		Assert.Equal(2, character.stepNumber());
 	}
 
 	[Fact]
 	public void OldEngineSavesImportAsAutosaveAndBookmarks()
 	{
-		TestGame.boot();
+		boot();
 		send("createNewCharacterSaveFromRaw", "{\"BBAutosaveBookmarkNameKey\":{\"inventory\":[{\"gameID\":\"currentSectionID\",\"value\":5},"
 			+ "{\"gameID\":\"playerName\",\"value\":\"Tarik\"},{\"gameID\":\"DifficultyLevelNovice\"},{\"gameID\":\"luck\",\"qty\":7,\"slots\":0}],"
 			+ "\"stashed\":[{\"gameID\":\"chainsword\",\"qty\":1,\"slots\":0}]},\"Old bookmark\":{\"inventory\":[],\"stashed\":[]}}");
-		TestGame.run("click Continue");
+		run("click Continue");
 		Assert.Equal(5, game.section.sectionID);
-		Assert.Equal("Tarik", game.character.name());
-		Assert.Equal(7, game.character.inventoryItemQuantity("luck"));
-		Assert.True(game.character.carryingItem("chainsword"));
-		Assert.True(game.character.carryingItem("DifficultyLevelCasual"));
-		Assert.True(game.character.carryingItem("canUseBackButton"));
+		Assert.Equal("Tarik", character.name());
+		Assert.Equal(7, character.inventoryItemQuantity("luck"));
+		Assert.True(character.carryingItem("chainsword"));
+		Assert.True(character.carryingItem("DifficultyLevelCasual"));
+		Assert.True(character.carryingItem("canUseBackButton"));
 		Assert.True(game.saveGameController.saveGameNames().Contains("Old bookmark"));
 	}
 
 	[Fact]
-	public void StoreLanguageLoadsThePrefixedBookAndItsConfig()
+	public void StoreLanguageLoadsThePrefixedBookAndItsConfigAndEnglishDropsThePrefix()
 	{
 		Environment.SetEnvironmentVariable("GAMEBOOK_STEAM_LANGUAGE", "french");
-		try { TestGame.boot(); }
+		try { boot(); }
 		finally { Environment.SetEnvironmentVariable("GAMEBOOK_STEAM_LANGUAGE", null); }
 		Assert.Equal("fr", PlayerPrefs.GetString("au.com.privivel.language"));
-		TestGame.run("click NewAdventure");
+		run("click NewAdventure");
 		Assert.Equal("fr_sampleBook", game.bookName);
-		Assert.Contains("La Croisade Exemple", TestGame.screen());
+		Assert.Contains("La Croisade Exemple", screen());
 		Assert.Equal("Marque-page <insert>", config.stringForKey("bookmark name"));
+		config.changeLanguage("en");
+		BBGameController.loadMainBook();
+		Assert.Equal("sampleBook", game.book.bookName);
 	}
 
 	// ---- the rules they rest on ----
@@ -124,15 +127,14 @@ public class FoundationTests
 	[Fact]
 	public void SavesRoundTripAndStepSavesStayOutOfTheBookmarkList()
 	{
-		TestGame.boot();
-		TestGame.run("click NewAdventure");
+		newAdventure();
 		BBSaveGamesController saves = game.saveGameController;
-		game.character.stash();
-		saves.autosaveCharacter(game.character, true);
-		saves.saveCharacterWithName(game.character, "Mine");
+		character.stash();
+		saves.autosaveCharacter(character, true);
+		saves.saveCharacterWithName(character, "Mine");
 		BBCharacter loaded = saves.loadSavedCharacter("BBAutosaveBookmarkNameKeyUNITY");
 		Assert.Equal(4, loaded.inventoryItemQuantity("weaponsskill"));
-		Assert.Equal(game.character.pickupIndex, loaded.pickupIndex);
+		Assert.Equal(character.pickupIndex, loaded.pickupIndex);
 		Assert.Equal(1, ((BBInventoryItem)loaded.stashedInventory["chainsword"]).quantity);
 		Assert.Equal(1, saves.loadSavedCharacter("BBAutosaveBookmarkStep_1").stepNumber());
 		Assert.Equal("Mine", names(saves));
@@ -144,9 +146,8 @@ public class FoundationTests
 	[Fact]
 	public void FiltersSkipWhatFollowsThemUntilTheNextFilter()
 	{
-		TestGame.boot();
-		TestGame.run("click NewAdventure");
-		Func<string, bool> filtered = value => { BBHashTable record = new BBHashTable(); record["value"] = value; return BBConfigManager.checkFilter(record); };
+		newAdventure();
+		Func<string, bool> filtered = value => BBConfigManager.checkFilter(record("value", value));
 		Assert.False(filtered("none"));
 		Assert.False(filtered("gearIssued"));
 		Assert.True(filtered("gearIssued:2"));
@@ -154,14 +155,13 @@ public class FoundationTests
 		Assert.False(filtered("!relic:1"));
 		game.changeSection(2);
 		game.changeSection(1);
-		Assert.Equal(4, game.character.inventoryItemQuantity("weaponsskill"));
+		Assert.Equal(4, character.inventoryItemQuantity("weaponsskill"));
 	}
 
 	[Fact]
 	public void SectionConfigOverridesTheRootUntilTheNextSection()
 	{
-		TestGame.boot();
-		TestGame.run("click NewAdventure");
+		newAdventure();
 		Assert.False(config.boolForKey("gwcombat tutorial"));
 		Assert.Equal("Bookmark <insert>", config.stringForKey("bookmark name"));
 		game.changeSection(741);
@@ -171,19 +171,8 @@ public class FoundationTests
 		game.changeSection(1);
 		game.section.applyConfigs();
 		Assert.False(config.boolForKey("gwcombat tutorial"));
-		config.addTempConfigEntries(table("gwcombat tutorial", "yes"));
+		config.addTempConfigEntries(record("gwcombat tutorial", "yes"));
 		Assert.False(config.boolForKey("gwcombat tutorial"));
-	}
-
-	[Fact]
-	public void ChangeLanguagePrefixesTheBookName()
-	{
-		TestGame.boot();
-		config.changeLanguage("fr");
-		Assert.Equal("fr_sampleBook", BBGameController.bookWithName("sampleBook").bookName);
-		config.changeLanguage("en");
-		BBGameController.loadMainBook();
-		Assert.Equal("sampleBook", game.book.bookName);
 	}
 
 	static string names(BBSaveGamesController saves)
@@ -191,12 +180,5 @@ public class FoundationTests
 		string joined = "";
 		foreach (string name in saves.saveGameNames()) joined += (joined.Length > 0 ? "," : "") + name;
 		return joined;
-	}
-
-	static BBHashTable table(string key, object value)
-	{
-		BBHashTable t = new BBHashTable();
-		t[key] = value;
-		return t;
 	}
 }

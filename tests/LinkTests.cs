@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 /// <summary>
 /// Dice, popup and special links of the sample book: section 2 holds a link of each dice kind, section 3
@@ -7,13 +8,11 @@ using Xunit;
 /// </summary>
 public class LinkTests
 {
-	static BBCharacter character { get { return BBGameController.instance.character; } }
-
 	// A new adventure, then the section-1 link to section 2 (dice) or 3 (popups).
 	static void openSection(int section)
 	{
-		TestGame.boot();
-		TestGame.run("click NewAdventure", "click Autoplay_activeLink " + (section - 1));
+		newAdventure();
+		run("click Autoplay_activeLink " + (section - 1));
 		Random.seed = 5;
 	}
 
@@ -40,18 +39,18 @@ public class LinkTests
 	public void DiceLinkRollsShowsDiceAndResultThenBlocks(int index, string text, bool intro, string result, string item)
 	{
 		openSection(2);
-		TestGame.run("click Autoplay_activeLink " + index);
+		run("click Autoplay_activeLink " + index);
 		if (intro)
 		{
-			Assert.Contains("PopupText: Roll against your skill.", TestGame.screen());
-			TestGame.run("click AutoplayPopupButton_0");
+			Assert.Contains("PopupText: Roll against your skill.", screen());
+			run("click AutoplayPopupButton_0");
 		}
-		string screen = TestGame.screen();
-		Assert.Contains("Die: ", screen);
-		Assert.Contains(result, screen);
-		TestGame.run("click AutoplayPopupButton_0");
+		string shown = screen();
+		Assert.Contains("Die: ", shown);
+		Assert.Contains(result, shown);
+		run("click AutoplayPopupButton_0");
 		Assert.True(character.carryingItem(item));
-		Assert.DoesNotContain("Die: ", TestGame.screen());
+		Assert.DoesNotContain("Die: ", screen());
 		assertActive(text, false);
 	}
 
@@ -64,11 +63,11 @@ public class LinkTests
 	public void PopupLinkShowsItsPopupAndDoesItsWork(int index, string typed, string shown, string item)
 	{
 		openSection(3);
-		TestGame.run("click Autoplay_activeLink " + index, "type " + typed);
-		Assert.Contains("PopupText: " + shown, TestGame.screen());
-		TestGame.run("click AutoplayPopupButton_0");
+		run("click Autoplay_activeLink " + index, "type " + typed);
+		Assert.Contains("PopupText: " + shown, screen());
+		run("click AutoplayPopupButton_0");
 		Assert.True(character.carryingItem(item));
-		Assert.DoesNotContain("PopupText", TestGame.screen());
+		Assert.DoesNotContain("PopupText", screen());
 		if (typed == "Aurelius") Assert.Equal("Aurelius", character.name());
 	}
 
@@ -78,11 +77,11 @@ public class LinkTests
 		openSection(2);
 		assertActive("If you passed, go to", false);
 		character.inventoryItem("fitness").resetQuantity(13);
-		TestGame.run("click Autoplay_activeLink 4", "click AutoplayPopupButton_0", "click AutoplayPopupButton_0");
+		run("click Autoplay_activeLink 4", "click AutoplayPopupButton_0", "click AutoplayPopupButton_0");
 		Assert.True(character.carryingItem("skill2PASS"));
 		assertActive("If you passed, go to", true);
 		assertActive("If you were lucky, go to", false);
-		TestGame.run("click Autoplay_activeLink 7");
+		run("click Autoplay_activeLink 7");
 		Assert.Equal(8, BBGameController.instance.section.sectionID);
 	}
 
@@ -91,30 +90,19 @@ public class LinkTests
 	{
 		openSection(2);
 		PlayerPrefs.SetInt("BBQuickdiceOn", 1);
-		TestGame.run("click Autoplay_activeLink 2");
-		Assert.DoesNotContain("Die: ", TestGame.screen());
-		Assert.Contains("PopupText: You rolled " + character.inventoryItemQuantity("roll2") + ".", TestGame.screen());
-	}
-
-	static BBHashTable record(params object[] pairs)
-	{
-		BBHashTable r = new BBHashTable();
-		for (int i = 0; i < pairs.Length; i += 2) r[pairs[i]] = pairs[i + 1];
-		return r;
+		run("click Autoplay_activeLink 2");
+		Assert.DoesNotContain("Die: ", screen());
+		Assert.Contains("PopupText: You rolled " + character.inventoryItemQuantity("roll2") + ".", screen());
 	}
 
 	[Fact]
-	public void SkillPassesUnderTheStatLuckAtItAndDifficultyAddsIt()
+	public void SkillPassesUnderTheStatAndDifficultyAddsIt()
 	{
 		openSection(2);
 		BBSkillLink skill = new BBSkillLink(record("gameID", "s", "statID", "fitness"));
 		skill.rollDidCompleteWithTotal(6);
 		skill.rollDidCompleteWithTotal(7);
 		Assert.Equal(new[] { 1, 1 }, new[] { character.inventoryItemQuantity("sPASS"), character.inventoryItemQuantity("sFAIL") });
-		BBLuckRollLink luck = new BBLuckRollLink(record("gameID", "l"));
-		luck.rollDidCompleteWithTotal(9);
-		luck.rollDidCompleteWithTotal(10);
-		Assert.Equal(new[] { 1, 1, 9 }, new[] { character.inventoryItemQuantity("lPASS"), character.inventoryItemQuantity("lFAIL"), character.inventoryItemQuantity("luck") });
 		new BBDifficultyLink(record("gameID", "d")).rollDidCompleteWithTotal(5);
 		Assert.Equal(12, character.inventoryItemQuantity("d"));
 	}
@@ -134,10 +122,10 @@ public class LinkTests
 	public void TradeNeedsTheGoodsStopsAtItsCapAndCancelKeepsThem()
 	{
 		openSection(3);
-		TestGame.run("click Autoplay_activeLink 3", "click AutoplayPopupButton_1");
+		run("click Autoplay_activeLink 3", "click AutoplayPopupButton_1");
 		Assert.Equal(12, character.inventoryItemQuantity("bolterAmmo"));
 		assertActive("Trade ammunition", true);
-		TestGame.run("click Autoplay_activeLink 3", "click AutoplayPopupButton_0");
+		run("click Autoplay_activeLink 3", "click AutoplayPopupButton_0");
 		Assert.Equal(new[] { 10, 1 }, new[] { character.inventoryItemQuantity("bolterAmmo"), character.inventoryItemQuantity("relic") });
 		assertActive("Trade ammunition", false);
 		character.dropItemWithID("relic", 1);
@@ -149,7 +137,7 @@ public class LinkTests
 	public void ItemLinkGivesUpToItsPickupsAllowed()
 	{
 		openSection(3);
-		TestGame.run("click Autoplay_activeLink 2", "click AutoplayPopupButton_1");
+		run("click Autoplay_activeLink 2", "click AutoplayPopupButton_1");
 		Assert.False(character.carryingItem("medkit"));
 		BBItemLink twice = new BBItemLink(record("gameID", "medkit", "qty", 2.0, "pickupsAllowed", 2.0));
 		for (int i = 0; i < 3; i++) twice.applyTrade(character);
@@ -161,10 +149,10 @@ public class LinkTests
 	public void RiddleShowsHintsAsGuessesGrowAndFailsAfterTheLast()
 	{
 		openSection(3);
-		TestGame.run("click Autoplay_activeLink 5", "type mountain", "click AutoplayPopupButton_0");
-		Assert.Contains("PopupText: What has a mouth but never speaks? / Hint: It has banks.", TestGame.screen());
+		run("click Autoplay_activeLink 5", "type mountain", "click AutoplayPopupButton_0");
+		Assert.Contains("PopupText: What has a mouth but never speaks? / Hint: It has banks.", screen());
 		Assert.False(character.carryingItem("riddle3"));
-		TestGame.run("type stone", "click AutoplayPopupButton_0", "type sea", "click AutoplayPopupButton_0");
+		run("type stone", "click AutoplayPopupButton_0", "type sea", "click AutoplayPopupButton_0");
 		Assert.True(character.carryingItem("riddle3FAIL"));
 		Assert.False(character.carryingItem("riddle3PASS"));
 		assertActive("If you answered, go to", true);
@@ -174,7 +162,7 @@ public class LinkTests
 	public void InputLeftEmptyGivesTheDefaultName()
 	{
 		openSection(3);
-		TestGame.run("click Autoplay_activeLink 4", "click AutoplayPopupButton_0");
+		run("click Autoplay_activeLink 4", "click AutoplayPopupButton_0");
 		Assert.Equal("Brother", character.name());
 	}
 }

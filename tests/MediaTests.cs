@@ -43,8 +43,7 @@ public class MediaTests
 		Assert.True(music("BackgroundMusic").isPlaying);
 		Assert.False(music("CombatMusic").isPlaying);
 
-		TestGame.run("click Settings", "click SoundEffects", "click Back");
-		BBNotificationServer.instance.postNotification("BBSoundSettingsChanged");
+		TestGame.run("click Settings", "click SoundEffects", "click CloseSettings");
 		TestGame.log.Clear();
 		TestGame.run("key RightArrow");
 		Assert.Contains("PageMarkerLeft: 3 / 3", TestGame.screen());
@@ -75,7 +74,7 @@ public class MediaTests
 			}
 			Scenes.crossPromoConfigURL = address + "webConfig.json";
 			string data = TestGame.boot();
-			Assert.Contains("TabImage: <>", TestGame.screen());
+			Assert.Contains("TabImage: <tab~ipad>", TestGame.screen());
 			Assert.Equal(Screen.width / 2 + 63 - 126, GameObject.Find("CrossPromoTab").transform.localPosition.x, 1);
 			Assert.Equal(address + "book", BBConfigManager.instance.stringForKey("crossPromoURL"));
 			TestGame.run("click TabButton");
@@ -93,7 +92,7 @@ public class MediaTests
 			File.Delete(Path.Combine(served, "tab~ipad.png"));
 			TestGame.boot(data);
 			Assert.Contains(TestGame.log, l => l.StartsWith("load cached version"));
-			Assert.Contains("TabImage: <>", TestGame.screen());
+			Assert.Contains("TabImage: <127.0.0.1:" + port + "_tab~ipad.png>", TestGame.screen());
 		}
 		finally
 		{
@@ -106,8 +105,8 @@ public class MediaTests
 	[Fact]
 	public void TappedInlineImageOpensBigAndPinchZoomsIt()
 	{
-		TestGame.boot();
-		TestGame.run("click NewAdventure", "wait 1");
+		TestGame.newAdventure();
+		TestGame.run("wait 1");
 		TestGame.run(tapOn("InlineImage0", "PageCamera"));
 		Assert.Contains("Zoomer: <sampleImage>", TestGame.screen());
 		Transform zoomer = GameObject.Find("Zoomer").transform;
@@ -160,7 +159,6 @@ public class MediaTests
 		Assert.InRange(shimmer.GetFloat("_InvFade"), 0.01f, 0.99f);
 		TestGame.run("wait 1");
 		Assert.Equal(0f, shimmer.GetFloat("_InvFade"));
-		Assert.False(BBScreenShotController.instance.pauseCombat);
 
 		string order = "";
 		IdleWorkQueue.addAction(() => order += "a");

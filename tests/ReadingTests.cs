@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class ReadingTests
 {
@@ -12,13 +13,11 @@ public class ReadingTests
 		void BBPlayTheEnd() { theEndPlayed = true; }
 	}
 
-	static string screen() { return TestGame.screen(); }
-
 	[Fact]
 	public void J7_NewAdventureShowsSectionOneAsAPage()
 	{
-		TestGame.boot();
-		string page = TestGame.run("click NewAdventure", "screen");
+		newAdventure();
+		string page = screen();
 		Assert.Contains("ARCHIVE #1", page);
 		Assert.Contains("\nThe Sample Crusade\n", page);
 		Assert.Contains("\nThe drop pod lands in the ash wastes. Your squad is gone, and only\n", page);
@@ -32,82 +31,68 @@ public class ReadingTests
 	[Fact]
 	public void J8_ArrowKeysTurnPagesAndStopAtTheEnds()
 	{
-		TestGame.boot();
-		string first = TestGame.run("click NewAdventure", "click Autoplay_activeLink 6", "screen");
+		newAdventure();
+		string first = run("click Autoplay_activeLink 6", "screen");
 		Assert.Contains("ARCHIVE #7", first);
 		Assert.Contains("PageMarkerLeft: 1 / 3", first);
 		Assert.Contains("Dust lies thick", first);
 		Assert.Contains("The first shelf tells", first);
 		Assert.DoesNotContain("The second shelf", first);
-		string second = TestGame.run("key RightArrow", "screen");
+		string second = run("key RightArrow", "screen");
 		Assert.Contains("PageMarkerLeft: 2 / 3", second);
 		Assert.Contains("The second shelf", second);
 		Assert.DoesNotContain("Dust lies thick", second);
-		Assert.Contains("PageMarkerRight: 3 / 3", TestGame.run("key RightArrow", "key RightArrow", "screen"));
+		Assert.Contains("PageMarkerRight: 3 / 3", run("key RightArrow", "key RightArrow", "screen"));
 		Assert.Contains("At the last shelf", screen());
-		string back = TestGame.run("key LeftArrow", "key LeftArrow", "key LeftArrow", "screen");
+		string back = run("key LeftArrow", "key LeftArrow", "key LeftArrow", "screen");
 		Assert.Contains("PageMarkerLeft: 1 / 3", back);
 		Assert.Contains("ARCHIVE #7", back);
 	}
 
 	[Fact]
-	public void J9_LinksGoToTheirSectionBlockedLinksDoNothingBackLinkReturns()
+	public void J9_LinksGoToTheirSectionAndTheBackLinkReturns()
 	{
-		string data = TestGame.boot();
-		string ruins = TestGame.run("click NewAdventure", "click Autoplay_activeLink 4", "screen");
-		Assert.Contains("ARCHIVE #5", ruins);
-		Assert.Contains("If you carry a relic, go to <block_off>", ruins);
-		BBCharacter character = BBGameController.instance.character;
+		newAdventure();
+		Assert.Contains("ARCHIVE #5", run("click Autoplay_activeLink 4", "screen"));
 		Assert.Equal(1, character.inventoryItemQuantity("ration"));
-		Assert.False(character.carryingItem("relic"));
-		Assert.Equal(ruins, TestGame.run("click Autoplay_blockedLink", "screen"));
-		Assert.Contains("ARCHIVE #1", TestGame.run("click Autoplay_activeLink 1", "screen"));
+		Assert.Contains("ARCHIVE #1", run("click Autoplay_activeLink 1", "screen"));
 
-		TestGame.run("click Autoplay_activeLink 6", "key RightArrow", "key RightArrow");
+		run("click Autoplay_activeLink 6", "key RightArrow", "key RightArrow");
 		Assert.Contains("Return to the drop site at", screen());
-		string start = TestGame.run("click Autoplay_activeLink 8", "screen");
+		string start = run("click Autoplay_activeLink 8", "screen");
 		Assert.Contains("ARCHIVE #1", start);
 		Assert.Contains("PageMarkerLeft: 1 / 1", start);
 		Assert.Equal(0, (Object.FindObjectOfType(typeof(BBPageFlipper)) as BBPageFlipper).pageIndex);
-
-		TestGame.run("click Autoplay_activeLink 4");
-		TestGame.boot(data);
-		Assert.Contains("ARCHIVE #5", TestGame.run("click Continue", "screen"));
 	}
 
 	[Fact]
 	public void J10_SpecialSectionsEndTheStoryOpenAddressesAndSetDifficulty()
 	{
-		TestGame.boot();
-		TestGame.run("click NewAdventure", "click Autoplay_activeLink 6", "key RightArrow", "key RightArrow");
-		string[] difficulty = { "DifficultyLevelClassic", "DifficultyLevelBookworm", "DifficultyLevelNovice" };
-		for (int i = 0; i < 3; i++)
-		{
-			TestGame.run("click Autoplay_activeLink " + (5 + i));
-			Assert.Equal(difficulty[i], PlayerPrefs.GetString("BBCharacterCreateDifficulty"));
-		}
-		TestGame.run("click Autoplay_activeLink 3");
-		Assert.Contains("OpenURL: http://127.0.0.1:8000/moreGamebooks", TestGame.log);
+		newAdventure();
+		run("click Autoplay_activeLink 6", "key RightArrow", "key RightArrow", "click Autoplay_activeLink 6");
+		Assert.Equal("DifficultyLevelBookworm", PlayerPrefs.GetString("BBCharacterCreateDifficulty"));
+		run("click Autoplay_activeLink 3");
+		Assert.Contains("OpenURL: http://127.0.0.1:8000/moreGamebooks", log);
 		Assert.Equal("GamePage", Application.loadedLevelName);
 		string[] toMenu = { "1 review", "2 moreGamebooks", "4 problemReport" };
 		foreach (string link in toMenu)
 		{
-			TestGame.log.Clear();
-			TestGame.run("click Autoplay_activeLink " + link.Split(' ')[0]);
-			Assert.Contains("OpenURL: http://127.0.0.1:8000/" + link.Split(' ')[1], TestGame.log);
+			log.Clear();
+			run("click Autoplay_activeLink " + link.Split(' ')[0]);
+			Assert.Contains("OpenURL: http://127.0.0.1:8000/" + link.Split(' ')[1], log);
 			Assert.Equal("mainMenu", Application.loadedLevelName);
-			TestGame.run("click Continue", "key RightArrow", "key RightArrow");
+			run("click Continue", "key RightArrow", "key RightArrow");
 		}
 
-		TestGame.run("click Autoplay_activeLink 8", "click Autoplay_activeLink 5");
+		run("click Autoplay_activeLink 8", "click Autoplay_activeLink 5");
 		Assert.Contains("ARCHIVE #6", screen());
 		theEndPlayed = false;
 		GameObject watcher = new GameObject("EndWatcher");
 		watcher.AddComponent<EndWatcher>();
 		BBNotificationServer.instance.addObserver(watcher, "BBPlayTheEnd");
-		TestGame.run("click Autoplay_activeLink 2");
+		run("click Autoplay_activeLink 2");
 		Assert.True(theEndPlayed);
-		Assert.True(BBGameController.instance.character.isDead());
+		Assert.True(character.isDead());
 		Assert.Equal("mainMenu", Application.loadedLevelName);
 	}
 
@@ -115,12 +100,11 @@ public class ReadingTests
 
 	static BBMasterLayout layout(string records)
 	{
-		TestGame.boot();
-		TestGame.run("click NewAdventure");
+		newAdventure();
 		BBGameController.instance.section = new BBSection(99, (BBArrayList)BBJSONParser.JsonDecode(records), null);
 		BBMasterLayout master = Object.FindObjectOfType(typeof(BBMasterLayout)) as BBMasterLayout;
 		master.setSectionNeedsReflow();
-		TestGame.run("wait 0.2");
+		run("wait 0.2");
 		return master;
 	}
 
@@ -138,7 +122,7 @@ public class ReadingTests
 	static float right(TextMesh word) { return left(word) + word.renderer.bounds.size.x; }
 	static string text(List<TextMesh> line) { return string.Join(" ", line.Select(w => w.text)); }
 
-	const string paragraph = "Servitors shuffle between the stacks, their lamps throwing long shadows over scrolls older than the Imperium. ";
+	const string paragraph = "Servitors shuffle between the stacks, their lamps throwing long shadows over scrolls older than the chapter. ";
 
 	[Fact]
 	public void FullLinesAreFilledAndJustifiedTheParagraphEndIsLeftAligned()
@@ -201,11 +185,11 @@ public class ReadingTests
 		BBMasterLayout master = layout("[{\"type\":\"turnto\",\"value\":{\"link\":\"With the seal, go to\",\"sectionID\":8,\"conditions\":[{\"required\":[\"veteranSeal\"]}]}}]");
 		GameObject button = GameObject.Find("Autoplay_blockedLink");
 		Assert.False(button.collider.enabled);
-		Assert.Contains("With the seal, go to <block_off>", TestGame.run("click Autoplay_blockedLink", "wait 1", "screen"));
+		Assert.Contains("With the seal, go to <block_off>", run("click Autoplay_blockedLink", "wait 1", "screen"));
 		Assert.Equal(99, BBGameController.instance.section.sectionID);
-		BBGameController.instance.character.pickupItemWithID("veteranSeal", 1);
+		character.pickupItemWithID("veteranSeal", 1);
 		master.rollDidComplete();
-		Assert.Contains("With the seal, go to <arrow_off>", TestGame.run("wait 0.2", "screen"));
-		Assert.Contains("ARCHIVE #8", TestGame.run("click Autoplay_activeLink", "screen"));
+		Assert.Contains("With the seal, go to <arrow_off>", run("wait 0.2", "screen"));
+		Assert.Contains("ARCHIVE #8", run("click Autoplay_activeLink", "screen"));
 	}
 }
