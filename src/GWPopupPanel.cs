@@ -148,8 +148,6 @@ public class GWPopupPanel : MonoBehaviour
 			buttonIndex = int.Parse(split[1]);
 		}
 		
-		// The press takes the selection from the input, as NGUI's camera would.
-		inputField.selected = false;
 		performAction(buttonIndex);
 		
 		unNameButtons();
@@ -243,7 +241,6 @@ public class GWPopupPanel : MonoBehaviour
 			}
 			
 		}
-		inputField.defaultText = label;
 	}
 	
 	public string inputString()
@@ -324,8 +321,6 @@ public class GWPopupPanel : MonoBehaviour
 			popup();
 		}
 		
-		// A popup with an input opens with the field selected for typing.
-		inputField.selected = inputField.gameObject.activeSelf;
 		BBNotificationServer.instance.postNotification("BBOpenPopupNotification");
 	}
 	

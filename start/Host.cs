@@ -13,6 +13,8 @@ public static class Host
 {
 	const float settleSeconds = 1f;
 
+	static GameObject selected;
+
 	public static void boot(string dataPath)
 	{
 		EngineHost.Reset();
@@ -34,6 +36,13 @@ public static class Host
 				if (words.Length < 2) return "usage: click NAME [N]";
 				GameObject target = findActive(words[1], words.Length > 2 ? int.Parse(words[2]) : 1);
 				if (target == null) return "no active object named " + words[1];
+				// As NGUI's camera does, the pressed object takes the selection (an input is then typed into).
+				if (selected != target)
+				{
+					if (selected != null) selected.SendMessage("OnSelect", false, SendMessageOptions.DontRequireReceiver);
+					selected = target;
+					target.SendMessage("OnSelect", true, SendMessageOptions.DontRequireReceiver);
+				}
 				target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 				target.SendMessage("doTouchUp", SendMessageOptions.DontRequireReceiver);
 				break;

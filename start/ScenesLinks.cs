@@ -42,6 +42,7 @@ public static partial class Scenes
 		panel.contentsLabel.font = make("PopupFont", ui).AddComponent<UIFont>();
 		panel.contentsLabel.transform.localScale = new Vector3(20, 20, 1);
 		panel.inputField = make("PopupInput", frame).AddComponent<UIInput>();
+		panel.inputField.gameObject.AddComponent<BoxCollider>();
 		panel.inputField.label = label("PopupInputText", panel.inputField.gameObject, "");
 		panel.buttons = new UIImageButton[3];
 		for (int i = 0; i < panel.buttons.Length; i++)

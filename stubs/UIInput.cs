@@ -1,5 +1,6 @@
-// Stand-in for NGUI's UIInput: selecting it takes the label's text (or clears the default text), typed
-// text then goes into the label until Enter or deselection; an empty input shows the default text again.
+// Stand-in for NGUI's UIInput: selected by a click (OnSelect), it takes the label's typed text or clears
+// the text the code put there; typed text then goes into the label until Enter or deselection; an empty
+// input shows that text again.
 using UnityEngine;
 
 public class UIInput : MonoBehaviour
@@ -8,12 +9,6 @@ public class UIInput : MonoBehaviour
 	string mText = "";
 	string mDefaultText;
 	bool mSelected;
-
-	public string defaultText
-	{
-		get { return mDefaultText; }
-		set { if (label.text == mDefaultText) label.text = value; mDefaultText = value; }
-	}
 
 	public string text { get { return mText; } set { mText = value ?? ""; if (label != null) label.text = mText; } }
 
@@ -24,10 +19,14 @@ public class UIInput : MonoBehaviour
 		{
 			if (value == mSelected || !gameObject.activeInHierarchy) return;
 			mSelected = value;
-			if (mDefaultText == null) mDefaultText = label.text;
-			if (value) text = label.text == mDefaultText ? "" : label.text;
-			else label.text = mText.Length == 0 ? mDefaultText : mText;
+			if (value && label.text != mText) { mDefaultText = label.text; text = ""; }
+			else if (!value && mText.Length == 0) label.text = mDefaultText;
 		}
+	}
+
+	void OnSelect(bool isSelected)
+	{
+		selected = isSelected;
 	}
 
 	void OnDisable()

@@ -63,7 +63,7 @@ public class LinkTests
 	public void PopupLinkShowsItsPopupAndDoesItsWork(int index, string typed, string shown, string item)
 	{
 		openSection(3);
-		run("click Autoplay_activeLink " + index, "type " + typed);
+		run("click Autoplay_activeLink " + index, "click PopupInput", "type " + typed);
 		Assert.Contains("PopupText: " + shown, screen());
 		run("click AutoplayPopupButton_0");
 		Assert.True(character.carryingItem(item));
@@ -149,10 +149,10 @@ public class LinkTests
 	public void RiddleShowsHintsAsGuessesGrowAndFailsAfterTheLast()
 	{
 		openSection(3);
-		run("click Autoplay_activeLink 5", "type mountain", "click AutoplayPopupButton_0");
+		run("click Autoplay_activeLink 5", "click PopupInput", "type mountain", "click AutoplayPopupButton_0");
 		Assert.Contains("PopupText: What has a mouth but never speaks? / Hint: It has banks.", screen());
 		Assert.False(character.carryingItem("riddle3"));
-		run("type stone", "click AutoplayPopupButton_0", "type sea", "click AutoplayPopupButton_0");
+		run("click PopupInput", "type stone", "click AutoplayPopupButton_0", "click PopupInput", "type sea", "click AutoplayPopupButton_0");
 		Assert.True(character.carryingItem("riddle3FAIL"));
 		Assert.False(character.carryingItem("riddle3PASS"));
 		assertActive("If you answered, go to", true);
