@@ -22,7 +22,6 @@ public class BBInlineImage : MonoBehaviour
 	
 	public float maxWidth = 300;
 	public float maxHeight = 500;
-	public GameObject fullScreenImagePrefab;
 
 	void Start()
 	{
@@ -56,38 +55,6 @@ public class BBInlineImage : MonoBehaviour
 		if (GetComponent<BoxCollider>() != null) {
 			GetComponent<BoxCollider>().enabled = true;
 		}
-	}
-
-	/// <summary>
-	/// Once placed on its page, a zoomable image (collider enabled) takes taps on its own collider.
-	/// </summary>
-	public void placeRemoteCollider()
-	{
-		if (GetComponent<BoxCollider>().enabled) {
-			gameObject.tag = "touchable";
-		}
-	}
-	
-	public void stopListening()
-	{
-		gameObject.tag = "Untagged";
-	}
-	
-	/// <summary>
-	/// A tap opens the picture full screen while the image listens for taps.
-	/// </summary>
-	void doTouchUp()
-	{
-		if (gameObject.tag != "touchable") {
-			return;
-		}
-		GameObject bigImage = (GameObject) Instantiate(fullScreenImagePrefab);
-		bigImage.SetActive(true);
-		BBFullScreenImage fullScreenImage = bigImage.GetComponent<BBFullScreenImage>();
-		fullScreenImage.resourceDirectory = resourceDirectory;
-		fullScreenImage.imageName = imageName;
-		fullScreenImage.image.listedImageSize = listedImageSize;
-		fullScreenImage.showImage();
 	}
 
 	public void loadTexture()

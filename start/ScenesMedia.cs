@@ -54,8 +54,9 @@ public static partial class Scenes
 		BBLayoutImageManager imageManager = Object.FindObjectOfType(typeof(BBLayoutImageManager)) as BBLayoutImageManager;
 		foreach (GameObject inlineImage in new GameObject[] { imageManager.maskedImagePrefab, imageManager.nonMaskedImagePrefab })
 		{
-			inlineImage.GetComponent<BBInlineImage>().fullScreenImagePrefab = fullScreen;
-			if (inlineImage.GetComponent<BBTouchableButton>() == null) inlineImage.AddComponent<BBTouchableButton>();
+			if (inlineImage.GetComponent<BBZoomableImage>() != null) continue;
+			inlineImage.AddComponent<BBZoomableImage>().fullScreenImagePrefab = fullScreen;
+			inlineImage.AddComponent<BBTouchableButton>();
 		}
 		BBTouchController touch = Object.FindObjectOfType(typeof(BBTouchController)) as BBTouchController;
 		Camera[] cameras = new Camera[touch.cameras.Length + 1];
