@@ -13,7 +13,6 @@ public class BBDiceThrower : MonoBehaviour {
 	public float settleTime = 1f;
 	
 	public int diceTexture;
-	public Color diceColor = Color.white;
 	
 	private BBArrayList faces = new BBArrayList();
 	
@@ -28,7 +27,7 @@ public class BBDiceThrower : MonoBehaviour {
 		Invoke("diceDidSettle", settleTime);
 	}
 	
-	public void diceDidSettle() {
+	void diceDidSettle() {
 		rollDelegate.SendMessage(delegateMessage, faces, SendMessageOptions.DontRequireReceiver);
 	}
 	
@@ -42,6 +41,7 @@ public class BBDiceThrower : MonoBehaviour {
 	}
 	
 	public void setAllDiceColor(Color color) {
-		diceColor = color;
+		foreach(UILabel label in diceLabels)
+			label.color = color;
 	}
 }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Pops a panel in and out with BBPopupper; "popup" may also arrive as a message.
+/// Pops a panel in and out with BBPopupper.
 /// </summary>
 public class BBPopupPanelAction : MonoBehaviour
 {

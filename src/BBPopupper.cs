@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Pop animation: lerpPop grows a transform to full size, lerpUnpop shrinks it away. A static
-/// method cannot run a coroutine, so each runs on a BBPopupper added to the transform's object.
+/// Pop animation: lerpPop grows a transform to full size, lerpUnpop shrinks it away; each runs on a
+/// BBPopupper on the transform's object.
 /// </summary>
 public class BBPopupper : MonoBehaviour
 {
