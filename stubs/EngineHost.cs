@@ -365,9 +365,18 @@ namespace UnityEngine
 			for (Type t = from.GetType(); t != null && t != typeof(object) && t != typeof(Object) && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) {
 					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
-					if (t.Assembly != engine && !f.IsPublic) continue;
+					if (t.Assembly != engine && (!f.IsPublic || !serialized(f.FieldType))) continue;
 					f.SetValue(to, copyValue(f.GetValue(from), map));
 				}
+		}
+
+		// The field types Unity saves; a copy keeps its own initial value of any other.
+		static bool serialized(Type t)
+		{
+			if (t.IsArray) return serialized(t.GetElementType());
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return serialized(t.GetGenericArguments()[0]);
+			return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || t.IsValueType && t.Assembly == typeof(Object).Assembly
+				|| t.IsClass && t.Assembly != typeof(object).Assembly && t.IsDefined(typeof(SerializableAttribute), false);
 		}
 
 		static object copyValue(object v, Dictionary<Object, Object> map)

@@ -11,5 +11,15 @@ namespace UnityEngine
 
 		public void SetFloat(string propertyName, float value) { floats[propertyName] = value; }
 		public float GetFloat(string propertyName) { float v; floats.TryGetValue(propertyName, out v); return v; }
+
+		internal Material copy()
+		{
+			Material m = new Material();
+			m.name = name;
+			m.color = color;
+			m.mainTexture = mainTexture;
+			m.floats = new Dictionary<string, float>(floats);
+			return m;
+		}
 	}
 }
