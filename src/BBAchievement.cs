@@ -90,6 +90,10 @@ public class BBAchievement
 
     public static string idKeyWithAchievement(BBAchievement anAchievement)
     {
+        if (anAchievement.achievementID == -1)
+        {
+            return "ACH" + anAchievement.gameID;
+        }
         return "ACH" + anAchievement.achievementID;
     }
 

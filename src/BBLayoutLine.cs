@@ -75,7 +75,13 @@ public class BBLayoutLine
 			}
 		}
 		
-		if(textAlignment == BBTextAlignment.LEFT) return;
+		if(textAlignment == BBTextAlignment.LEFT) {
+			// A squeezed line is spread over the width so that it ends within it.
+			if(wordCompressFactor < 1) {
+				layoutLeftAlign();
+			}
+			return;
+		}
 		if(textAlignment == BBTextAlignment.CENTER) {
 			layoutCenterAlign();
 			return;

@@ -141,8 +141,8 @@ public class BBSaveGamesController
 
 
     /// <summary>
-    /// A missing or empty save file gives a new character, keeping the save list, rather than
-    /// returning null.
+    /// A missing or empty save file gives a brand new character and clears the save list rather
+    /// than returning null.
     /// </summary>
     public BBCharacter loadSavedCharacter(string saveName)
 	{
@@ -150,7 +150,7 @@ public class BBSaveGamesController
         BBCharacter savedCharacter = w.savedCharacter();
         if (savedCharacter == null)
 		{
-            return new BBCharacter();
+            return brandNewCharacter();
         }
         return savedCharacter;
 	}

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text.RegularExpressions;
 using Steamworks;
 using UnityEngine;
 using Xunit;
@@ -45,6 +46,24 @@ public class AchievementTests
 		Assert.DoesNotContain("AchievementTile: Scavenger", screen);
 		Assert.DoesNotContain("AchievementTile: <achLucky>", screen);
 		Assert.Contains(scavengerToast, TestGame.run("click AchievementTile 5", "screen"));
+	}
+
+	[Fact]
+	public void AchievementsWithoutGameCenterIDsAreEachGained()
+	{
+		clearSteam();
+		string data = TestGame.newDataPath();
+		Directory.CreateDirectory(data);
+		string book = File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "Resources", "GAML", "sampleBook.json"));
+		File.WriteAllText(Path.Combine(data, "sampleBook00_external.txt"), Regex.Replace(book, "\"gameCenterID\": \\d+,", ""));
+		TestGame.boot(data);
+		TestGame.run("click NewAdventure", "wait 1", "click Autoplay_activeLink 4");
+		Assert.Contains(scavengerToast, TestGame.screen());
+		TestGame.boot(data);
+		string screen = TestGame.run("click Achievements", "screen");
+		Assert.Contains("AchievementTile: <achScavenger>", screen);
+		Assert.Contains("AchievementTile: <achSamplePicture>", screen);
+		Assert.Contains("AchievementTile: Lucky Roller", screen);
 	}
 
 	[Fact]

@@ -138,9 +138,9 @@ public class FoundationTests
 		Assert.Equal(1, ((BBInventoryItem)loaded.stashedInventory["chainsword"]).quantity);
 		Assert.Equal(1, saves.loadSavedCharacter("BBAutosaveBookmarkStep_1").stepNumber());
 		Assert.Equal("Mine", names(saves));
-		// a missing save gives a new character and keeps the saves
+		// a missing save gives a brand new character and clears the saves
 		Assert.Equal(0, saves.loadSavedCharacter("BBAutosaveBookmarkStep_9").stepNumber());
-		Assert.Equal("Mine", names(saves));
+		Assert.Equal("", names(saves));
 	}
 
 	[Fact]

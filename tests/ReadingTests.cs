@@ -146,6 +146,17 @@ public class ReadingTests
 	}
 
 	[Fact]
+	public void SqueezedLeftAlignedLinesEndWithinTheLineWidth()
+	{
+		newAdventure();
+		foreach (string turn in new[] { "wait 0", "click Autoplay_activeLink 6", "key RightArrow", "key RightArrow" })
+		{
+			run(turn);
+			foreach (List<TextMesh> line in lines()) Assert.True(right(line.Last()) <= 400.5f, text(line) + " ends at " + right(line.Last()));
+		}
+	}
+
+	[Fact]
 	public void CentredLineHasEqualMarginsAndFontTagsChangeTheFont()
 	{
 		layout("[{\"type\":\"font\",\"value\":\"bold\"},{\"type\":\"align\",\"value\":\"center\"},{\"type\":\"text\",\"value\":\"The Title\"},{\"type\":\"font\",\"value\":\"italic\"},{\"type\":\"align\",\"value\":\"justify\"},{\"type\":\"parabreak\"},{\"type\":\"text\",\"value\":\"Words.\"}]");
