@@ -7,7 +7,7 @@ using UnityEngine;
 
 /// <summary>
 /// The host's part of the program: boots the engine stand-in with the scenes the start builds,
-/// and carries out the typed commands (click, key, type, tap, drag, pinch, wait, screen, quit).
+/// and carries out the typed commands (click, key, type, tap, drag, pinch, wait, screen, pause, quit).
 /// </summary>
 public static class Host
 {
@@ -76,6 +76,9 @@ public static class Host
 				return "";
 			case "screen":
 				return screen();
+			case "pause":
+				EngineHost.Pause(true);
+				break;
 			case "quit":
 				Application.Quit();
 				return "";

@@ -71,21 +71,23 @@ public static partial class Scenes
 	static GameObject inventoryScreen(string name, GameObject creatorPrefab, bool landscape)
 	{
 		GameObject screen = prefab(name);
+		// The left edge: the portrait screen is narrower.
+		float left = landscape ? -400 : -360;
 		screen.transform.position = characterPosition;
-		label("InventoryTitle", screen, "Inventory").transform.localPosition = new Vector3(-400, 320, 0);
+		label("InventoryTitle", screen, "Inventory").transform.localPosition = new Vector3(left, 320, 0);
 		GameObject close = button("CloseInventory", screen, "Close", null, null);
 		ScenePanel closer = close.AddComponent<ScenePanel>();
 		closer.panel = screen;
 		closer.creatorPrefab = creatorPrefab;
-		close.transform.localPosition = new Vector3(400, 320, 0);
+		close.transform.localPosition = new Vector3(-left, 320, 0);
 
 		float y = 280;
-		stat<BBInventoryName>("PlayerName", screen, null, -400, y);
+		stat<BBInventoryName>("PlayerName", screen, null, left, y);
 		string[] stats = { "weaponsskill", "strength", "toughness", "wounds", "actions", "Honour", "luck", "fitness", "bolterAmmo" };
 		foreach (string id in stats)
 		{
 			y -= 30;
-			stat<BBInventoryDisplayName>(id + "Name", screen, id, -400, y);
+			stat<BBInventoryDisplayName>(id + "Name", screen, id, left, y);
 			if (id == "wounds" || id == "luck")
 			{
 				stat<BBInventoryStatWithMax>(id, screen, id, -200, y).maxGameID = "max_" + id;
@@ -100,12 +102,12 @@ public static partial class Scenes
 			}
 		}
 		y -= 30;
-		label("DamageName", screen, "Damage:").transform.localPosition = new Vector3(-400, y, 0);
+		label("DamageName", screen, "Damage:").transform.localPosition = new Vector3(left, y, 0);
 		stat<BBInventoryItemDamage>("Damage", screen, null, -200, y);
 		stat<BBInventoryItemDamageDice>("DamageDice", screen, null, -50, y);
 
 		// Landscape has the lists in a second column, portrait below the stats.
-		Vector3 lists = landscape ? new Vector3(150, 280, 0) : new Vector3(-400, y - 40, 0);
+		Vector3 lists = landscape ? new Vector3(150, 280, 0) : new Vector3(left, y - 40, 0);
 		category("Weapons", screen, lists, new string[] { "melee", "ranged" });
 		category("Armour", screen, lists + new Vector3(0, -80, 0), new string[] { "armour" });
 		category("Gear", screen, lists + new Vector3(0, -160, 0), new string[] { "misc", "ammo" });

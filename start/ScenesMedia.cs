@@ -71,12 +71,11 @@ public static partial class Scenes
 
 	/// <summary>
 	/// The media parts of the main menu: the persistent sound controller (made once, it survives loads), the
-	/// key input, the cross-promo tab and the cross-promo list with its own camera.
+	/// cross-promo tab and the cross-promo list with its own camera, and the touch controller (taps and keys).
 	/// </summary>
 	static partial void addMenuMediaParts(GameObject menu)
 	{
 		if (GameObject.Find("SoundFX") == null) soundFX();
-		make("KeyboardInput", menu).AddComponent<BBKeyboardInputHandler>();
 
 		GameObject tab = make("CrossPromoTab", menu);
 		tab.transform.localPosition = new Vector3(Screen.width / 2 + 63, 0, 0);
@@ -92,7 +91,8 @@ public static partial class Scenes
 
 		GameObject list = make("CrossPromoList", menu);
 		list.transform.localPosition = new Vector3(4000, 0, 0);
-		camera("CrossPromoCamera", list, -1).gameObject.tag = "MainCamera";
+		Camera promoCamera = camera("CrossPromoCamera", list, -1);
+		promoCamera.gameObject.tag = "MainCamera";
 		GameObject section = make("CrossPromoSection", list);
 		section.transform.localPosition = new Vector3(0, 300, 0);
 		BBCrossPromoSectionLayout layout = section.AddComponent<BBCrossPromoSectionLayout>();
@@ -103,6 +103,12 @@ public static partial class Scenes
 		moreBooks.GetComponent<BBCrossPromoLinkButton>().linkURL = BBConfigManager.instance.stringForKey("moreGamebooksLink_" + BBConfigManager.platformConfigKey());
 		layout.icons = new GameObject[] { promoTab.secondaryButton, moreBooks };
 		list.AddComponent<BBCrossPromoScrollController>();
+
+		// The tab and the icons are touchables: taps reach them through the touch controller, which also
+		// posts the Escape, Menu and BackQuote keys.
+		BBTouchController touch = make("TouchController", menu).AddComponent<BBTouchController>();
+		touch.cameras = new Camera[] { GameObject.Find("MenuCamera").GetComponent<Camera>(), promoCamera };
+		touch.cullingMask = -1;
 	}
 
 	static GameObject linkButton(string name, GameObject parent, string sprite)

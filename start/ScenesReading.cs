@@ -91,6 +91,8 @@ public static partial class Scenes
 		portraitHeader.titleHeader.maxWidth = 600;
 		GameObject sectionHeader = make("SectionHeader", header);
 		portraitHeader.sectionHeader = sectionHeader.AddComponent<TextMesh>();
+		portraitHeader.sectionHeader.font = fonts.labelFont;
+		portraitHeader.sectionHeader.text = "ARCHIVE";
 		sectionHeader.AddComponent<MeshRenderer>();
 
 		// Arrow keys and space come in as the Horizontal and Jump axes.

@@ -1,14 +1,19 @@
 using UnityEngine;
 
 /// <summary>
-/// The Steam client's part on the persistent controller: BBSteamController starts Steam and, once the
-/// store has sent the user's stats and achievements (at once with the stand-in), merges them.
+/// The Steam client's part on the persistent controller: BBSteamController starts Steam (the store's
+/// language) before the achievements load and, once the store has sent the user's stats and
+/// achievements (at once with the stand-in), merges them.
 /// </summary>
 public class SteamStartup : MonoBehaviour
 {
-	void Start()
+	void Awake()
 	{
 		SendMessage("startupSteam");
+	}
+
+	void Start()
+	{
 		SendMessage("loadUserStats");
 	}
 }

@@ -96,14 +96,17 @@ namespace UnityEngine
 			foreach (Component c in go.components.ToArray()) if (!go.destroyed && go.activeInHierarchy) yield return c;
 		}
 
-		internal static void everyBehaviour(string method)
+		internal static void everyBehaviour(string method, object arg = null)
 		{
 			foreach (GameObject go in objects.ToArray())
 				foreach (Component c in each(go)) {
 					MonoBehaviour mb = c as MonoBehaviour;
-					if (mb != null && mb.started && mb.enabled && !mb.destroyed) message(mb, method, null);
+					if (mb != null && mb.started && mb.enabled && !mb.destroyed) message(mb, method, arg);
 				}
 		}
+
+		/// <summary>The app goes to the background (true) or comes back (false), as a device reports it.</summary>
+		public static void Pause(bool paused) { everyBehaviour("OnApplicationPause", paused); }
 
 		// ---- scenes ----
 

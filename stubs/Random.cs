@@ -1,10 +1,10 @@
-// Stand-in for UnityEngine.Random, reproducible from its seed.
+// Stand-in for UnityEngine.Random: seeded from the clock at start, as the engine does; reproducible from a seed set.
 namespace UnityEngine
 {
 	public static class Random
 	{
-		static int _seed;
-		static System.Random rng = new System.Random(0);
+		static int _seed = System.Environment.TickCount;
+		static System.Random rng = new System.Random(_seed);
 
 		public static int seed { get { return _seed; } set { _seed = value; rng = new System.Random(value); } }
 		public static float value { get { return (float)rng.NextDouble(); } }

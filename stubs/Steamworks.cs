@@ -1,4 +1,5 @@
-// Stand-in for Steamworks' SteamUserStats and SteamApps: achievements kept in memory, language from GAMEBOOK_STEAM_LANGUAGE.
+// Stand-in for Steamworks' SteamUserStats and SteamApps: achievements kept in memory, language from GAMEBOOK_STEAM_LANGUAGE;
+// English and French, the languages whose books ship, are available.
 using System;
 using System.Collections.Generic;
 
@@ -19,6 +20,6 @@ namespace Steamworks
 	public static class SteamApps
 	{
 		public static string GetCurrentGameLanguage() { return Environment.GetEnvironmentVariable("GAMEBOOK_STEAM_LANGUAGE") ?? "english"; }
-		public static string GetAvailableGameLanguages() { return "english,french,german,italian,spanish"; }
+		public static string GetAvailableGameLanguages() { return "english,french"; }
 	}
 }

@@ -93,6 +93,15 @@ public class CombatTests
 		Assert.Contains("PopupText: Combat training. The servitor before you is your target.", screen);
 		Assert.Contains("EnemyTitle: TRAINING SERVITOR - 9 WOUNDS", screen);
 		Assert.Contains("StatValue: WOUNDS: 25 / ACTIONS: 3", screen);
+
+		// The tutorial's steps, its scripted fight, then "Training complete" ends the non-game book.
+		for (int i = 0; i < 20 && !(character.carryingItem("tute741WIN") && !TestGame.screen().Contains("PopupText")); i++)
+			run(TestGame.screen().Contains("PopupText") ? "click AutoplayPopupButton_0" : TestGame.screen().Contains("Cannot attack") ? "click Advance" : "click Attack", "wait 2");
+		log.Clear();
+		run("click Autoplay_activeLink 1");
+		Assert.Equal("mainMenu", Application.loadedLevelName);
+		Assert.Contains("audio: play buttonClick", log);
+		Assert.DoesNotContain(log, line => line.Contains("Exception"));
 	}
 
 	[Fact]
@@ -107,14 +116,13 @@ public class CombatTests
 		run("click XenosArchiveButton");
 		string screen = TestGame.screen();
 		Assert.Contains("CultistModel: Cultist", screen);
-		Assert.Contains("BlankXenosModel: ???", screen);
 		Assert.Contains("XenosInfoText: ACTIONS: 2 / ARMOUR: 6 - Cultist Rags (POOR)", screen);
 		run("click XenosInfoNext");
 		Assert.Contains("XenosInfoText: WEAPON SKILL: 3 (AVERAGE)", TestGame.screen());
 		run("click XenosBrief");
 		Assert.Contains("XenosDetailText: WEAPON SKILL: 3 /  STRENGTH: 3", TestGame.screen());
 		run("click XenosRight");
-		Assert.Contains("Label: TRAINING SERVITOR - ???", TestGame.screen());
+		Assert.Contains("XenosTitle: TRAINING SERVITOR - 9 WOUNDS", TestGame.screen());
 	}
 
 	[Fact]
@@ -208,8 +216,8 @@ public class CombatTests
 	[Fact]
 	public void RoundLimitEndsTheFightInADraw()
 	{
-		openFight(1, "gwcombat round limit", "1", "gwcombat round limit draw", "YES");
-		for (int i = 0; i < 10 && !TestGame.screen().Contains("PopupText"); i++) run("click Focus", "wait 2");
+		openFight(1);
+		for (int i = 0; i < 40 && !TestGame.screen().Contains("PopupText"); i++) run("click Focus", "wait 2");
 		Assert.Contains("PopupText: The fight ends in a draw.", TestGame.screen());
 		Assert.True(character.carryingItem("combat4DRAW"));
 	}

@@ -52,7 +52,7 @@ public class FoundationTests
 		Assert.Equal(3, game.section.sectionID);
 		Assert.Contains("Traders and seers", screen());
 		character.pickupItemWithID("relic", 1);
-		send("OnApplicationPause", true);
+		run("pause");
 		boot(data);
 		run("click Continue");
 		Assert.True(character.carryingItem("relic"));
@@ -96,6 +96,7 @@ public class FoundationTests
 		try { boot(); }
 		finally { Environment.SetEnvironmentVariable("GAMEBOOK_STEAM_LANGUAGE", null); }
 		Assert.Equal("fr", PlayerPrefs.GetString("au.com.privivel.language"));
+		Assert.Equal("Pilleur", BBAchievementController.instance.achievementWithGameID("achScavenger").shortName());
 		run("click NewAdventure");
 		Assert.Equal("fr_sampleBook", game.bookName);
 		Assert.Contains("La Croisade Exemple", screen());

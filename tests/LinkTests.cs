@@ -59,7 +59,7 @@ public class LinkTests
 	[InlineData(3, "", "You receive Relic / You give Bolter Rounds x2", "relic")]
 	[InlineData(4, "Aurelius", "What is your name?", "named3")]
 	[InlineData(5, "River", "What has a mouth but never speaks? / Hint: It flows.", "riddle3PASS")]
-	[InlineData(6, "", "A warding sigil lies within.", "sigil3")]
+	[InlineData(6, "", "A warding sigil lies within.", "wardingSigil")]
 	public void PopupLinkShowsItsPopupAndDoesItsWork(int index, string typed, string shown, string item)
 	{
 		openSection(3);

@@ -77,7 +77,7 @@ public class MediaTests
 			Assert.Contains("TabImage: <tab~ipad>", TestGame.screen());
 			Assert.Equal(Screen.width / 2 + 63 - 126, GameObject.Find("CrossPromoTab").transform.localPosition.x, 1);
 			Assert.Equal(address + "book", BBConfigManager.instance.stringForKey("crossPromoURL"));
-			TestGame.run("click TabButton");
+			TestGame.run("tap 961 384");
 			Assert.Contains("OpenURL: " + address + "book", TestGame.log);
 			TestGame.run("click CrossPromoIcon");
 			Assert.Equal(2, TestGame.log.FindAll(l => l == "OpenURL: " + address + "book").Count);

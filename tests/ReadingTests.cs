@@ -96,6 +96,29 @@ public class ReadingTests
 		Assert.Equal("mainMenu", Application.loadedLevelName);
 	}
 
+	[Fact]
+	public void PortraitScreenShowsOnePageAtATimeTheHeaderAndThePortraitInventory()
+	{
+		System.Environment.SetEnvironmentVariable("GAMEBOOK_SCREEN", "768x1024");
+		try
+		{
+			newAdventure();
+			string first = run("click Autoplay_activeLink 6", "screen");
+			Assert.Contains("PageMarker: 1 / 5", first);
+			Assert.Contains("SectionHeader: ARCHIVE", first);
+			Assert.DoesNotContain("The first shelf tells", first);
+			string second = run("key RightArrow", "screen");
+			Assert.Contains("TitleHeader: The Sample Crusade", second);
+			Assert.DoesNotContain("SectionHeader", second);
+			Assert.Contains("The first shelf tells", second);
+			Assert.Contains("SectionHeader: ARCHIVE", run("key RightArrow", "screen"));
+			run("click Inventory");
+			Assert.NotNull(GameObject.Find("InventoryPortrait(Clone)"));
+			Assert.Contains("InventoryTitle: Inventory", screen());
+		}
+		finally { System.Environment.SetEnvironmentVariable("GAMEBOOK_SCREEN", null); }
+	}
+
 	// ---- layout rules, on sections laid out in the reading scene ----
 
 	static BBMasterLayout layout(string records)
