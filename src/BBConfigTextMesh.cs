@@ -11,8 +11,9 @@ public class BBConfigTextMesh : MonoBehaviour {
 		theMesh.text=BBConfigManager.instance.stringForKey(configKey);
 		theMesh.font.material.color=textColor;
 		Vector3 newScale=transform.localScale;
-		// Shrinks all axes by 0.5 per step until the rendered width fits maxWidth.
-		while (renderer.bounds.size.x>maxWidth) {
+		// Shrinks all axes by 0.5 per step until the rendered width fits maxWidth, stopping before
+		// the scale would reach zero.
+		while (renderer.bounds.size.x>maxWidth && newScale.x>0.5f) {
 			
 			newScale.x-=0.5f;
 			newScale.y-=0.5f;

@@ -37,7 +37,9 @@ public class BBInlineImage : MonoBehaviour
 	
 	public void checkBigifyStatus() {
 		if (!BBConfigManager.instance.boolForKey("allow image zooming")) {
-			GetComponent<BoxCollider>().enabled = false;
+			if (GetComponent<BoxCollider>() != null) {
+				GetComponent<BoxCollider>().enabled = false;
+			}
 			return;
 		}
 		string exceptionList = BBConfigManager.instance.stringForKey("image zoom exception list");
@@ -47,7 +49,9 @@ public class BBInlineImage : MonoBehaviour
 			string[] pieces = exceptionList.Split(","[0]);
 			foreach(string p in pieces) {
 				if (p == imageName) {
-					GetComponent<BoxCollider>().enabled = false;
+					if (GetComponent<BoxCollider>() != null) {
+						GetComponent<BoxCollider>().enabled = false;
+					}
 					return;
 				}
 			}	
@@ -101,9 +105,9 @@ public class BBInlineImage : MonoBehaviour
 		
 		float scale = maxHeight/finalHeight;
 		
-		// Landscape images scale to maxWidth and others to maxHeight, e.g. 600x400 with maxWidth
-		// 300 becomes 300x200.
-		if(finalWidth > finalHeight) {
+		// The tighter of the two limits sets the scale, e.g. 600x400 with maxWidth 300 becomes
+		// 300x200, and 380x320 within 400x300 becomes 356x300.
+		if(maxWidth / finalWidth < scale) {
 			scale = maxWidth / finalWidth;
 		}
 		

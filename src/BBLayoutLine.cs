@@ -143,8 +143,9 @@ public class BBLayoutLine
 	public void layoutJustify()
 	{
 		
-		// The last line of a paragraph stays left-aligned unless words were squeezed to fit.
-		if(linebreak && wordCompressFactor >= 1) return;
+		// The last line of a paragraph stays left-aligned unless words were squeezed to fit, and a
+		// line of one word has no spaces to spread.
+		if((linebreak && wordCompressFactor >= 1) || words.Count < 2) return;
 		
 		//direct distribution of the width to the appropriate spaces.
 		float diffFromEnd = width - (totalWordWidth * wordCompressFactor);
@@ -174,8 +175,8 @@ public class BBLayoutLine
 		Vector3 currPos = drawPoint;
 		
 		// Snaps y to the screen's pixel grid on a 768-high reference with origin at its centre
-		// (offset 384), e.g. height 1536 gives 2-unit steps.
-		float scH = BBOrientationController.screenHeight / 768f;
+		// (offset 384), e.g. height 1536 gives half-unit steps.
+		float scH = 768f / BBOrientationController.screenHeight;
 		float temp = (currPos.y + 384f) / scH;
 		temp = Mathf.RoundToInt(temp) * scH;
 		currPos.y = temp - 384f;
@@ -227,7 +228,14 @@ public class BBLayoutLine
 		if(!willImageFit(wW, wl)) {
 			return false;
 		}
-		addWord(word);
+		if(!addWord(word)) {
+			// willImageFit has made room for the word with the image's allowance, which addWord's own
+			// check lacks, so the word goes on the line all the same.
+			word.gameObject.transform.localPosition = insertionPoint;
+			words.Add(word);
+			totalWordWidth += wW;
+			insertionPoint.x += wW + spaceWidth;
+		}
 		// The button sits right against its word, so the space after the word is taken back.
 		insertionPoint.x -= spaceWidth;
 		subview.gameObject.transform.localPosition = insertionPoint + imageOffset(subview);

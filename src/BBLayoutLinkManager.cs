@@ -141,13 +141,14 @@ public class BBLayoutLinkManager : MonoBehaviour
 		linkAction.storyLink.updateStateForCharacter(gameController.character);
 		if(linkAction.storyLink.isBlock()) {
 			linkAction.gameObject.name = "Autoplay_blockedLink";
+			linkImage.gameObject.collider.enabled = false;
 		} else {
 			linkAction.gameObject.name = "Autoplay_activeLink";
+			linkImage.gameObject.collider.enabled = true;
 		}
 		
 		linkImage.imageScale = scaleForButton();
-		// Refresh uses the type keys only, so a custom linkImage set at creation is replaced here.
-		linkImage.adjustSprite(offKeyForType(linkAction.storyLink.type), onKeyForType(linkAction.storyLink.type));
+		linkImage.adjustSprite(offKeyForLink(linkAction.storyLink), onKeyForLink(linkAction.storyLink));
 		linkImage.gameObject.SendMessage ("setChildrenAlpha", 1.0f, SendMessageOptions.DontRequireReceiver);
 	}
 	

@@ -51,8 +51,8 @@ public class BBLayoutPage : MonoBehaviour
 	
 	void Start()
 	{
-		// Overrides any inspector value; addWord reads the dynamic-font flag from BBFontController
-		// instead, while addButtonView still reads this field.
+		// Overrides any inspector value; addWord and addButtonView read the dynamic-font flag from
+		// BBFontController instead.
 		dynamicFonts = false;
 		BBNotificationServer.instance.addObserver(gameObject, "BBUpdateFont");
 	}
@@ -338,7 +338,7 @@ public class BBLayoutPage : MonoBehaviour
 		
 		aWord.gameObject.renderer.material = font.material;
 		
-		if(dynamicFonts) {
+		if(BBFontController.instance.dynamicFonts) {
 			if(dropShadow) {
 				aWord.textMesh.fontStyle = FontStyle.Bold;
 			} else {

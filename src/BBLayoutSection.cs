@@ -173,6 +173,7 @@ public class BBLayoutSection
 		bool tokenHandled = false;
 		
 		int startToken = tokenIndex;
+		bool startsIndented = lastTagWasIndent;
 		
 		if(lastTagWasIndent) {
 			thisPage.addIndent();	
@@ -223,6 +224,9 @@ public class BBLayoutSection
 				resetPageLayout();
 				tokenIndex = startToken;
 				resetPage(thisPage);
+				if(startsIndented) {
+					thisPage.addIndent();
+				}
 				
 				continue;
 			}
@@ -441,6 +445,7 @@ public class BBLayoutSection
 		
 		// Consumes the tag and returns false, which ends the current page with the next token.
 		if(type == "forcePagebreak") {
+			pageBreakPage = null;
 			tokenIndex++;
 			return false;
 		}

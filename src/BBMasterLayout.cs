@@ -348,8 +348,8 @@ public class BBMasterLayout : MonoBehaviour
 		
 		pageFlipper.updatePageMarker();
 		
-			// An index equal to pageCount also passes; only a larger one is clamped.
-			if(pageCount >= pageFlipper.pageIndex) {
+			// An index past the last page is clamped to it.
+			if(pageCount > pageFlipper.pageIndex) {
 				//fine
 				
 				pageFlipper.resetCameraToIndex();

@@ -180,6 +180,7 @@ public class BBSection {
                     indentTag["type"]="indent";
                     tokenList.Add(indentTag);
                 }
+                isOnFirstWordOfLine=true;
 
             }
             else
@@ -191,6 +192,7 @@ public class BBSection {
                 {
                     handleText(contentRecord["value"] as string);
                     playerNameLastLoop=false;
+                    isOnFirstWordOfLine=false;
                 }
                 else
                 {

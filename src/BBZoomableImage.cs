@@ -10,7 +10,7 @@ public class BBZoomableImage : MonoBehaviour
 
 	public void placeRemoteCollider()
 	{
-		if (GetComponent<BoxCollider>().enabled) {
+		if (GetComponent<BoxCollider>() != null && GetComponent<BoxCollider>().enabled) {
 			gameObject.tag = "touchable";
 		}
 	}

@@ -121,9 +121,9 @@ public class ReadingTests
 
 	// ---- layout rules, on sections laid out in the reading scene ----
 
-	static BBMasterLayout layout(string records)
+	static BBMasterLayout layout(string records, bool fresh = true)
 	{
-		newAdventure();
+		if (fresh) newAdventure();
 		BBGameController.instance.section = new BBSection(99, (BBArrayList)BBJSONParser.JsonDecode(records), null);
 		BBMasterLayout master = Object.FindObjectOfType(typeof(BBMasterLayout)) as BBMasterLayout;
 		master.setSectionNeedsReflow();
@@ -223,7 +223,40 @@ public class ReadingTests
 		Assert.Equal(99, BBGameController.instance.section.sectionID);
 		character.pickupItemWithID("veteranSeal", 1);
 		master.rollDidComplete();
+		Assert.True(button.collider.enabled);
 		Assert.Contains("With the seal, go to <arrow_off>", run("wait 0.2", "screen"));
 		Assert.Contains("ARCHIVE #8", run("click Autoplay_activeLink", "screen"));
+	}
+
+	[Fact]
+	public void LinkWordStaysBeforeItsButtonOnANearlyFullLine()
+	{
+		layout("[{\"type\":\"text\",\"value\":\"Castellan Varronius descends through shattered cathedral vaults:\"},{\"type\":\"turnto\",\"value\":{\"link\":\"follow\",\"sectionID\":8}}]");
+		List<TextMesh> line = lines()[0];
+		Assert.Equal("Castellan Varronius descends through shattered cathedral vaults: follow", text(line));
+		Assert.True(left(line[7]) > right(line[6]), "follow starts after vaults:");
+		Assert.True(GameObject.Find("Autoplay_activeLink").transform.localPosition.x >= right(line[7]) - 0.5f, "the button comes after its word");
+	}
+
+	[Fact]
+	public void OneWordLineKeepsItsSize()
+	{
+		newAdventure();
+		run("click Settings", "click FontLarger", "click FontLarger", "click FontLarger", "click FontLarger", "click FontLarger", "click FontLarger", "click CloseSettings");
+		layout("[{\"type\":\"parabreak\"},{\"type\":\"text\",\"value\":\"Archaeotechnological counterrevolutionaries rise.\"}]", false);
+		List<List<TextMesh>> all = lines();
+		Assert.Equal("Archaeotechnological", text(all[0]));
+		Assert.Equal(all[1][0].transform.localScale.x, all[0][0].transform.localScale.x, 3);
+	}
+
+	[Fact]
+	public void OversizedImageIsScaledWithinBothLimits()
+	{
+		newAdventure();
+		BBGameController.instance.book.imageMeta["widePlate"] = "{380,320}";
+		layout("[{\"type\":\"image\",\"value\":\"widePlate\"},{\"type\":\"text\",\"value\":\"Words.\"}]", false);
+		BBInlineImage image = Object.FindObjectOfType(typeof(BBInlineImage)) as BBInlineImage;
+		Assert.Equal(300f, image.finalHeight, 2);
+		Assert.Equal(380f * 300f / 320f, image.finalWidth, 2);
 	}
 }
