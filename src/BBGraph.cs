@@ -10,20 +10,20 @@ public class BBGraph : MonoBehaviour {
 		Vector3 targetPos = transform.position;
 		
 		for(int i=-512; i<512; i++) {
-			currentPos.x = currentPos.x - 512;
+			currentPos.x = transform.position.x - 512;
 			currentPos.y = i;
 			
-			targetPos.x = targetPos.x + 512;
+			targetPos.x = transform.position.x + 512;
 			targetPos.y = i;
 			
 			Debug.DrawLine(currentPos, targetPos, Color.blue);
 		}
 		
 		for(int i=-512; i<512; i++) {
-			currentPos.x = currentPos.x - i;
+			currentPos.x = transform.position.x - i;
 			currentPos.y = 512;
 			
-			targetPos.x = targetPos.x - i;
+			targetPos.x = transform.position.x - i;
 			targetPos.y = -512;
 			
 			Debug.DrawLine(currentPos, targetPos, Color.green);

@@ -28,7 +28,7 @@ public class BBInputEventNotifier : MonoBehaviour {
 			return;
 		}
 		
-		if(notifyOnTouchDown && (Input.touchCount > 0)) {
+		if(notifyOnTouchDown && (Input.touchCount > 0) && Input.GetTouch(0).phase == TouchPhase.Began) {
 			notifyComplete();
 			return;
 		}

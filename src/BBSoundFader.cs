@@ -10,6 +10,7 @@ public class BBSoundFader : MonoBehaviour {
 
 	public void fadeIn()
 	{
+		StopAllCoroutines();
 		// Starting just above zero and then ramping up to playVolume keeps the fade-in from
 		// starting with a jump in volume.
 		this.audio.volume=.001f;
@@ -22,6 +23,7 @@ public class BBSoundFader : MonoBehaviour {
 
 	public void fadeOut()
 	{
+		StopAllCoroutines();
 		StartCoroutine(crossfade(0f));
 	}
 
@@ -35,8 +37,8 @@ public class BBSoundFader : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Steps the volume every 0.05s over fadeTime. A fade to zero then stops the source. A fade-in
-	/// and a fade-out started together will both run.
+	/// Steps the volume every 0.05s over fadeTime. A fade to zero then stops the source. A new fade-in
+	/// or fade-out stops the fade still running.
 	/// </summary>
 	IEnumerator crossfade(float finalVolume)
 	{

@@ -37,8 +37,8 @@ public class BBTimelineTrigger : BBTimelineEvent
 			hasTriggered = true;
 		}
 		
-		//don't fire events if we are past the end of the event
-		if (time >= triggerTime + 1.0f) {
+		//don't fire events before the event or if we are past the end of the event
+		if (time < triggerTime || time >= triggerTime + 1.0f) {
 			return;
 		}
 		

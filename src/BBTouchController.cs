@@ -151,6 +151,10 @@ public class BBTouchController : MonoBehaviour
 		}
 		deregisterQueuedKeyListeners ();
 		reportingKeyEvents = false;
+		// A finished keyboard is dropped, so the next key handler opens a new one.
+		if (touchKeyboard.done) {
+			touchKeyboard = null;
+		}
 	}
 	
 	public bool inPopup ()

@@ -29,7 +29,7 @@ public class BBWebTexture : MonoBehaviour
 		// Unescaping can bring back slashes, which are swapped out so the name stays a single
 		// file.
 		textureName = textureName.Replace('/', '_').Replace('\\', '_');
-		StartCoroutine(doWebload(defaultURL));
+		StartCoroutine(doWebload(url));
 	}
 	
 	private System.Collections.IEnumerator doWebload( string url )

@@ -67,12 +67,12 @@ public class IdleWorkQueue : MonoBehaviour
 			return;
 		}
 		
-		// The task runs before it is removed, so a task that inserts at the front of the queue
-		// makes this removal drop the new task instead, and one that throws stays queued and runs
-		// again next frame.
-		workQueue[0]();
+		// The task is removed before it runs, so a task that inserts at the front of the queue
+		// keeps the new task, and one that throws is not run again.
+		System.Action task = workQueue[0];
 		
 		workQueue.RemoveAt(0);
+		task();
 	}
 
 }

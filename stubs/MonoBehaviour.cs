@@ -22,6 +22,10 @@ namespace UnityEngine
 		{
 			foreach (Coroutine c in EngineHost.coroutines) if (c.owner == (object)this && c.methodName == methodName) c.done = true;
 		}
+		public void StopAllCoroutines()
+		{
+			foreach (Coroutine c in EngineHost.coroutines) if (c.owner == (object)this) c.done = true;
+		}
 
 		public static void print(object message) { Debug.Log(message); }
 	}

@@ -14,6 +14,18 @@ public class MediaTests
 		void BBEscButtonPressed() { count++; }
 	}
 
+	class CountingClipEvent : BBClipEvent
+	{
+		public int count;
+		public override void OnClipTrigger() { count++; }
+	}
+
+	class KeyHandler : MonoBehaviour
+	{
+		public string finished = "";
+		void reportKeyEventFinish(string text) { finished += text + ";"; BBTouchController.instance.deregisterForKeyEvents(gameObject); }
+	}
+
 	static AudioSource music(string name)
 	{
 		return GameObject.Find(name).GetComponent<AudioSource>();
@@ -42,6 +54,13 @@ public class MediaTests
 		TestGame.run("wait 1");
 		Assert.True(music("BackgroundMusic").isPlaying);
 		Assert.False(music("CombatMusic").isPlaying);
+		// Back to the background music while its fade-out still runs: it plays on at full volume.
+		BBNotificationServer.instance.postNotification("BBCrossfadeToCombat");
+		EngineHost.RunSeconds(0.3f);
+		BBNotificationServer.instance.postNotification("BBCrossfadeToBackground");
+		TestGame.run("wait 1");
+		Assert.True(music("BackgroundMusic").isPlaying);
+		Assert.Equal(0.65f, music("BackgroundMusic").volume, 2);
 
 		TestGame.run("click Settings", "click SoundEffects", "click CloseSettings");
 		TestGame.log.Clear();
@@ -173,5 +192,49 @@ public class MediaTests
 		Assert.Equal("c", order);
 		TestGame.run("wait 1");
 		Assert.Equal("cab", order);
+		// A task may put another at the front of the queue: it runs next, and the task only once.
+		IdleWorkQueue.addAction(() => { order += "d"; IdleWorkQueue.addActionToFrontOfQueue(() => order += "e"); });
+		IdleWorkQueue.addAction(() => order += "f");
+		TestGame.run("wait 1");
+		Assert.Equal("cabdef", order);
+	}
+
+	[Fact]
+	public void TimelineTriggerWebImageAndTouchKeyboardDrivenDirectly()
+	{
+		TestGame.boot();
+		// A timeline trigger fires its events once, when clip time reaches its trigger time.
+		CountingClipEvent clip = new GameObject("Clip").AddComponent<CountingClipEvent>();
+		BBTimelineTrigger trigger = new GameObject("Trigger").AddComponent<BBTimelineTrigger>();
+		trigger.triggerTime = 2f;
+		trigger.eventsToTrigger = new BBClipEvent[] { clip };
+		trigger.setClipTime(1f);
+		trigger.setClipTime(1.5f);
+		Assert.Equal(0, clip.count);
+		trigger.setClipTime(2.1f);
+		trigger.setClipTime(2.5f);
+		Assert.Equal(1, clip.count);
+
+		// A web image loads the address it is given.
+		string folder = Path.Combine(TestGame.newDataPath(), "images");
+		Directory.CreateDirectory(folder);
+		File.Copy(Path.Combine(EngineHost.ResourcesPath, "Media/crossPromo/tab~ipad.png"), Path.Combine(folder, "icon.png"));
+		GameObject icon = new GameObject("WebIcon");
+		icon.AddComponent<UITexture>();
+		BBWebTexture web = icon.AddComponent<BBWebTexture>();
+		web.completionDelegate = icon;
+		web.loadTexture("file://" + folder + "/icon.png");
+		TestGame.run("wait 1");
+		Assert.Equal("icon", icon.GetComponent<UITexture>().mainTexture.name);
+
+		// Each key handler that registers gets a new on-screen keyboard.
+		KeyHandler handler = new GameObject("KeyHandler").AddComponent<KeyHandler>();
+		BBTouchController.instance.registerForKeyEvents(handler.gameObject);
+		EngineHost.TypeText("ab\n");
+		TestGame.run("wait 1");
+		BBTouchController.instance.registerForKeyEvents(handler.gameObject);
+		EngineHost.TypeText("cd\n");
+		TestGame.run("wait 1");
+		Assert.Equal("ab;cd;", handler.finished);
 	}
 }
