@@ -76,9 +76,7 @@ public class BBCloneBattleOfWits : MonoBehaviour {
 		
 		int tempWits = BBConfigManager.instance.intForKey("temporary_Wits");
 		
-		// playerSkill ends up 0 whatever the looked-up item or tempWits hold, so halving it
-		// changes nothing.
-		playerSkill =  0;
+		playerSkill =  (selectedItem == null ? 0 : selectedItem.quantity) + tempWits;
 		
 		if(BBConfigManager.instance.boolForKey("clone combat half wits")){
 			playerSkill = playerSkill / 2;
@@ -120,7 +118,6 @@ public class BBCloneBattleOfWits : MonoBehaviour {
 		
 		string comparator = "<";
 
-		// comparator is worked out but not shown; outcomeLabel is always emptied.
 		if(largestPick + playerSkill > enemySkill){
 			comparator = ">";
 		}
@@ -129,7 +126,7 @@ public class BBCloneBattleOfWits : MonoBehaviour {
 			comparator = "=";
 		}
 		
-		outcomeLabel.text = string.Empty;
+		outcomeLabel.text = outcomeTemplate.Replace("<highRoll>", string.Empty + largestPick).Replace("<comparison>", comparator);
 		
 		// Win is checked before loss, so a win on the third pick is never also reported as a loss.
 		checkWin();
@@ -139,8 +136,9 @@ public class BBCloneBattleOfWits : MonoBehaviour {
 	
 	public void didPickNumber(BBCloneRandomNumberAction pickObject){
 		
-		// Picks after the third are ignored, so pickCount never goes past 3.
-		if(pickCount > 2){
+		// Picks after the third, or once the battle is decided, are ignored, so pickCount never
+		// goes past 3.
+		if(pickCount > 2 || winLoseButton.activeSelf){
 			return;
 		}
 		

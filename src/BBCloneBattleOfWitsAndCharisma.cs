@@ -66,8 +66,7 @@ public class BBCloneBattleOfWitsAndCharisma : MonoBehaviour {
 		}
 		
 		int tempWits = BBConfigManager.instance.intForKey("temporary_Wits");
-		// temp is used even when the lookup above logged it as missing.
-		playerSkill =  temp.quantity + tempWits;
+		playerSkill =  (temp == null ? 0 : temp.quantity) + tempWits;
 		
 		if(BBConfigManager.instance.boolForKey("clone combat half wits")){
 			// Integer halving rounds down, e.g. 7 wits become 3.
@@ -82,7 +81,7 @@ public class BBCloneBattleOfWitsAndCharisma : MonoBehaviour {
 		}
 		
 		// Charisma has no temporary bonus and no halving, unlike wits.
-		playerCharisma = tempCharisma.quantity;
+		playerCharisma = tempCharisma == null ? 0 : tempCharisma.quantity;
 		
 		//get the enemy
 		enemyID = storyLink.enemies[0] as string;
@@ -179,7 +178,7 @@ public class BBCloneBattleOfWitsAndCharisma : MonoBehaviour {
 	
 	public void didPickNumber(BBCloneRandomNumberAction pickObject){
 		
-		if(pickCount > 2){
+		if(pickCount > 2 || winLoseButton.activeSelf){
 			return;
 		}
 		
@@ -196,7 +195,7 @@ public class BBCloneBattleOfWitsAndCharisma : MonoBehaviour {
 	
 	public void didPickCharismaNumber(BBCloneRandomNumberAction pickObject){
 		
-		if(charismaPickCount > 2){
+		if(charismaPickCount > 2 || winLoseButton.activeSelf){
 			return;
 		}
 		

@@ -411,7 +411,7 @@ public class GACombatController : MonoBehaviour {
         playerCritical.SetActive(false);
         enemyCritical.SetActive(false);
         if (!enemyAttackPlayerFirst) {
-            if (proxy.vitality >= proxyMinVitality) {
+            if (proxy.vitality > proxyMinVitality) {
                 currentAttacker = proxy;
             }
         }
@@ -654,8 +654,8 @@ public class GACombatController : MonoBehaviour {
     }
 
     public bool checkLose() {
-        // In a noPlayer battle the fight continues while the proxy is at or above the floor.
-        if (noPlayer && proxy.vitality >= proxyMinVitality) { return false; }
+        // In a noPlayer battle the fight continues while the proxy is above the floor.
+        if (noPlayer && proxy.vitality > proxyMinVitality) { return false; }
         if (player.vitality > 0) { return false; }
         GWPopupPanel.sharedPopupPanel.setPopupContents(BBConfigManager.instance.stringForKey("combat lose").Replace ("<insert>", currentEnemy().combatantName));
         GWPopupPanel.sharedPopupPanel.buttonCount = 1;
@@ -733,7 +733,7 @@ public class GACombatController : MonoBehaviour {
     /// </summary>
     public void applyResultsToCharacter() {
         BBInventoryItem lifeItem = character.firstItemOfType("lifeStat");
-        lifeItem.resetQuantity(player.vitality);
+        if (!noPlayer) { lifeItem.resetQuantity(player.vitality); }
         if (lifeItem.quantity < 0) { // don't let player use XP to close this page
             lifeItem.resetQuantity (0);
         }

@@ -116,7 +116,7 @@ public class GACombatDiceResults : MonoBehaviour {
             otherDice.setBigIndex(i);
             int localuber = (int)currentResults[i] + fitnessBonus;
             int remoteUber = otherDice.resultAtIndex(i) + otherDice.fitnessBonus;
-            if (remoteUber == 0) { return true; }
+            if (otherDice.resultAtIndex(i) == 0) { return true; }
             if (remoteUber < localuber) { return true; }  // local bigger hits original target
             if (remoteUber > localuber) {  return false; } // remote bigger defend original target
         }

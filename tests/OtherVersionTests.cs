@@ -85,6 +85,83 @@ public class OtherVersionTests
 		Assert.False(character.carryingItem("combat4LOSE"));
 	}
 
+	[Fact]
+	public void GACombatProxyDownToItsFloorIsOutOfTheFight()
+	{
+		gaCombat();
+		BBConfigManager.instance.addTempConfigEntries(record("ga combat proxies", "ally", "ga combat enemy attacks player first", "NO"));
+		BBInventoryItem ally = new BBInventoryItem("ally", "proxy", "Ally", 3, 0);
+		ally.attackValue = 1;
+		ally.defendValue = 1;
+		character.pickupItem(ally);
+		startCombat();
+		// The ally, then you, miss the first cultist; he hits the ally for 2, down to the floor of 1.
+		dice("attackDidFinishWithValues", 1);
+		dice("defendDidFinishWithValues", 6);
+		dice("attackDidFinishWithValues", 1);
+		dice("defendDidFinishWithValues", 6);
+		dice("attackDidFinishWithValues", 2);
+		dice("defendDidFinishWithValues", 1);
+		Assert.Contains("Your ally falls.", screen());
+		// The second cultist misses you; the next round is yours, the ally being out.
+		dice("attackDidFinishWithValues", 1);
+		dice("defendDidFinishWithValues", 6);
+		Assert.Contains("You attack Cultist.", screen());
+		// Fought by the ally alone, the battle is lost when it falls to the floor, and your life is kept.
+		foreach (object token in BBGameController.instance.section.tokenList)
+			if (token is BBCombatLink) ((BBCombatLink)token).record["noPlayer"] = 1.0;
+		startCombat();
+		dice("attackDidFinishWithValues", 1);
+		dice("defendDidFinishWithValues", 6);
+		dice("attackDidFinishWithValues", 2);
+		dice("defendDidFinishWithValues", 1);
+		Assert.Contains("Cultist defeats you.", screen());
+		run("click AutoplayPopupButton_0");
+		Assert.True(character.carryingItem("combat4LOSE"));
+		Assert.Equal(100, character.inventoryItemQuantity("life"));
+		Assert.Equal(1, character.inventoryItemQuantity("ally"));
+	}
+
+	[Fact]
+	public void GACombatDefenderWithAFitnessBonusHasNoDieWhereItRolledNone()
+	{
+		GACombatController combat = gaCombat();
+		character.pickupItem(new BBInventoryItem("fitness", "stat", "Fitness", 5, 0));
+		startCombat();
+		// You miss; as the first cultist attacks, a fitness roll of 2 (under 5) gives you +1.
+		dice("attackDidFinishWithValues", 1);
+		dice("defendDidFinishWithValues", 6);
+		dice("fitnessDidFinishWithValues", 1, 1);
+		// His 4 ties your 3 + 1; you have no second die against his 1, so he hits for 5.
+		dice("attackDidFinishWithValues", 4, 1);
+		dice("defendDidFinishWithValues", 3);
+		Assert.Equal(95, combat.player.vitality);
+	}
+
+	[Fact]
+	public void BattleOfWitsAddsThePlayersWits()
+	{
+		BBCloneBattleOfWits wits = panel<BBCloneBattleOfWits>();
+		wits.random1 = spinner("Pick1", "didPickNumber");
+		wits.random2 = spinner("Pick2", "didPickNumber");
+		wits.random3 = spinner("Pick3", "didPickNumber");
+		character.pickupItem(new BBInventoryItem("Wits", "stat", "Wits", 4, 0));
+		startCombat();
+		Assert.Equal("4", wits.playerSkillLabel.text);
+		// Wits 4 beats the cultist's 3 whatever the pick.
+		Assert.Contains("You win the battle of wits.", run("click Pick1", "screen"));
+	}
+
+	[Fact]
+	public void BattleOfWitsAndCharismaStartsWithoutItsStats()
+	{
+		BBCloneBattleOfWitsAndCharisma battle = panel<BBCloneBattleOfWitsAndCharisma>();
+		startCombat();
+		Assert.Equal("Cultist", battle.enemyNameLabel.text);
+		Assert.Equal("0", battle.playerSkillLabel.text);
+		Assert.Equal("0", battle.charismaPlayerSkillLabel.text);
+	}
+
 	/// <summary>
 	/// A new adventure turned to section 4, whose page offers a combat link, and a panel T on that page, hidden until
 	/// its BBPopupPanelAction (if it has one) pops it; its win/lose button closes it down, each other label or object
@@ -124,6 +201,33 @@ public class OtherVersionTests
 		run("wait 0.1");
 		foreach (object token in BBGameController.instance.section.tokenList)
 			if (token is BBCombatLink) frame.SendMessage("startCombat", token);
+		run("wait 1");
+	}
+
+	/// <summary>The GA combat panel, with its combatants and dice, against a character of life 100, attack 4, defend 3.</summary>
+	static GACombatController gaCombat()
+	{
+		GACombatController combat = panel<GACombatController>();
+		character.pickupItem(new BBInventoryItem("life", "lifeStat", "Life", 100, 0));
+		character.pickupItem(new BBInventoryItem("attack", "attackStat", "Attack", 4, 0));
+		character.pickupItem(new BBInventoryItem("defend", "defendStat", "Defend", 3, 0));
+		character.refreshStats();
+		combat.player = combatant("Player");
+		combat.enemy1 = combatant("Enemy1");
+		combat.enemy2 = combatant("Enemy2");
+		combat.proxy = combatant("Proxy");
+		combat.fitnessBonusIndicator = Scenes.make("FitnessBonus", frame).AddComponent<UISprite>();
+		combat.playerDiceResults = diceResults("PlayerDice");
+		combat.enemyDiceResults = diceResults("EnemyDice");
+		return combat;
+	}
+
+	/// <summary>Sends the panel the dice thrower's message with these faces, as a throw that came up so.</summary>
+	static void dice(string message, params int[] faces)
+	{
+		BBArrayList values = new BBArrayList();
+		foreach (int face in faces) values.Add(face);
+		frame.SendMessage(message, values);
 		run("wait 1");
 	}
 
