@@ -38,9 +38,9 @@ public class BBAchievementButton : MonoBehaviour {
         if(anAchievement==null)
         {
             Debug.Log("CANNOT FIND ACHIEVEMENT: " + achievementID);
+            return;
         }
 
-        // If no achievement was found, this line throws after the log message above.
         if(myLabel!=null)
         {
             myLabel.text=anAchievement.shortName();

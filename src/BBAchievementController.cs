@@ -274,15 +274,15 @@ public class BBAchievementController:MonoBehaviour {
 	
 	/// <summary>
 	/// Records an achievement without a popup, Steam call or save. It returns early if either the
-	/// lowercased ID or the unlowered gain key is already present.
+	/// ID or the lowercased gain key is already present.
 	/// </summary>
 	public void gainAchievementSilently(string achievementID) {
 		
 		string gainKey=achievementID+"_HASGAINED";
-		if (allItemsCollected.ContainsKey(achievementID.ToLower())) { 
+		if (allItemsCollected.ContainsKey(achievementID)) { 
 			return;	
 		}
-		if (allItemsCollected.ContainsKey(gainKey)) { 
+		if (allItemsCollected.ContainsKey(gainKey.ToLower())) { 
 			return;	
 		}
 		incrementItem(gainKey.ToLower(),1);
@@ -484,7 +484,9 @@ public class BBAchievementController:MonoBehaviour {
 		foreach (string item in items) {
 			if (item.StartsWith("ACH")) {
 				BBAchievement newAchievement=achievementWithGameCenterID(item.Replace("ACH",string.Empty));
-				gainAchievement(newAchievement,false,null);
+				if (newAchievement!=null) {
+					gainAchievement(newAchievement,false,null);
+				}
 			}
 			else {
 				incrementItem(item,1);

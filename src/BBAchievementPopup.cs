@@ -42,6 +42,8 @@ public class BBAchievementPopup : MonoBehaviour {
 		BBAchievement achievement=BBAchievementController.instance.achievementWithGameID(achievementID);
 		if (achievement==null) {
 			Debug.Log("cannot find achievement! "+achievementID);
+			isPopped=false;
+			popNextAchievement();
 			return;	
 		}
 		

@@ -684,13 +684,15 @@ public class BBCharacter {
     }
 
     /// <summary>
-    /// Adds bonusValue × quantity to the target item. Example: 2 items with a bonus of 3 add 6. The
-    /// target must be in the inventory: there is no null check here, unlike in applyStatForItem.
-    /// The result is floored at 0.
+    /// Adds bonusValue × quantity to the target item. Example: 2 items with a bonus of 3 add 6. A
+    /// target not in the inventory is skipped, as in applyStatForItem. The result is floored at 0.
     /// </summary>
     public void applyBonusForItem(BBInventoryItem item) {
         if (item.bonusID != null && item.quantity > 0) {
             BBInventoryItem bonus = this.inventoryItem(item.bonusID);
+            if (bonus == null) {
+                return;
+            }
             bonus.quantity += item.bonusValue * item.quantity;
             if (bonus.quantity <= 0) {
                 bonus.quantity = 0;
@@ -787,8 +789,7 @@ public class BBCharacter {
             return item;
         } else if (itemType == "armour") {
             string gameId = BBConfigManager.instance.stringForKey("default no armour");
-            // This default for armour is built with the type "melee".
-            BBInventoryItem item = new BBInventoryItem(gameId, "melee", gameId, 1, 0);
+            BBInventoryItem item = new BBInventoryItem(gameId, "armour", gameId, 1, 0);
             return item;
         } else if (itemType == "rangedAttackStat") {
             string gameId = BBConfigManager.instance.stringForKey("default no ranged");

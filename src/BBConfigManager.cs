@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 [AddComponentMenu("BookBase/Config Manager")]
 public class BBConfigManager : MonoBehaviour {
@@ -434,7 +435,8 @@ public class BBConfigManager : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Same as intForKey but keeps the fraction. Parsing a string uses the current culture.
+	/// Same as intForKey but keeps the fraction. A string is read with a dot as the decimal point,
+	/// whatever the device's culture.
 	/// </summary>
 	public float floatForKey(string key) {
 		usedConfigs[key] = key;
@@ -457,7 +459,7 @@ public class BBConfigManager : MonoBehaviour {
 			return (float) temp;
 		}
 
-		return float.Parse(useConfig[key] as string); 
+		return float.Parse(useConfig[key] as string, CultureInfo.InvariantCulture); 
 	}
 	
 	/// <summary>
@@ -485,9 +487,9 @@ public class BBConfigManager : MonoBehaviour {
 	
 		string[] values = temp.Split(",".ToCharArray());
 
-		result.x = float.Parse(values[0]);
-		result.y = float.Parse(values[1]);
-		result.z = float.Parse(values[2]);
+		result.x = float.Parse(values[0], CultureInfo.InvariantCulture);
+		result.y = float.Parse(values[1], CultureInfo.InvariantCulture);
+		result.z = float.Parse(values[2], CultureInfo.InvariantCulture);
 
 		return result;
 	}
@@ -520,8 +522,8 @@ public class BBConfigManager : MonoBehaviour {
 		
 		string[] values = temp.Split(",".ToCharArray());
 
-		result.x = float.Parse(values[0]);
-		result.y = float.Parse(values[1]);
+		result.x = float.Parse(values[0], CultureInfo.InvariantCulture);
+		result.y = float.Parse(values[1], CultureInfo.InvariantCulture);
 
 		return result;
 	}
@@ -535,7 +537,7 @@ public class BBConfigManager : MonoBehaviour {
 		
 		string[] values = raw.Split(",".ToCharArray());
 
-		return new Vector2(float.Parse(values[0]), float.Parse(values[1]));		
+		return new Vector2(float.Parse(values[0], CultureInfo.InvariantCulture), float.Parse(values[1], CultureInfo.InvariantCulture));		
 	}
 	
 	/// <summary>
@@ -592,29 +594,29 @@ public class BBConfigManager : MonoBehaviour {
 			return Color.white;
 		}
 
-		if(float.Parse(values[0]) > 1) {
-			result.r = float.Parse(values[0]) / 255f;
+		if(float.Parse(values[0], CultureInfo.InvariantCulture) > 1) {
+			result.r = float.Parse(values[0], CultureInfo.InvariantCulture) / 255f;
 		} else {
-			result.r = float.Parse(values[0]);
+			result.r = float.Parse(values[0], CultureInfo.InvariantCulture);
 		}
 		
-		if(float.Parse(values[1]) > 1) {
-			result.g = float.Parse(values[1]) / 255f;
+		if(float.Parse(values[1], CultureInfo.InvariantCulture) > 1) {
+			result.g = float.Parse(values[1], CultureInfo.InvariantCulture) / 255f;
 		} else {
-			result.g = float.Parse(values[1]);
+			result.g = float.Parse(values[1], CultureInfo.InvariantCulture);
 		}
 		
-		if(float.Parse(values[2]) > 1) {
-			result.b = float.Parse(values[2]) / 255f;
+		if(float.Parse(values[2], CultureInfo.InvariantCulture) > 1) {
+			result.b = float.Parse(values[2], CultureInfo.InvariantCulture) / 255f;
 		} else {
-			result.b = float.Parse(values[2]);
+			result.b = float.Parse(values[2], CultureInfo.InvariantCulture);
 		}
 		
 		if(values.Length > 3) {
-			if(float.Parse(values[3]) > 1) {
-				result.a = float.Parse(values[3]) / 255f;
+			if(float.Parse(values[3], CultureInfo.InvariantCulture) > 1) {
+				result.a = float.Parse(values[3], CultureInfo.InvariantCulture) / 255f;
 			} else {
-				result.a = float.Parse(values[3]);
+				result.a = float.Parse(values[3], CultureInfo.InvariantCulture);
 			}
 		} else {
 			result.a = 1f;

@@ -165,11 +165,11 @@ public class BBInventoryItem
 		if (statValue == 0) {
 			return inventoryDescription();	
 		}
-		// Example: name "Sword", statValue 2, damageModifier -1 gives "Sword 2d6-1"; a positive
-		// modifier is added with no plus sign.
+		// Example: name "Sword", statValue 2, damageModifier -1 gives "Sword 2d6-1", and 1 gives
+		// "Sword 2d6+1".
 		string s = name + " " + statValue + "d6";
 		if (damageModifier != 0) {
-			s += damageModifier;
+			s += (damageModifier > 0 ? "+" : string.Empty) + damageModifier;
 		}
 		return s;
 	}
@@ -224,7 +224,7 @@ public class BBInventoryItem
 			return name + " VIT:" + quantity;
 		}
 		if (type == "damage") {
-			string desc = BBConfigManager.instance.stringForKey("inventoryDisplay_" + type).Replace("<name>", name);
+			string desc = (BBConfigManager.instance.stringForKey("inventoryDisplay_" + type) ?? "<name> <dice><base>").Replace("<name>", name);
 			desc = fillDescriptionTemplate(desc);
 			return desc;
 		}

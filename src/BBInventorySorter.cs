@@ -24,8 +24,10 @@ public class BBInventorySorter
 					continue;
 				} else if (category == "equipped" && item.equipped) {
 					filteredItems.Add(item);
+					break;
 				} else if (item.type == category) {
 					filteredItems.Add(item);
+					break;
 				} else {
 					continue;
 				}	

@@ -58,8 +58,9 @@ public class BBModRollLink : BBRollLink {
 		
 		BBInventoryItem item = BBGameController.instance.character.inventoryItem(modID);
 		if(item == null) {
-			// A newly created stat takes the change as it is and skips the zero floor, so it can
-			// begin negative.
+			// A newly created stat takes the change, floored at zero as well.
+			if(diceResultsTotal < 0)
+				diceResultsTotal = 0;
 			BBGameController.instance.character.pickupItemWithID(modID, diceResultsTotal, 0);
 			return;
 		}

@@ -141,4 +141,23 @@ public class AchievementTests
 		Assert.Contains("Achievement gained: Unlucky Roller:", TestGame.run("wait 4", "screen"));
 		Assert.DoesNotContain("Achievement gained", TestGame.run("wait 5", "screen"));
 	}
+
+	[Fact]
+	public void UnknownAchievementIDsAreSkipped()
+	{
+		boot();
+		TestGame.run("click Achievements");
+		((BBAchievementButton)Object.FindObjectOfType(typeof(BBAchievementButton))).achievementID = "achMissing";
+		Assert.Contains("AchievementTile: Unlucky Roller", TestGame.run("click Back", "click Achievements", "screen"));
+		Assert.DoesNotContain(TestGame.log, line => line.Contains("Exception"));
+
+		TestGame.run("click Back", "click NewAdventure", "wait 1");
+		BBAchievementPopup.popupWithAchievement("achMissing");
+		achievements.gainAchievementWithID("achLucky", true);
+		Assert.Contains("Achievement gained: Lucky Roller:", TestGame.run("wait 1", "screen"));
+		achievements.setRescuedAchievements("ACH99,ACH5,relic");
+		Assert.Equal("YES", PlayerPrefs.GetString("BBHasRescuedAchievements"));
+		Assert.True(achievements.hasGainedAchievement("ACH5"));
+		Assert.Equal(1, achievements.itemCount("relic"));
+	}
 }

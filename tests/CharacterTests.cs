@@ -128,6 +128,17 @@ public class CharacterTests
 		Assert.Equal(3, character.inventoryItemQuantity("wounds"));
 	}
 
+	[Fact]
+	public void InventoryShowsWithoutADamageTemplateOrAHeldBonusTarget()
+	{
+		newAdventure();
+		BBConfigManager.instance.configuration.Remove("inventoryDisplay_damage");
+		character.pickupItem(new BBInventoryItem(record("gameID", "psyHood", "type", "gear", "name", "Psy Hood", "quantity", 1.0, "preBonusQuantity", 1.0, "bonusID", "psyker", "bonusValue", 2.0)));
+		Assert.Contains("ARCHIVE #2", run("click Autoplay_activeLink", "screen"));
+		Assert.Contains("Damage: Bolter 2D6+1", run("click Inventory", "screen"));
+		Assert.DoesNotContain(log, line => line.Contains("Exception"));
+	}
+
 	static string[] ids(BBArrayList list)
 	{
 		System.Collections.Generic.List<string> found = new System.Collections.Generic.List<string>();

@@ -176,6 +176,20 @@ public class FoundationTests
 		Assert.False(config.boolForKey("gwcombat tutorial"));
 	}
 
+	[Fact]
+	public void DottedConfigNumbersReadTheSameUnderACommaCulture()
+	{
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try
+		{
+			newAdventure();
+			Assert.Contains("Choose your path. Test your dice at <arrow_off> Meet the traders", screen());
+			Assert.Equal(0.2f, config.floatForKey("minButtonScale"));
+		}
+		finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+	}
+
 	static string names(BBSaveGamesController saves)
 	{
 		string joined = "";
