@@ -80,6 +80,7 @@ public class GWCombatController : MonoBehaviour {
 	
 	
 	float _waitDelay;
+	float _gridX;
 	
 	int _currTute = -1;
 	
@@ -180,6 +181,7 @@ public class GWCombatController : MonoBehaviour {
 
 		BBNotificationServer.instance.postNotification("BBOpenCombatNotification");
         modelGrid.transform.position = new Vector3(0,modelGrid.transform.position.y,0.75f);
+		_gridX = 0;
 		_storyLink = theLink;
         _roundCount = 0;
 		initCombatatants();
@@ -680,7 +682,9 @@ public class GWCombatController : MonoBehaviour {
 		
 		Vector3 destination = modelGrid.transform.position;
 		
-		destination+= new Vector3 (dirCount*0.6f,0,0);
+		// Measured from where the last slide was headed, so a slide stopped midway leaves no drift.
+		_gridX += dirCount*0.6f;
+		destination.x = _gridX;
 		
 		while(fCurrLerp <= 1)
 		{
@@ -854,6 +858,7 @@ public class GWCombatController : MonoBehaviour {
 				currWeaponChance.enabled = false;
 				attackLabel.text = "EMPTY!";
 				reloadLabel.text = "EMPTY!";
+				StopCoroutine("flashSprite");
 				StartCoroutine("flashSprite", reloadLabel);
 				attackButton.UpdateColor(false,true);
 				attackButton.isEnabled = false;
@@ -868,6 +873,7 @@ public class GWCombatController : MonoBehaviour {
 				currWeaponChance.enabled = false;
 				attackLabel.text = "RELOAD!";
 				reloadLabel.text = "RELOAD!";
+				StopCoroutine("flashSprite");
 				StartCoroutine("flashSprite", reloadLabel);
 			}
 			
@@ -942,7 +948,12 @@ public class GWCombatController : MonoBehaviour {
 		updateCurrEnemy(false);
 		updateCurrPlayer();
 		
-		
+		// Killing the assassination target has already shown the win popup: the battle goes no further.
+		if (currEnemy.wounds == 0 && currEnemy.GetEnemyID() == _assassinTarget)
+		{
+			togglePlayerButtons(false);
+			return;
+		}
 		setWaitForClick(WAIT_FOR_ACTION_DELAY);
 	}
 	
@@ -1142,8 +1153,8 @@ public class GWCombatController : MonoBehaviour {
 			}
 		}
 		
-		// Killing the configured assassination target wins the battle at once. The popup is filled
-		// in here but not shown, and finalTap runs from its button.
+		// Killing the configured assassination target wins the battle at once: the popup is shown
+		// here, and finalTap runs from its button.
 		if (target.wounds == 0 && target.GetEnemyID() == _assassinTarget)
 		{
 			_storyLink.pickupLinkItem("WIN");
@@ -1151,6 +1162,7 @@ public class GWCombatController : MonoBehaviour {
 			combatPopup.buttonCount = 1;
 			combatPopup.setButtonLabel(0, BBConfigManager.instance.stringForKey("gwcombat win ok"));
 			combatPopup.setButtonAction(0, "finalTap", base.gameObject);
+			combatPopup.showPopup();
 		}
 		
 		attacker.ActionHasBeenTaken();

@@ -481,15 +481,15 @@ public class GWCombatant : MonoBehaviour
 		// Stopping the old move first keeps two moves from competing for the position.
 		StopCoroutine("MoveDisplay");
 		
+		// An instant move makes the coroutine snap to the destination on its first frame.
+		_isOffScreen = instant;
+		
 		if(currDisplayPoint.proximityPointList.Count == 0)
 		{
 			StartCoroutine("MoveDisplay", currDisplayPoint.transform.position);
 			return;
 		}
 
-		// An instant move makes the coroutine snap to the destination on its first frame.
-		_isOffScreen = instant;
-		
 		// The proximity is clamped to the available points. A combatant beyond the last point is
 		// shown on the last point.
 		int index = (proximity);

@@ -4,7 +4,7 @@ using System.Collections;
 
 /// <summary>
 /// Moves shakeTarget for hit feedback and for attack and dodge motions, always returning it to
-/// where it was when the motion began.
+/// where it rested when the motion began.
 /// </summary>
 public class GWObjectShake : MonoBehaviour {
 	public float shakeAmount = 0.01f;
@@ -15,6 +15,7 @@ public class GWObjectShake : MonoBehaviour {
 	public GameObject shakeTarget;
 	Vector3 _originalPos;
 	float _currShakeDelay;
+	int _motions;
 
 	// Use this for initialization
 	void Start () {
@@ -24,8 +25,15 @@ public class GWObjectShake : MonoBehaviour {
 		}
 	}
 
+	// Unity stops the coroutines when the object is turned off, so none is running any more.
+	void OnDisable() {
+		_motions = 0;
+	}
+
 	public void StartGWAttack(Boolean melee = true) {
-		_originalPos = shakeTarget.transform.position;
+		if (_motions++ == 0) {
+			_originalPos = shakeTarget.transform.position;
+		}
 		if (melee) {
 			StartCoroutine("ObjectThrust");
 		} else {
@@ -37,7 +45,9 @@ public class GWObjectShake : MonoBehaviour {
 		switch (result) {
 			case GWAttackResult.MISS:
 				Debug.Log("DODGE!");
-				_originalPos = shakeTarget.transform.position;
+				if (_motions++ == 0) {
+					_originalPos = shakeTarget.transform.position;
+				}
 				StartCoroutine("ObjectDodge");
 				return;
 			case GWAttackResult.SHRUG:
@@ -53,9 +63,11 @@ public class GWObjectShake : MonoBehaviour {
 				_currShakeDelay = 0f;
 				break;
 		}
-		// The resting position is captured before each shake so that the last frame can snap back
-		// to it.
-		_originalPos = shakeTarget.transform.position;
+		// The resting position is captured only when no motion is running, so that the last frame
+		// of every motion snaps back to it rather than to a point another motion displaced it to.
+		if (_motions++ == 0) {
+			_originalPos = shakeTarget.transform.position;
+		}
 		StartCoroutine("ObjectShake");
 	}
 
@@ -80,6 +92,7 @@ public class GWObjectShake : MonoBehaviour {
 			}
 		}
 
+		_motions--;
 		shakeTarget.transform.position = _originalPos;
 	}
 
@@ -89,9 +102,8 @@ public class GWObjectShake : MonoBehaviour {
 		float fStartTime = Time.time;
         float fLerpLength = dodgeDelay/4;
         float fCurrLerp = (Time.time - fStartTime)/fLerpLength;
-		// The destination is measured from this component's transform, not shakeTarget, and the
-		// two can differ.
-		Vector3 destination = transform.position;
+		// The destination is measured from shakeTarget's rest point.
+		Vector3 destination = _originalPos;
 		destination += new Vector3(dodgeAmount, 0.0f, 0.0f);
 
         // The outward move takes a quarter of dodgeDelay and the return takes the full dodgeDelay.
@@ -111,6 +123,7 @@ public class GWObjectShake : MonoBehaviour {
             shakeTarget.transform.position = Vector3.Lerp(shakeTarget.transform.position, destination, fCurrLerp);
         	yield return null;
         }
+		_motions--;
 	}
 
 	IEnumerator ObjectThrust() {
@@ -119,7 +132,7 @@ public class GWObjectShake : MonoBehaviour {
 		float fStartTime = Time.time;
         float fLerpLength = dodgeDelay/4;
         float fCurrLerp = (Time.time - fStartTime)/fLerpLength;
-		Vector3 destination = transform.position;
+		Vector3 destination = _originalPos;
 		// A melee thrust moves along -z, while a ranged recoil moves along +z.
 		destination += new Vector3(0.0f, 0.0f, -dodgeAmount);
 
@@ -138,6 +151,7 @@ public class GWObjectShake : MonoBehaviour {
             shakeTarget.transform.position = Vector3.Lerp(shakeTarget.transform.position, destination, fCurrLerp);
         	yield return null;
         }
+		_motions--;
 	}
 
 	IEnumerator ObjectRecoil() {
@@ -146,7 +160,7 @@ public class GWObjectShake : MonoBehaviour {
 		float fStartTime = Time.time;
         float fLerpLength = dodgeDelay/4;
         float fCurrLerp = (Time.time - fStartTime)/fLerpLength;
-		Vector3 destination = transform.position;
+		Vector3 destination = _originalPos;
 		destination += new Vector3(0.0f, 0.0f, dodgeAmount);
 
         while (fCurrLerp <= 1) {
@@ -164,5 +178,6 @@ public class GWObjectShake : MonoBehaviour {
             shakeTarget.transform.position = Vector3.Lerp(shakeTarget.transform.position, destination, fCurrLerp);
         	yield return null;
         }
+		_motions--;
 	}
 }

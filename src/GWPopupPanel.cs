@@ -36,7 +36,7 @@ public class GWPopupPanel : MonoBehaviour
 	private Action [] buttonActions;
 	private GameObject[] buttonTargets;
 	private BBPopupLink[] linkButtonTargets;
-	private bool targetsAreNotGameobjects = false;
+	private bool[] targetsAreNotGameobjects;
 
 	public bool useSlider = false;
 	
@@ -98,6 +98,7 @@ public class GWPopupPanel : MonoBehaviour
 		buttonActions = new Action[buttons.Length];
 		buttonTargets = new GameObject[buttons.Length];
 		linkButtonTargets = new BBPopupLink[buttons.Length];
+		targetsAreNotGameobjects = new bool[buttons.Length];
 
 		//name our buttons in order
 		int index = 0;
@@ -140,12 +141,16 @@ public class GWPopupPanel : MonoBehaviour
 		int buttonIndex = 0;
 		
 		// Names like "AutoplayPopupButton_2" split into two parts and give index 2; any other
-		// shape, such as "InactivePopupButton", falls back to index 0.
+		// shape, such as "InactivePopupButton", is a button that must not act.
 		string[] split = button.name.Split(new char[]{"_"[0]});
 
 		if (split.Length == 2)
 		{
 			buttonIndex = int.Parse(split[1]);
+		}
+		else
+		{
+			return;
 		}
 		
 		performAction(buttonIndex);
@@ -158,9 +163,8 @@ public class GWPopupPanel : MonoBehaviour
 	
 	public void performAction(int actionIndex)
 	{
-		// The flag reflects only the most recent setButtonAction call, so mixing target kinds
-		// across buttons routes every button through the last kind set.
-		if (targetsAreNotGameobjects)
+		// Each button keeps the kind of target its own setButtonAction call gave it.
+		if (targetsAreNotGameobjects[actionIndex])
 		{
 			Debug.Log("targetsAreNotGameobjects" + actionIndex);
 			performActionOnStoryLink(actionIndex);
@@ -179,7 +183,7 @@ public class GWPopupPanel : MonoBehaviour
 	
 	public void performActionOnStoryLink(int actionIndex)
 	{
-		if (!targetsAreNotGameobjects)
+		if (!targetsAreNotGameobjects[actionIndex])
 		{
 			// Mirrors performAction, so the two methods hand off to each other but never loop,
 			// since each checks the flag the other way round.
@@ -199,7 +203,7 @@ public class GWPopupPanel : MonoBehaviour
 		buttons[buttonIndex].collider.enabled = true;
 		buttonActions[buttonIndex] = completion;
 		
-		targetsAreNotGameobjects = false;
+		targetsAreNotGameobjects[buttonIndex] = false;
 	}
 	
 	public void setButtonAction(int buttonIndex, string action, GameObject target)
@@ -213,7 +217,7 @@ public class GWPopupPanel : MonoBehaviour
 		};
 		
 		buttonTargets[buttonIndex] = target;
-		targetsAreNotGameobjects = false;
+		targetsAreNotGameobjects[buttonIndex] = false;
 	}
 	
 	public void setButtonAction(int buttonIndex, string action, BBPopupLink target)
@@ -226,7 +230,7 @@ public class GWPopupPanel : MonoBehaviour
 		};
 		
 		linkButtonTargets[buttonIndex] = target;
-		targetsAreNotGameobjects = true;
+		targetsAreNotGameobjects[buttonIndex] = true;
 	}
 
 	public void setInputLabel(string label)

@@ -122,10 +122,13 @@ public class GWWeapon {
 	
 	public bool ReloadWeapon()
 	{
-		// Returns false only when the total is zero; with no clips (clip size -1) the subtraction
-		// would add one to the total.
+		// Returns false only when the total is zero; a weapon with no clips (clip size -1) fires
+		// straight from its total, so there is nothing to move into a clip.
 		if (_ammoTotal == 0)
 			return false;
+		
+		if (_clipSize < 0)
+			return true;
 		
 		// With clip 6 and 4 left: 4 - 6 = -2, so the clip holds 6 - 2 = 4 and the total becomes 0.
 		_ammoTotal -= _clipSize;

@@ -64,7 +64,7 @@ public class GWWeaponGrab : MonoBehaviour {
 			{
 				BBHashTable currData = BBGameController.instance.book.gameObjectWithID(meleeItem.gameID);
 				
-				if ((currData["wepType"] as string).ToUpper() == type.ToString())
+				if (currData.ContainsKey("wepType") && (currData["wepType"] as string).ToUpper() == type.ToString())
 				{
 					oldWeapon = meleeItem;
 					oldWeapData = currData;
@@ -79,7 +79,7 @@ public class GWWeaponGrab : MonoBehaviour {
 			{
 				BBHashTable currData = BBGameController.instance.book.gameObjectWithID(meleeItem.gameID);
 				
-				if ((currData["wepType"] as string).ToUpper() == type.ToString())
+				if (currData.ContainsKey("wepType") && (currData["wepType"] as string).ToUpper() == type.ToString())
 				{
 					oldWeapon = meleeItem;
 					oldWeapData = currData;

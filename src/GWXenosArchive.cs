@@ -138,10 +138,10 @@ public class GWXenosArchive : MonoBehaviour
 		//switch to detail screen
 		currEnemyDetail.transform.parent.gameObject.SetActive(true);
 		
-		// Unlike ToggleZoom, these zoom starts do not stop a running ZoomEnemy, and _isZoomed is
-		// left unchanged.
+		// Zooms through ToggleZoom, and only when not zoomed in already, so _isZoomed stays in step
+		// and a running ZoomEnemy is stopped first.
 		BBNotificationServer.instance.postNotification("GWHideCombatButtons");
-		StartCoroutine("ZoomEnemy", true);
+		if(!_isZoomed) ToggleZoom();
 	}
 
 	// called by GWXenosButtonHolder
@@ -154,7 +154,7 @@ public class GWXenosArchive : MonoBehaviour
 		currEnemyDetail.transform.parent.gameObject.SetActive(false);
 		
 		BBNotificationServer.instance.postNotification("GWShowCombatButtons");
-		StartCoroutine("ZoomEnemy", false);
+		if(_isZoomed) ToggleZoom();
 	}
 	
 	
@@ -173,8 +173,8 @@ public class GWXenosArchive : MonoBehaviour
 		GWCombatant g = enemyList[ _currEnemyIndex ];
 
 		// Unknown entries lock the brief label's collider so the detail screen cannot be opened
-		// for them.
-		if(!BBAchievementController.instance.hasGainedAchievement(g.GetEnemyID())){
+		// for them, except in test mode.
+		if(!BBAchievementController.instance.hasGainedAchievement(g.GetEnemyID()) && !testMode){
 			currEnemyBrief.text = g.combatantName.ToUpper()+ " - ???";
 
 			//turn off the collider so we can't select another enemy

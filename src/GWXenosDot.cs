@@ -41,7 +41,7 @@ public class GWXenosDot : MonoBehaviour {
 		enemyAction.text = "UNKNOWN";
 		enemyAction.enabled = true;
 		
-		// Unknown enemies hide all the page dots, and toggling later turns them back on.
+		// Unknown enemies hide all the page dots, and toggling leaves them hidden.
 		for(int i = 0; i < spriteList.Count; i++){
 			spriteList[i].enabled = false;
 		}
@@ -98,6 +98,10 @@ public class GWXenosDot : MonoBehaviour {
 
 	// toggle between enemy stats
 	public void GWEnemyToggle(){
+		// An unknown enemy (its UNKNOWN label showing) has no pages to turn.
+		if(enemyAction.enabled){
+			return;
+		}
 		_currDot++;
 		
 		// The page count is spriteList.Count; more dots than GWEnemyPoint pages show empty text

@@ -237,4 +237,84 @@ public class CombatTests
 		Assert.True(combat.checkLose());
 		Assert.True(character.carryingItem("combat4LOSE"));
 	}
+
+	[Fact]
+	public void KillingTheAssassinationTargetWinsAtOnceAndOnlyOnce()
+	{
+		openFight(1, "gwcombat assassinate enemy", "cultist");
+		// No miss, shrug or armour save against this cultist: the player's last action kills it.
+		player.weaponSkill = 7;
+		enemy(0).toughness = 0;
+		enemy(0).combatantArmour.saveValue = 7;
+		run("click Focus", "wait 2");
+		Assert.Contains("PopupText: Victory!", run("click Attack", "screen"));
+		int wounds = player.wounds;
+		run("wait 5");
+		Assert.Equal(wounds, player.wounds);
+		run("click AutoplayPopupButton_0");
+		Assert.Equal(1, character.inventoryItemQuantity("combat4WIN"));
+		Assert.False(character.carryingItem("combat4LOSE"));
+	}
+
+	[Fact]
+	public void AShakenEnemyModelMovesAboutItsOwnPlaceAndComesBackToIt()
+	{
+		openFight(1);
+		run("wait 1");
+		GWCombatant target = enemy(0);
+		// The shake moves the enemy's model, which stands above the enemy's own point.
+		Transform model = target.transform.Find("CultistModel");
+		model.localPosition = new Vector3(0, 0.3f, 0);
+		target.GetComponent<GWObjectShake>().shakeTarget = model.gameObject;
+		Vector3 rest = model.position;
+		player.weaponSkill = -10;
+		combat.AttackTarget(player, target);
+		run("wait 0.1");
+		Assert.Equal(rest.y, model.position.y, 4);
+		Assert.True(model.position.x > rest.x);
+		// Missed again mid-dodge, then a thrust of its own: each motion ends where the model stood.
+		combat.AttackTarget(player, target);
+		run("wait 2");
+		Assert.Equal(rest, model.position);
+		target.SendMessage("StartGWAttack", true);
+		run("wait 0.1");
+		Assert.Equal(rest.y, model.position.y, 4);
+		Assert.True(model.position.z < rest.z);
+		run("wait 2");
+		Assert.Equal(rest, model.position);
+	}
+
+	[Fact]
+	public void AnEnemysUnlimitedGunStillFiresAfterAReload()
+	{
+		openFight(1);
+		GWWeapon autogun = enemy(0).currRangedWeap;
+		Assert.True(autogun.ReloadWeapon());
+		Assert.True(autogun.FireWeapon());
+	}
+
+	[Fact]
+	public void EachPopupButtonRunsItsOwnKindOfAction()
+	{
+		openFight(1);
+		combat.combatPopup.setPopupContents("Switch weapons, or take the ammunition?");
+		combat.combatPopup.buttonCount = 2;
+		combat.combatPopup.setButtonLabel(0, "Switch");
+		combat.combatPopup.setButtonAction(0, "SelectWeaponRight", combat.gameObject);
+		combat.combatPopup.setButtonLabel(1, "Take");
+		combat.combatPopup.setButtonAction(1, "acceptTrade", new BBItemLink(record("gameID", "bolterAmmo")));
+		combat.combatPopup.showPopup();
+		run("click AutoplayPopupButton_0");
+		Assert.Equal("Chainsword", player.GetCurrWeapon().weaponName);
+	}
+
+	[Fact]
+	public void WithdrawIsAllowedPastADeadEnemyInCloseCombat()
+	{
+		openFight(1);
+		enemy(0).proximity = 0;
+		enemy(0).wounds = 0;
+		combat.UseWithdraw();
+		Assert.Equal(3, enemy(1).proximity);
+	}
 }

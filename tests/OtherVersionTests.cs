@@ -4,7 +4,7 @@ using Xunit;
 using static TestGame;
 
 /// <summary>
-/// The other versions' combat panels (GA combat, battle of wits) put in the combat panel's place: each gets
+/// The other versions' combat panels (GA combat, battle of wits, tarot, weapon pickup) put in the combat panel's place: each gets
 /// the combat link of section 4 through startCombat, as BBLinkActionController.startCombatRoll hands it to
 /// this version's GW panel, and plays it to its result.
 /// </summary>
@@ -260,5 +260,49 @@ public class OtherVersionTests
 		action.owner = frame;
 		action.pickFunction = function;
 		return action;
+	}
+
+	[Fact]
+	public void EmperorsTarotWinsOnAPositiveTotalAndLosesOnANegativeOne()
+	{
+		GWEmperorsTarot tarot = panel<GWEmperorsTarot>();
+		tarot.random1 = spinner("Card1", "didPickNumber");
+		tarot.random2 = spinner("Card2", "didPickNumber");
+		tarot.random3 = spinner("Card3", "didPickNumber");
+		// A pick of 0 or 2 scores +1, any other -1: 0, 1, 2 total +1, a win; 1, 3, 2 total -1, a loss.
+		startCombat();
+		pick(tarot.random1, 0, "Card1");
+		pick(tarot.random2, 1, "Card2");
+		Assert.Contains("WinLose: FATE DETERMINED!", pick(tarot.random3, 2, "Card3"));
+		Assert.True(character.carryingItem("combat4WIN"));
+		Assert.False(character.carryingItem("combat4LOSE"));
+		startCombat();
+		pick(tarot.random1, 1, "Card1");
+		pick(tarot.random2, 3, "Card2");
+		Assert.Contains("WinLose: DESTINY DECIDED!", pick(tarot.random3, 2, "Card3"));
+		Assert.True(character.carryingItem("combat4LOSE"));
+	}
+
+	[Fact]
+	public void WeaponGrabOpensBesideAHeldWeaponWhoseRecordHasNoWeaponType()
+	{
+		GWWeaponGrab grab = panel<GWWeaponGrab>();
+		grab.playerCombatant = Scenes.make("GrabCombatant", frame).AddComponent<GWCombatant>();
+		grab.oldWeapSpr = Scenes.make("OldWeaponSprite", frame).AddComponent<UISprite>();
+		grab.newWeapSpr = Scenes.make("NewWeaponSprite", frame).AddComponent<UISprite>();
+		BBGameController.instance.book.gameObjectWithID("chainsword").Remove("wepType");
+		BBConfigManager.instance.addTempConfigEntries(record("gwweapon pickup", "powerSword"));
+		startCombat();
+		Assert.Equal("Select your MELEE Weapon", grab.selectTitle.text);
+		Assert.Equal("NONE", grab.oldWeapTitle.text);
+		Assert.Equal("Power Sword", grab.newWeapTitle.text);
+		Assert.Contains("WEAPON SKILL +1", grab.newWeapBonus.text);
+	}
+
+	/// <summary>Clicks the spinner when it shows the value; returns the screen.</summary>
+	static string pick(BBCloneRandomNumberAction spinner, int value, string name)
+	{
+		spinner.chosenValue = value;
+		return run("click " + name, "screen");
 	}
 }
