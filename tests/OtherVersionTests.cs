@@ -15,18 +15,7 @@ public class OtherVersionTests
 	[Fact]
 	public void GACombatFightsTheLinkToAWinAndWritesItBack()
 	{
-		GACombatController combat = panel<GACombatController>();
-		character.pickupItem(new BBInventoryItem("life", "lifeStat", "Life", 100, 0));
-		character.pickupItem(new BBInventoryItem("attack", "attackStat", "Attack", 4, 0));
-		character.pickupItem(new BBInventoryItem("defend", "defendStat", "Defend", 3, 0));
-		character.refreshStats();
-		combat.player = combatant("Player");
-		combat.enemy1 = combatant("Enemy1");
-		combat.enemy2 = combatant("Enemy2");
-		combat.proxy = combatant("Proxy");
-		combat.fitnessBonusIndicator = Scenes.make("FitnessBonus", frame).AddComponent<UISprite>();
-		combat.playerDiceResults = diceResults("PlayerDice");
-		combat.enemyDiceResults = diceResults("EnemyDice");
+		GACombatController combat = gaCombat();
 		startCombat();
 		Assert.Contains("Combat begins.", screen());
 		Assert.Equal("100", combat.player.vitalityLabel.text);
