@@ -711,17 +711,18 @@ public class GACombatController : MonoBehaviour {
 
     public void BBItemWasUsedNotification() {
         BBInventoryItem lifeItem = character.firstItemOfType("lifeStat");
+        if (noPlayer) { return; }
         player.vitality = lifeItem.quantity;
         player.updateDisplay();
     }
 
     /// <summary>
     /// Writes combat health to the life item before another item is used, so the item acts on
-    /// current vitality; clamped at zero.
+    /// current vitality; clamped at zero. A noPlayer battle leaves the life item alone.
     /// </summary>
     public void BBItemWillBeUsedNotification() {
         BBInventoryItem lifeItem = character.firstItemOfType("lifeStat");
-        lifeItem.resetQuantity(player.vitality);
+        if (!noPlayer) { lifeItem.resetQuantity(player.vitality); }
         if (lifeItem.quantity < 0) { // don't let the player use XP to close this page
             lifeItem.resetQuantity (0);
         }
