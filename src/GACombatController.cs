@@ -710,8 +710,8 @@ public class GACombatController : MonoBehaviour {
     }
 
     public void BBItemWasUsedNotification() {
-        BBInventoryItem lifeItem = character.firstItemOfType("lifeStat");
         if (noPlayer) { return; }
+        BBInventoryItem lifeItem = character.firstItemOfType("lifeStat");
         player.vitality = lifeItem.quantity;
         player.updateDisplay();
     }
