@@ -855,15 +855,15 @@ public class BBCharacter {
     //Item equality based on pickup order.
     public BBInventoryItem mostRecentItemOfType(string itemType) {
 
-        List<BBInventoryItem> cenvo = this.allItemsOfType(itemType);
+        List<BBInventoryItem> items = this.allItemsOfType(itemType);
 
-        if (cenvo.Count == 0)
+        if (items.Count == 0)
             return null;
 
 		// Sorted ascending, so the last entry has the highest pickupOrder.
-		cenvo.Sort(compareItemsByPickupOrder);
+		items.Sort(compareItemsByPickupOrder);
 
-        return cenvo[cenvo.Count-1];
+        return items[items.Count-1];
     }
 
 
