@@ -737,16 +737,16 @@ public class BBConfigManager : MonoBehaviour {
 			quantity = int.Parse(parts[1]);
 		}
 	
-		int akraQuantity = BBGameController.instance.character.inventoryItemQuantity(parts[0]);
+		int heldQuantity = BBGameController.instance.character.inventoryItemQuantity(parts[0]);
 		if(negated) {
-			if(akraQuantity < quantity) {
+			if(heldQuantity < quantity) {
 				return false;
 			} else {
 				return true;
 			}
 		}
 		
-		if(akraQuantity >= quantity) {
+		if(heldQuantity >= quantity) {
 			return false;
 		} else {
 			return true;
