@@ -378,8 +378,8 @@ public class BBCharacter {
             achievementController.didPickup(item, this);
         }
         
-        BBInventoryItem vol_inv_item = this.inventoryItem(item.gameID);
-        if (vol_inv_item != null)
+        BBInventoryItem heldItem = this.inventoryItem(item.gameID);
+        if (heldItem != null)
         {
             this.incrementItem(item);			
             return;
