@@ -137,10 +137,10 @@ public class BBCharacter {
     /// items.
     /// </summary>
     public void loadFromOldEngineFile(BBHashTable oldHash) {
-        BBArrayList inventory1 = oldHash["inventory"] as BBArrayList;
-        BBArrayList stashed1 = oldHash["stashed"] as BBArrayList;
+        BBArrayList oldInventory = oldHash["inventory"] as BBArrayList;
+        BBArrayList oldStashed = oldHash["stashed"] as BBArrayList;
 
-        foreach (BBHashTable iv in inventory1) {
+        foreach (BBHashTable iv in oldInventory) {
             string thingID = iv["gameID"] as string;
             if (thingID == "currentSectionID") {
                 this.currentSectionID = BBSystemHelper.intFromHashObject(iv["value"]);
@@ -165,7 +165,7 @@ public class BBCharacter {
             }
         }
 
-        foreach (BBHashTable sv in stashed1) {
+        foreach (BBHashTable sv in oldStashed) {
             string thingID = sv["gameID"] as string;
             int quantity = BBSystemHelper.intFromHashObject(sv["qty"]);
             int slots = BBSystemHelper.intFromHashObject(sv["slots"]);
