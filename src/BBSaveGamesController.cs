@@ -146,8 +146,8 @@ public class BBSaveGamesController
     /// </summary>
     public BBCharacter loadSavedCharacter(string saveName)
 	{
-        BBSavedGame w = new BBSavedGame(saveName);
-        BBCharacter savedCharacter = w.savedCharacter();
+        BBSavedGame savedGame = new BBSavedGame(saveName);
+        BBCharacter savedCharacter = savedGame.savedCharacter();
         if (savedCharacter == null)
 		{
             return brandNewCharacter();
