@@ -6,8 +6,8 @@ public class BBInventoryDisplayName : BBInventoryItemQuantity
 	
 	public override void updateDisplay()
 	{
-		BBInventoryItem name = BBGameController.instance.character.inventoryItem(itemID);
+		BBInventoryItem item = BBGameController.instance.character.inventoryItem(itemID);
 		// Throws if the character does not have the item.
-		setLabelContent(name.name + delimiter);
+		setLabelContent(item.name + delimiter);
 	}
 }
