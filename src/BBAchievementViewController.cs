@@ -31,7 +31,7 @@ public class BBAchievementViewController : MonoBehaviour {
 				continue;
 			}
 			if (allAchievements.Count>i) {
-				spriteButton.achievementID=(string)allAchievements[i].gameID;
+				spriteButton.achievementID=allAchievements[i].gameID;
 				spriteButton.updateDisplay();
 				i++;
 			}
