@@ -69,8 +69,7 @@ public class BBSavedGame
 
         BBHashTable newCharacterTables = (BBHashTable)BBJSONParser.JsonDecode(characterString);
         // A loaded character is kept in memory, so later reads from this object skip the file.
-        BBCharacter returnvalue = new BBCharacter(newCharacterTables);
-        character = returnvalue;
+        character = new BBCharacter(newCharacterTables);
         
         return character;
     }
