@@ -191,8 +191,8 @@ public class BBLayoutLinkManager : MonoBehaviour
 		
 		//look for link image first then fall back to content.
 		if(link.record.ContainsKey("linkImage")) {
-			string chaset = link.record["linkImage"] as string;
-			return chaset + "_on";
+			string linkImage = link.record["linkImage"] as string;
+			return linkImage + "_on";
 		}
 		return onKeyForType(link.type);
 	}
@@ -205,8 +205,8 @@ public class BBLayoutLinkManager : MonoBehaviour
 		
 		//look for link image first then fall back to content.
 		if(link.record.ContainsKey("linkImage")) {
-			string chaset = link.record["linkImage"] as string;
-			return chaset + "_off";
+			string linkImage = link.record["linkImage"] as string;
+			return linkImage + "_off";
 		}
 		return offKeyForType(link.type);
 		
