@@ -120,7 +120,7 @@ public class BBLayoutSection
 		
 		// With one text page and a placeholder after it, their slots are swapped so the
 		// placeholder takes slot 0.
-		if(pageIndex == 2 && ((BBLayoutPage)pageAtIndex(1)).isPlaceholder) {
+		if(pageIndex == 2 && pageAtIndex(1).isPlaceholder) {
 			
 			BBSpacerController.instance.clearSpacers(section.sectionID);
 			

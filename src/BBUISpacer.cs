@@ -7,7 +7,7 @@ public class BBUISpacer : MonoBehaviour {
 	void Start () {
 		// Places the object at a fraction of a virtual width equal to Height²/Width, centred on
 		// zero; 0.5 gives x = 0. The jitter is zero, so the random offset is always zero.
-		float ratio=(float) BBGameScreen.Height()/ (float) BBGameScreen.Width();
+		float ratio=BBGameScreen.Height()/ BBGameScreen.Width();
 		float width=BBGameScreen.Height();
 		float newWidth=width/ratio;
 		Vector3 pos=transform.localPosition;
