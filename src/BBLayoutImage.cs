@@ -23,8 +23,7 @@ public class BBLayoutImage : BBLayoutItem
 		btn.hoverSprite = normalSpriteKey;
 		btn.normalSprite = normalSpriteKey;
 		btn.pressedSprite = downSpriteKey;
-		string norm = btn.normalSprite;
-		btn.target.spriteName = norm;
+		btn.target.spriteName = btn.normalSprite;
 		btn.target.MakePixelPerfect();
 		// MakePixelPerfect first sets the scale to the sprite's pixel size, and imageScale shrinks
 		// that, e.g. 64 px at 0.5 gives 32.

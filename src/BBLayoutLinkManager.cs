@@ -79,8 +79,7 @@ public class BBLayoutLinkManager : MonoBehaviour
 		}
 		
 		GameObject instance = (GameObject) Instantiate(arrowButtonPrefab);
-		BBLayoutImage newButt = instance.GetComponent<BBLayoutImage>();
-		return newButt;
+		return instance.GetComponent<BBLayoutImage>();
 	}
 	
 	public float scaleForButton()
@@ -231,8 +230,7 @@ public class BBLayoutLinkManager : MonoBehaviour
 			bool overrideLink = BBConfigManager.instance.boolForKey("override skill link image");
 				
 			if (overrideLink) { 
-				string nI = BBConfigManager.instance.stringForKey("skill link image on");
-				return nI;
+				return BBConfigManager.instance.stringForKey("skill link image on");
 			}
 			return skillOnKey;
 		}
@@ -272,8 +270,7 @@ public class BBLayoutLinkManager : MonoBehaviour
 			bool overrideLink = BBConfigManager.instance.boolForKey("override skill link image");
 				
 			if (overrideLink) { 
-				string nI = BBConfigManager.instance.stringForKey("skill link image off");
-				return nI;
+				return BBConfigManager.instance.stringForKey("skill link image off");
 			}
 			return skillOffKey;
 		}

@@ -29,8 +29,7 @@ public class BBZoomToucher : MonoBehaviour {
 		
 		
 		if(BBConfigManager.instance != null){
-			BBConfigManager bbcm = BBConfigManager.instance;
-			Vector2 res = (Vector2)bbcm.vector2ForKey("BBMAP_RESOLUTION");
+			Vector2 res = (Vector2)BBConfigManager.instance.vector2ForKey("BBMAP_RESOLUTION");
 			
 			//For height, assume the map is a square.
 			int texHeight = 256;
