@@ -63,10 +63,10 @@ public class BBRollLink : BBStoryLink {
 	 */
 	virtual public void quickRoll(BBDiceThrower thrower) {
 		if(diceCount>6) diceCount = 6; //ensure dice don't fly off the screen
-		BBArrayList positions = randomDiceValues(diceCount);
+		BBArrayList diceValues = randomDiceValues(diceCount);
 		// Skips the animation by sending random face values straight to the delegate, the same way
 		// the thrower reports a finished roll.
-		thrower.rollDelegate.SendMessage(thrower.delegateMessage, positions, SendMessageOptions.DontRequireReceiver);
+		thrower.rollDelegate.SendMessage(thrower.delegateMessage, diceValues, SendMessageOptions.DontRequireReceiver);
 	}
 	
 	virtual public void rollDidCompleteWithTotal(int total) {
@@ -104,12 +104,12 @@ public class BBRollLink : BBStoryLink {
 	}
 	
 	public static BBArrayList randomDiceValues(int diceCount) {
-		BBArrayList total = new BBArrayList();
+		BBArrayList diceValues = new BBArrayList();
 		for(int i=0; i<diceCount; i++) {
 			// The upper bound is exclusive with int Range, so each die gives 1 to 6.
 			int diceValue = Random.Range(1,7);
-			total.Add(diceValue);
+			diceValues.Add(diceValue);
 		}
-		return total;
+		return diceValues;
 	}
 }
