@@ -56,8 +56,8 @@ public class BBInputLink : BBPopupLink {
         BBGameController.instance.character.pickupItem(item);
 		
 		//register an item pickup for the character
-		BBInventoryItem digitItem = new BBInventoryItem(gameID,"roll",gameID,1,0);
-        BBGameController.instance.character.pickupItem(digitItem);
+		BBInventoryItem linkItem = new BBInventoryItem(gameID,"roll",gameID,1,0);
+        BBGameController.instance.character.pickupItem(linkItem);
 		BBGameController.instance.character.refreshStats();
 		finishPopup();
 	}
