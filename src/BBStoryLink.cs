@@ -214,8 +214,8 @@ public class BBStoryLink {
 				else {
 					// Anything else is a minimum quantity, e.g. qty 3 needs at least 3. Any string
 					// of three or more characters without a comparator never matches.
-					int qty2 = BBSystemHelper.intFromHashObject(item["qty"]);
-					if(character.inventoryItemQuantity(gameID) >= qty2) {
+					int minimumQty = BBSystemHelper.intFromHashObject(item["qty"]);
+					if(character.inventoryItemQuantity(gameID) >= minimumQty) {
 						return true;
 					}
 				}
