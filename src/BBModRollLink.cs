@@ -78,8 +78,7 @@ public class BBModRollLink : BBRollLink {
 		message = message.Replace("<insert>", string.Empty + totalRoll);
 		BBInventoryItem item = BBGameController.instance.character.inventoryItem(modID);
 		// Shows the stat after the change has been applied.
-		int baseMod = item.quantity;
-		message = message.Replace("<quantity>", string.Empty + baseMod);
+		message = message.Replace("<quantity>", string.Empty + item.quantity);
 		return message;
 	}
 	

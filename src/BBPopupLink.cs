@@ -52,7 +52,6 @@ public class BBPopupLink : BBStoryLink {
 		
 		string type = item["type"] as string;
 		string name = item["name"] as string;
-		BBInventoryItem inventoryItem = new BBInventoryItem(gameID, type, name, quantity, 0);
-		return inventoryItem;
+		return new BBInventoryItem(gameID, type, name, quantity, 0);
 	}
 }

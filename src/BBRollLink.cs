@@ -81,8 +81,7 @@ public class BBRollLink : BBStoryLink {
 	}
 	
 	virtual public string multipartRollPopupIntroContent() {
-		string message = BBConfigManager.instance.stringForKey("roll intro");
-		return message;
+		return BBConfigManager.instance.stringForKey("roll intro");
 	}
 	
 	virtual public string multipartRollPopupIntroOKButton() {
