@@ -82,7 +82,7 @@ public class BBWebTexture : MonoBehaviour
 		}
 
 		UITexture myTexture = GetComponent<UITexture>();		
-		Texture2D saveChartData = myTexture.mainTexture as Texture2D;
+		Texture2D textureToCache = myTexture.mainTexture as Texture2D;
 		
 		Debug.Log("Cache file: " + textureName);
 		
@@ -90,7 +90,7 @@ public class BBWebTexture : MonoBehaviour
 		// as PNG.
 		System.IO.FileStream file = new System.IO.FileStream( Application.persistentDataPath + "/promoCache/" + textureName + ".png", System.IO.FileMode.Create); 
 		System.IO.BinaryWriter binary = new System.IO.BinaryWriter(file); 
-	    binary.Write(saveChartData.EncodeToPNG());
+	    binary.Write(textureToCache.EncodeToPNG());
 		binary.Close();
 		file.Close();
 		
