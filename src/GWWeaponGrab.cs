@@ -75,13 +75,13 @@ public class GWWeaponGrab : MonoBehaviour {
 		
 		if (oldWeapon == null && type != GWWeaponType.MELEE)
 		{
-			foreach(BBInventoryItem meleeItem in rangedWeapons)
+			foreach(BBInventoryItem rangedItem in rangedWeapons)
 			{
-				BBHashTable currData = BBGameController.instance.book.gameObjectWithID(meleeItem.gameID);
+				BBHashTable currData = BBGameController.instance.book.gameObjectWithID(rangedItem.gameID);
 				
 				if (currData.ContainsKey("wepType") && (currData["wepType"] as string).ToUpper() == type.ToString())
 				{
-					oldWeapon = meleeItem;
+					oldWeapon = rangedItem;
 					oldWeapData = currData;
 					break;
 				}
