@@ -274,8 +274,8 @@ public class GWWeaponGrab : MonoBehaviour {
 	
 	public void closeDown()
 	{
-		BBMasterLayout test = GameObject.FindGameObjectWithTag("masterLayout").GetComponent<BBMasterLayout>();
-        test.rollDidComplete();
+		BBMasterLayout masterLayout = GameObject.FindGameObjectWithTag("masterLayout").GetComponent<BBMasterLayout>();
+        masterLayout.rollDidComplete();
 
 		//pop down
 		BBNotificationServer.instance.postNotification("BBCrossfadeToBackground");
