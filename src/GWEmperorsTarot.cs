@@ -131,7 +131,7 @@ public class GWEmperorsTarot : MonoBehaviour {
 	
 	// ******** EXIT SEQUENCE
 	public void closeDown() {
-		BBMasterLayout ml = (GameObject.FindGameObjectWithTag("masterLayout") as GameObject).GetComponent<BBMasterLayout>();
+		BBMasterLayout ml = GameObject.FindGameObjectWithTag("masterLayout").GetComponent<BBMasterLayout>();
 		ml.rollDidComplete();
 
 		BBNotificationServer.instance.postNotification("BBCrossfadeToBackground");
