@@ -10,10 +10,10 @@ public class GWShowCombatTute : MonoBehaviour
 	
 	void doTouchUp()
 	{
-		showCredits();
+		showCombatTute();
 	}
 	
-    public void showCredits()
+    public void showCombatTute()
     {
         BBSceneLoadController	sceneManager = FindObjectOfType(typeof(BBSceneLoadController)) as BBSceneLoadController;
         
