@@ -184,7 +184,7 @@ public class GWCombatController : MonoBehaviour {
 		_gridX = 0;
 		_storyLink = theLink;
         _roundCount = 0;
-		initCombatatants();
+		initCombatants();
 		
 		
 		
@@ -261,7 +261,7 @@ public class GWCombatController : MonoBehaviour {
 		modelCamera.gameObject.SetActive(true);
 	}
 	
-	 public void initCombatatants() 
+	 public void initCombatants() 
     {
         _character = BBGameController.instance.character;
         
