@@ -170,12 +170,12 @@ public class GWXenosArchive : MonoBehaviour
 	// show which enemy is selected and hide it from the list
 	public void updateCurrEnemy(bool showInfo=true){
 		
-		GWCombatant g = enemyList[ _currEnemyIndex ];
+		GWCombatant currEnemy = enemyList[ _currEnemyIndex ];
 
 		// Unknown entries lock the brief label's collider so the detail screen cannot be opened
 		// for them, except in test mode.
-		if(!BBAchievementController.instance.hasGainedAchievement(g.GetEnemyID()) && !testMode){
-			currEnemyBrief.text = g.combatantName.ToUpper()+ " - ???";
+		if(!BBAchievementController.instance.hasGainedAchievement(currEnemy.GetEnemyID()) && !testMode){
+			currEnemyBrief.text = currEnemy.combatantName.ToUpper()+ " - ???";
 
 			//turn off the collider so we can't select another enemy
 			currEnemyBrief.transform.parent.gameObject.collider.enabled = false;
@@ -184,7 +184,7 @@ public class GWXenosArchive : MonoBehaviour
 		} else {
 			//turn the collider on & update the text
 			currEnemyBrief.transform.parent.gameObject.collider.enabled = true;
-			currEnemyBrief.text = g.combatantName.ToUpper() + " - " + g.wounds + " WOUNDS";
+			currEnemyBrief.text = currEnemy.combatantName.ToUpper() + " - " + currEnemy.wounds + " WOUNDS";
 			BBNotificationServer.instance.postNotification("GWShowEnemyInfoText", enemyList[_currEnemyIndex].gameObject);
 
 		}
