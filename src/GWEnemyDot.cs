@@ -73,8 +73,8 @@ public class GWEnemyDot : MonoBehaviour {
 		GWEnemyInfoUpdate(theEnemy);
 	}
 
-	public void EnemyInfoPoint(int _currDot, GWCombatant enemy) {
-		GWEnemyPoint enemyPoint = (GWEnemyPoint)_currDot;
+	public void EnemyInfoPoint(int dotIndex, GWCombatant enemy) {
+		GWEnemyPoint enemyPoint = (GWEnemyPoint)dotIndex;
 
 		enemyTitle.text = enemy.combatantName.ToUpper() + " - " + enemy.wounds + " WOUNDS";
 

@@ -115,10 +115,10 @@ public class GWXenosDot : MonoBehaviour {
 
 
 	// display info on enemy dot screen	
-	public void EnemyInfoPoint(int _currDot){
+	public void EnemyInfoPoint(int dotIndex){
 		
 		// The dot index maps straight onto GWEnemyPoint, so dot order must follow the enum order.
-		GWEnemyPoint point = (GWEnemyPoint) _currDot;
+		GWEnemyPoint point = (GWEnemyPoint) dotIndex;
 		enemyTitle.text = string.Empty;
 		enemyTitle.text = _currEnemy.combatantName.ToUpper() + " - " + _currEnemy.wounds + " WOUNDS";
 		
